@@ -1,0 +1,11 @@
+using System.Web;
+
+namespace BraneTro.Clases.Envios
+{
+    public class TipoClienteBolsa
+    {
+        public const int NoConocido = 0;
+        public const int Conocido = 1;
+        public const int Todos = -1;
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Data;
+using System.Web;
+using BRIDEVEL.Componentes.BD;
+
+namespace BRIDEVEL.Clases.Transporte {
+    public class TipoEstrategiaComercial
+    {
+        private int intId;
+        private string strDescripcion;
+        public int Id { get => intId; set => intId = value; }
+        public string Descripcion { get => strDescripcion; set => strDescripcion = value; }
+        
+        /**
+         * Retorna todos los tipos de estrategias comercial
+         */
+        public static DataSet getLista()
+        {
+
+            try
+            {
+                BDAcceso ConsultaBD = new BDAcceso();
+                System.Data.SqlClient.SqlConnection myConnection = ConsultaBD.GetConnectionPVentas();
+                /*definimos comando y parametros de entrada*/
+                System.Data.SqlClient.SqlCommand cmdSelect = new System.Data.SqlClient.SqlCommand("get_TRP_TIPOESTRATEGIACOMERCIAL", myConnection);
+
+                cmdSelect.CommandType = CommandType.StoredProcedure;
+
+                System.Data.SqlClient.SqlDataAdapter myDataAdapter = new System.Data.SqlClient.SqlDataAdapter(cmdSelect);
+                DataSet myDataSet = new DataSet();
+                myDataAdapter.Fill(myDataSet, "get_TRP_TIPOESTRATEGIACOMERCIAL");
+
+                return myDataSet;
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+    }
+}
