@@ -4,19 +4,19 @@ using System.Data.SqlClient;
 using BRIDEVEL.Componentes.BD;
 using System.Collections;
 
-namespace BRIDEVEL.Clases.Envios
+namespace BraneTro.Clases.Envios
 {
     public partial class Guia
     {
         private const String strSeparadorGuia_l = "-";
 
-        private BRIDEVEL.Clases.Envios.Estados.EstadoGuia objEstadoGuia_l;
-        private BRIDEVEL.Clases.Administracion.Oficina objOficina_l;
+        private BraneTro.Clases.Envios.Estados.EstadoGuia objEstadoGuia_l;
+        private BraneTro.Clases.Administracion.Oficina objOficina_l;
         private String strConsecutivo_l;
         private DateTime fecFechaRegistro_l;
-        private BRIDEVEL.Clases.Clientes.Cliente objCliente_l;
-        private BRIDEVEL.Clases.Clientes.Cliente objClienteOriginal_l;
-        private BRIDEVEL.Clases.Envios.Destinatarios.Destinatario objDestinatario_l;
+        private BraneTro.Clases.Clientes.Cliente objCliente_l;
+        private BraneTro.Clases.Clientes.Cliente objClienteOriginal_l;
+        private BraneTro.Clases.Envios.Destinatarios.Destinatario objDestinatario_l;
         private String strContenido_l;
         private String strObservaciones_l;
         private Boolean bolEntregaDomicilio_l;
@@ -24,13 +24,14 @@ namespace BRIDEVEL.Clases.Envios
         private double dblValorDeclarado_l;
         private double dblValorAsegurado_l;
         private double dblPeso_l;
-        private BRIDEVEL.Clases.Productos.Producto objProducto_l;
-        private BRIDEVEL.Clases.Productos.TipoEnvio objTipoEnvio_l;
+        private BraneTro.Clases.Productos.Producto objProducto_l;
+        private BraneTro.Clases.Productos.TipoEnvio objTipoEnvio_l;
         private double dblValorTotal_l;
         private int intUsuario_l;
-        private BRIDEVEL.Clases.Administracion.Contenido objContenido;
+        private BraneTro.Clases.Administracion.Contenido objContenido;
         private Boolean bolFragil_l;
         private Boolean bolCollect;
+        private Boolean bolSoltalix;
         private string strIdentCliente;
         private string strNumeroPrefactura;
         private Boolean bolIndicadorImpresaPrefactura;
@@ -75,7 +76,7 @@ namespace BRIDEVEL.Clases.Envios
             set { strBono_l = value; }
         }
 
-        public BRIDEVEL.Clases.Administracion.Contenido ContenidoGuia
+        public BraneTro.Clases.Administracion.Contenido ContenidoGuia
         {
             get { return objContenido; }
             set { objContenido = value; }
@@ -103,12 +104,12 @@ namespace BRIDEVEL.Clases.Envios
 
         public Guia() 
         {
-            objEstadoGuia_l = BRIDEVEL.Clases.Envios.Estados.EstadoGuia.EstadoInicial();   
+            objEstadoGuia_l = BraneTro.Clases.Envios.Estados.EstadoGuia.EstadoInicial();   
         }
 
         public Guia(String strOficina_p, String strConsecutivo_p) 
         {
-            objOficina_l = new BRIDEVEL.Clases.Administracion.Oficina(strOficina_p);
+            objOficina_l = new BraneTro.Clases.Administracion.Oficina(strOficina_p);
             strConsecutivo_l = strConsecutivo_p;
         }
 
@@ -206,7 +207,7 @@ namespace BRIDEVEL.Clases.Envios
             return ds.Tables[0].DefaultView;
 
         }
-        public static Boolean HabilitadaCambiarAEstado(String strOficina_p, String strConsecutivo_p, BRIDEVEL.Clases.Envios.Estados.EstadoGuia objEstado_p)
+        public static Boolean HabilitadaCambiarAEstado(String strOficina_p, String strConsecutivo_p, BraneTro.Clases.Envios.Estados.EstadoGuia objEstado_p)
         {
             DataSet ds = TraerDatosGuia(strOficina_p, strConsecutivo_p);
             return Convert.ToInt32(ds.Tables[0].Rows[0].ItemArray[ds.Tables[0].Columns.IndexOf("CODEST")]) == objEstado_p.EstadoAnterior;
@@ -265,7 +266,7 @@ namespace BRIDEVEL.Clases.Envios
             arrConceptosAdicionales_l.Add(objConceptoAdicional_p);
         }
 
-        public void IncliurEstado(BRIDEVEL.Clases.Envios.Estados.EstadoGuia objEstado_p)
+        public void IncliurEstado(BraneTro.Clases.Envios.Estados.EstadoGuia objEstado_p)
         {
             HistoricoGuia objHistoricoGuia = new HistoricoGuia();
             objHistoricoGuia.Oficina = objOficina_l.Codigo;
@@ -306,13 +307,13 @@ namespace BRIDEVEL.Clases.Envios
             arrObservaciones_l.Add(objObservacionGuia);
         }
 
-        public BRIDEVEL.Clases.Envios.Estados.EstadoGuia Estado
+        public BraneTro.Clases.Envios.Estados.EstadoGuia Estado
         {
             set { objEstadoGuia_l = value; }
             get { return objEstadoGuia_l; }
         }
 
-        public BRIDEVEL.Clases.Administracion.Oficina Oficina
+        public BraneTro.Clases.Administracion.Oficina Oficina
         {
             set { objOficina_l = value; }
             get { return objOficina_l; }
@@ -335,18 +336,18 @@ namespace BRIDEVEL.Clases.Envios
             get { return fecFechaRegistro_l; }
         }
 
-        public BRIDEVEL.Clases.Clientes.Cliente Cliente
+        public BraneTro.Clases.Clientes.Cliente Cliente
         {
             set { objCliente_l = value; }
             get { return objCliente_l; }
         }
 
-        public BRIDEVEL.Clases.Clientes.Cliente ClienteOriginal
+        public BraneTro.Clases.Clientes.Cliente ClienteOriginal
         {
             set { objClienteOriginal_l = value; }
             get { return objClienteOriginal_l; }
         }
-        public BRIDEVEL.Clases.Envios.Destinatarios.Destinatario Destinatario
+        public BraneTro.Clases.Envios.Destinatarios.Destinatario Destinatario
         {
             set { objDestinatario_l = value; }
             get { return objDestinatario_l; }
@@ -394,13 +395,13 @@ namespace BRIDEVEL.Clases.Envios
             get { return dblPeso_l; }
         }
 
-        public BRIDEVEL.Clases.Productos.Producto Producto
+        public BraneTro.Clases.Productos.Producto Producto
         {
             set { objProducto_l = value; }
             get { return objProducto_l; }
         }
 
-        public BRIDEVEL.Clases.Productos.TipoEnvio TipoEnvio
+        public BraneTro.Clases.Productos.TipoEnvio TipoEnvio
         {
             set { objTipoEnvio_l = value; }
             get { return objTipoEnvio_l; }
@@ -427,6 +428,11 @@ namespace BRIDEVEL.Clases.Envios
         {
             get { return bolCollect; }
             set { bolCollect = value; }
+        }
+        public Boolean esSoltalix
+        {
+            get { return bolSoltalix; }
+            set { bolSoltalix = value; }
         }
         public Boolean esFlybox
         {

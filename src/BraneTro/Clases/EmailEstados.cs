@@ -705,7 +705,7 @@ namespace BraneTro.Clases
                 //----------Este caso es cuando el vencimiento es de la licencia
                 else if (strTipoTercero == "VENCIMIENTOLICENCIACONDUCTOR")
                 {
-                    DataSet ds = BraneTro.Clases.Transporte.Conductor.getListaConductor(intIdTercero);
+                    DataSet ds = BraneTro.Clases.Transporte.Conductor.getListaConductor(intIdTercero, 0, null);
                     if (ds != null)
                     {
                         if (ds.Tables[0].Rows.Count > 0)

@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.Data;
 using BRIDEVEL.Componentes.BD;
-using BRIDEVEL.Componentes.Log;
 using BraneTro.Clases.Productos;
 
 namespace BraneTro.Clases.Configuracion

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 
 using BRIDEVEL.Componentes;
-using BRIDEVEL.Componentes.Conos;
 using BRIDEVEL.Componentes.BD;
 
 using BraneTro.Clases.Administracion;

@@ -1,19 +1,9 @@
 using System;
 using System.Data.SqlClient;
-using BraneTro.Patrones;
 using BRIDEVEL.Componentes.BD;
 using System.Data;
-using BRIDEVEL_Servicio;
-using BraneTro.Clases.BD.Base;
-using BraneTro.Clases.BD.Infraestructura;
-using BraneTro.Clases.Clases.Envios;
-using BraneTro.Clases.General;
-using BraneTro.Clases.Parametros;
-using BraneTro.Clases.Seguridades;
 using BraneTro.Clases.Productos;
-using BraneTro.Clases.Solicitudes_recogidas;
 using BraneTro.Utilidades;
-using BraneTro.Clases.Inventario.Kardex;
 
 using Newtonsoft.Json;
 using System.Xml.Serialization;

@@ -1,7 +1,6 @@
 using System.Data.SqlClient;
 
 using BRIDEVEL.Componentes;
-using BRIDEVEL.Componentes.Conos;
 using BRIDEVEL.Componentes.BD;
 
 using BraneTro.Clases.Administracion;

@@ -8,12 +8,10 @@ using System.Data;
 using System.Data.SqlClient;
 
 using BRIDEVEL.Componentes.BD;
-using BRIDEVEL.Componentes.Enumeraciones;
 using BraneTro.Clases.Administracion;
 using BraneTro.Clases.Clientes;
 using BraneTro.Clases.Envios.Destinatarios;
 using BraneTro.Clases.Productos;
-using BraneTro.Clases.Novedades;
 using System.Configuration;
 
 using BraneTro.Utilidades;
@@ -640,6 +638,87 @@ namespace BraneTro.Clases.Envios
 
         }
         
+        public static void TransmitirPrincipal(SqlTransaction objTransaccion_p, string strOficina_p, string strConsecutivo_p, string strOficinaDestino_p)
+        {
+            SqlCommand objComando_l = new SqlCommand("ENV_TRANSMITIRGUIAPRINCIPAL", objTransaccion_p.Connection);
+            objComando_l.Transaction = objTransaccion_p;
+            objComando_l.CommandType = CommandType.StoredProcedure;
+
+            SqlParameter parCodOfi = new SqlParameter("@CODOFI", SqlDbType.VarChar, 6);
+            parCodOfi.Value = strOficina_p;
+            objComando_l.Parameters.Add(parCodOfi);
+
+            SqlParameter parConGui = new SqlParameter("@CONGUI", SqlDbType.VarChar, 50);
+            parConGui.Value = strConsecutivo_p;
+            objComando_l.Parameters.Add(parConGui);
+
+            SqlParameter parCodOfiDes = new SqlParameter("@CODOFIDES", SqlDbType.VarChar, 6);
+            parCodOfiDes.Value = strOficinaDestino_p;
+            objComando_l.Parameters.Add(parCodOfiDes);
+
+            objComando_l.ExecuteNonQuery();
+        }
+
+        /// <summary>
+        /// Cambia la guia al estado dado dentro de la transaccion; si la transaccion es nula abre una conexion nueva y la inicia.
+        /// </summary>
+        public static void ActualizarEstado(ref SqlTransaction objTransaccion_p, string strOficina_p, string strConsecutivo_p, Estados.EstadoGuia objEstado_p, string strLatitud_p, string strLongitud_p)
+        {
+            if (objTransaccion_p == null)
+            {
+                BDAcceso objBDConexion = new BDAcceso();
+                SqlConnection cnOffLine = objBDConexion.GetConnectionPVentas();
+                cnOffLine.Open();
+                objTransaccion_p = cnOffLine.BeginTransaction();
+            }
+
+            SqlCommand objComando_l = new SqlCommand("ENV_ACTUALIZARESTADOGUIA", objTransaccion_p.Connection);
+            objComando_l.Transaction = objTransaccion_p;
+            objComando_l.CommandType = CommandType.StoredProcedure;
+
+            SqlParameter parCodOfi = new SqlParameter("@CODOFI", SqlDbType.VarChar, 6);
+            parCodOfi.Value = strOficina_p;
+            objComando_l.Parameters.Add(parCodOfi);
+
+            SqlParameter parConGui = new SqlParameter("@CONGUI", SqlDbType.VarChar, 10);
+            parConGui.Value = strConsecutivo_p;
+            objComando_l.Parameters.Add(parConGui);
+
+            SqlParameter parCodEst = new SqlParameter("@CODEST", SqlDbType.Int);
+            parCodEst.Value = objEstado_p.Codigo;
+            objComando_l.Parameters.Add(parCodEst);
+
+            SqlParameter parNomEst = new SqlParameter("@NOMEST", SqlDbType.VarChar, 100);
+            parNomEst.Value = objEstado_p.Nombre;
+            objComando_l.Parameters.Add(parNomEst);
+
+            SqlParameter parIndVisCli = new SqlParameter("@INDVISCLI", SqlDbType.Bit);
+            parIndVisCli.Value = objEstado_p.Visible;
+            objComando_l.Parameters.Add(parIndVisCli);
+
+            if (strLatitud_p != null)
+            {
+                SqlParameter parLatitud = new SqlParameter("@LATITUD", SqlDbType.VarChar, 50);
+                parLatitud.Value = strLatitud_p;
+                objComando_l.Parameters.Add(parLatitud);
+            }
+
+            if (strLongitud_p != null)
+            {
+                SqlParameter parLongitud = new SqlParameter("@LONGITUD", SqlDbType.VarChar, 50);
+                parLongitud.Value = strLongitud_p;
+                objComando_l.Parameters.Add(parLongitud);
+            }
+
+            objComando_l.ExecuteNonQuery();
+        }
+
+        private static byte[] Base64ToBitmap(string base64String)
+        {
+            byte[] Imagen = Convert.FromBase64String(base64String);
+            return Imagen;
+        }
+
         private static bool ExisteGuiaManual(string strGuiaManual)
         {
             BDAcceso objBDConexion = new BDAcceso();

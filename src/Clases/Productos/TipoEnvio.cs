@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using BRIDEVEL.Componentes;
+using BD = BRIDEVEL.Componentes.BD;
 
 namespace BraneTro.Clases.Productos
 {

@@ -182,7 +182,7 @@ namespace BraneTro.Clases.Envios
             cmdComandoBaseSql.Parameters.Add(parCodigoRegional);
 
             SqlParameter parFechaRegistro = new SqlParameter("@FECREGBOL", SqlDbType.DateTime);
-            fecFechaRegistro_l = Utilidades.General.TraerHora(objOficina_l.Pais.Codigo);
+            fecFechaRegistro_l = BraneTro.Utilidades.General.TraerHora(objOficina_l.Pais.Codigo);
             parFechaRegistro.Value = fecFechaRegistro_l;
             cmdComandoBaseSql.Parameters.Add(parFechaRegistro);
 

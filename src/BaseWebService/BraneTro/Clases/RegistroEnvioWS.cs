@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Web;
 
-using BRIDEVEL.Componentes.Otros;
 
 using BraneTro.Clases.Seguridad;
 using BraneTro.Clases.FormulacionEnvio;
@@ -12,9 +11,6 @@ using BraneTro.Clases.Administracion;
 using BraneTro.Clases.Productos;
 using BraneTro.Clases.Clientes;
 using BraneTro.Clases.Envios.Destinatarios;
-using BraneTro.Clases.Envios.Cargas;
-using BraneTro.Clases.Envios.Cargas.Pedidos;
-using BraneTro.Clases.Envios.Cargas.Generales;
 
 namespace BraneTro.Clases
 {

@@ -97,7 +97,7 @@ namespace BraneTro.Clases.Envios
             prmCodPais.Value = objPais_l.Codigo;
             objComando.Parameters.Add(prmCodPais);
             SqlParameter prmFecha = new SqlParameter("@FECREGFAC", SqlDbType.DateTime);
-            fecFechaFactura_l = Utilidades.General.TraerHora(objPais_l.Codigo);
+            fecFechaFactura_l = BraneTro.Utilidades.General.TraerHora(objPais_l.Codigo);
             prmFecha.Value = fecFechaFactura_l.Date;
             objComando.Parameters.Add(prmFecha);
             SqlParameter prmApecli = new SqlParameter("@APECLI", SqlDbType.VarChar, 50);
@@ -189,7 +189,7 @@ namespace BraneTro.Clases.Envios
                 prmVal.Value = objGuia_p.ValorTotal;
                 objComando.Parameters.Add(prmVal);
                 SqlParameter prmFecha = new SqlParameter("@FECREGGUI", SqlDbType.DateTime);
-                fecFechaFactura_l = Utilidades.General.TraerHora(strPais_p);
+                fecFechaFactura_l = BraneTro.Utilidades.General.TraerHora(strPais_p);
                 prmFecha.Value = fecFechaFactura_l;
                 objComando.Parameters.Add(prmFecha);
 

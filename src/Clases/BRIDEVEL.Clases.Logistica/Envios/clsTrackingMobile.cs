@@ -2,7 +2,7 @@ using System.Data;
 using System.Data.SqlClient;
 using BRIDEVEL.Componentes.BD;
 
-namespace BRIDEVEL.Clases.Envios
+namespace BraneTro.Clases.Envios
 {
     public partial class UnidadPesoAlterno
     {

@@ -2,7 +2,7 @@ using BRIDEVEL.Componentes.BD;
 using System;
 using System.Data.SqlClient;
 
-namespace BRIDEVEL.Clases.Envios
+namespace BraneTro.Clases.Envios
 {
     public partial class UnidadPesoAlterno
     {

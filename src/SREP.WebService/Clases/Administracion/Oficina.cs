@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using BRIDEVEL.Componentes;
 using BRIDEVEL.Componentes.BD;
 using BRIDEVEL;
-using BRIDEVEL.Utilidades;
 using BraneTro.Clases.Seguridad;
 
 namespace BraneTro.Clases.Administracion

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using System.Data;
 using System.Data.SqlClient;
-using SREP;
 using System.IO;
 using System.Collections;
-using BRIDEVEL.Componentes.FTP;
 using BD = BRIDEVEL.Componentes.BD;
 
 namespace BraneTro.Clases.Envios

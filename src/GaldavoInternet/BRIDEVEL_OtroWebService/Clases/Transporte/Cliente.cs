@@ -3,8 +3,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using System.Data;
 using BRIDEVEL.Componentes.BD;
-using BRIDEVEL.Componentes.Log;
-using BRIDEVEL.Componentes.Comun.BDS;
 namespace BraneTro.Clases.Transporte
 {
     public class Cliente:Tercero

@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
 using BRIDEVEL.Componentes.BD;
-using BRIDEVEL.Componentes.Controles;
 using System.Data.SqlClient;
 using System.Data;
-using BraneTro.Clases.Errores;
 using BraneTro.Clases.Clientes;
 using BraneTro.Clases.Envios.Destinatarios;
 using BraneTro.Clases.Envios.Estados;
 using BraneTro.Clases.Administracion;
 using System.Configuration;
 using BraneTro.Clases.Productos;
-using BRIDEVEL.Componentes.Seguridad;
 using BraneTro.Utilidades;
 using System.Collections;
 

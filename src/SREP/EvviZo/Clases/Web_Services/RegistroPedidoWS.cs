@@ -114,7 +114,7 @@ namespace BraneTro.Clases
                 //Envía el código del cliente si éste se introdujo en 
                 //el ingreso de cotizacion, para que los datos no se pierdan en la guía.
                 Guia datGuia = new Guia();
-                datGuia.Estado = Estados.EstadoGuia.EstadoInicial();
+                datGuia.Estado = Envios.Estados.EstadoGuia.EstadoInicial();
                 datGuia.Oficina = new Oficina(DatosPedido.CodigoDependencia);
 
                 Cliente datCliente = new Cliente();

@@ -10,7 +10,6 @@ using BraneTro.Clases;
 using BraneTro.Clases.Seguridad;
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using BraneTro.Clases.Distribution;
 using BraneTro.Clases.Administracion;
 using BraneTro.Clases.Envios.Estados;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Data.SqlClient;
 
-namespace BRIDEVEL.Utilidades
+namespace BraneTro.Utilidades
 {
     public class General
     {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Web;
 
 using BRIDEVEL.Componentes.BD;
-using BRIDEVEL.Componentes.Debug;
 
 namespace BraneTro.Clases.Productos
 {

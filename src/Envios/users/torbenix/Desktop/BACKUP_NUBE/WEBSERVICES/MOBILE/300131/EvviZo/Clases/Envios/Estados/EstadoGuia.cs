@@ -341,6 +341,20 @@ namespace BraneTro.Clases.Envios.Estados
             obdaCombo_lo.Fill(obdsCombo_lo);
             return obdsCombo_lo;
         }
+        public static DataSet ConsultarObservacionesEstadoLANTALIA(int intNovedad)
+        {
+            BDAcceso clsGestionBD_lo = new BDAcceso();
+            SqlConnection obcnCon_lo = clsGestionBD_lo.GetConnectionPVentas();
+            SqlCommand obcdComando_lo = new SqlCommand("ENV_GETOBSERVACIONESESTADOSLANTALIA", obcnCon_lo);
+            obcdComando_lo.CommandType = CommandType.StoredProcedure;
+            SqlParameter sqlCODEST_lo = new SqlParameter("@IDNOVEDAD", SqlDbType.Int);
+            sqlCODEST_lo.Value = intNovedad;
+            obcdComando_lo.Parameters.Add(sqlCODEST_lo);
+            SqlDataAdapter obdaCombo_lo = new SqlDataAdapter(obcdComando_lo);
+            DataSet obdsCombo_lo = new DataSet();
+            obdaCombo_lo.Fill(obdsCombo_lo);
+            return obdsCombo_lo;
+        }
         public static void InsertarObservacionesEstadoGuia(int intCODOBS, string strCODOFI, string strCONGUI)
         {
             BDAcceso clsGestionBD_lo = new BDAcceso();
