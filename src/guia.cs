@@ -52,8 +52,8 @@ namespace BraneTro.Clases.Envios
         private DateTime fecFechaUtilizado_l;
         private int intCodigoMensaje_l;
         private String strMensaje_l;
-        private String strPedido1_l;
-        private String strPedido2_l;
+        private String strPedido1_l = String.Empty;
+        private String strPedido2_l = String.Empty;
         private int intUsuarioCrea_l;
         private int intTipoCaja_l;
         private int intPlanilla_l;

@@ -85,7 +85,8 @@ namespace BraneTro.Clases.Envios
             scCOffLine.Parameters.Add(pCODREG);
 
             SqlParameter pFECREG = new SqlParameter("@FECREGGUI", System.Data.SqlDbType.DateTime);
-            pFECREG.Value = General.TraerHora(objOficina_l.Pais.Codigo);
+            fecFechaRegistro_l = General.TraerHora(objOficina_l.Pais.Codigo);
+            pFECREG.Value = fecFechaRegistro_l;
             scCOffLine.Parameters.Add(pFECREG);
 
             SqlParameter pAPECLI = new SqlParameter("@APECLI", System.Data.SqlDbType.VarChar, 50);

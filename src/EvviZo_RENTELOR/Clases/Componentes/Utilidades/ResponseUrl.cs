@@ -11,7 +11,7 @@ namespace BRIDEVEL.Componentes.Utilidades
         /// </summary>
         public static string Redirect1(string strPagina_p, string strUrl_p, bool bolCodificar_p, int intSegundos_p)
         {
-            string strDestino = bolCodificar_p ? HttpUtility.UrlEncode(strUrl_p) : strUrl_p;
+            string strDestino = bolCodificar_p ? Uri.EscapeDataString(strUrl_p) : strUrl_p;
             string strDireccion = strPagina_p + ".aspx?url=" + strDestino;
             if (intSegundos_p > 0)
                 strDireccion = strDireccion + "&t=" + intSegundos_p;

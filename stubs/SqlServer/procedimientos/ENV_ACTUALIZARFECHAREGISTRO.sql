@@ -1,0 +1,3 @@
+-- Sustituto de SQL Server: procedimiento ENV_ACTUALIZARFECHAREGISTRO (fecha y ciudad del ultimo registro del estado en el historico de la guia).
+UPDATE ENV_HISTORICOESTADOS SET FECREGEST = @FECREGEST, CODCIU = IFNULL(@CODCIU, CODCIU)
+WHERE rowid = (SELECT MAX(rowid) FROM ENV_HISTORICOESTADOS WHERE CODOFI = @CODOFI AND CONGUI = @CONGUI AND CODEST = @CODEST);

@@ -1,0 +1,4 @@
+-- Sustituto de SQL Server: ENV_UPDATEGUIACODIGO (Guia.Adicionar): marca el codigo de seguridad como utilizado por la guia, con su fecha.
+UPDATE ENV_CODIGOSEGURIDAD
+   SET INDUTILIZADO = @INDUTILIZADO, FECUTILIZADO = @FECUTILIZADO, CODOFI = @CODOFI, CONGUI = @CONGUI
+ WHERE CODSEG = @CODSEG AND CODCLI = @CODCLI AND CODUSU = @CODUSU;

@@ -1,0 +1,2 @@
+-- Sustituto de SQL Server: procedimiento PRD_GETTIPOSENVIOPRD (tipos de envio de un producto).
+SELECT CODTIPENV FROM PRD_TIPOSENVIOPRD WHERE CODPRD = @CODPRD ORDER BY CODTIPENV;

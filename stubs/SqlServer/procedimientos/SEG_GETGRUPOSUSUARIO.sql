@@ -1,0 +1,2 @@
+-- Sustituto de SQL Server: procedimiento SEG_GETGRUPOSUSUARIO (grupos de un usuario).
+SELECT CODGRU FROM SEG_GRUPOSUSUARIO WHERE CODUSU = @CODUSU ORDER BY CODGRU;
