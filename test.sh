@@ -16,11 +16,9 @@ for i in $(seq 100); do grep -q listo "$TMP/sqlserver.log" && break; sleep 0.2; 
 
 CONFIG=tests/EvviZo.Tests/bin/EvviZo.Tests.dll.config
 sed -i -E "s/127\.0\.0\.1,[0-9]+/127.0.0.1,$PUERTO/" "$CONFIG"
-# Mono lee la configuracion de web.config una vez que System.Web (Membership) la carga
-cp "$CONFIG" tests/EvviZo.Tests/bin/web.config
 RUNNER=$(find ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48 -name xunit.console.exe)
 set +e
-mono "$RUNNER" tests/EvviZo.Tests/bin/EvviZo.Tests.dll -noshadow -xml "$TMP/resultado.xml" "$@"
+mono "$RUNNER" tests/EvviZo.Tests/bin/EvviZo.Tests.dll -noshadow -parallel none -xml "$TMP/resultado.xml" "$@"
 CODIGO=$?
 set -e
 python3 - "$TMP/resultado.xml" <<'PY' || true
