@@ -1,0 +1,61 @@
+using System;
+using System.Configuration;
+using System.Data.SqlClient;
+using EvviZo.Servicios.Envios;
+using Xunit;
+
+namespace EvviZo.Tests
+{
+    // Guias 1101-900001 y 1101-900002 (seccion J4 de stubs/SqlServer/esquema.sql): registradas en Bogota con destino Medellin.
+    public class UpdateEstadoGuiaTests
+    {
+        private static UpdateEstadoGuia Servicio(string strClave_p)
+        {
+            return new UpdateEstadoGuia { sHeader = new AuthHeader { Username = "evvizo", Password = strClave_p } };
+        }
+
+        private static object Leer(string strSql_p, string strConsecutivo_p)
+        {
+            using (SqlConnection objConexion_l = new SqlConnection(ConfigurationManager.AppSettings["connectionStringBD"]))
+            {
+                SqlCommand objComando_l = new SqlCommand(strSql_p, objConexion_l);
+                objComando_l.Parameters.AddWithValue("@CONGUI", strConsecutivo_p);
+                objConexion_l.Open();
+                return objComando_l.ExecuteScalar();
+            }
+        }
+
+        [Fact]
+        public void ActualizarEstadoGuia_GuardaEstadoFechaCiudadYObservacion()
+        {
+            DateTime fecEntrega_l = new DateTime(2024, 10, 3, 15, 45, 10);
+            // proceso LANTALIA 6 = estado 600; novedad 11 = observacion 61; DANE 76001 = Cali
+            Assert.Equal("true", Servicio("evvizo2024").ActualizarEstadoGuia("1101900001", fecEntrega_l, 6, 11, "Recibio el portero", "76001"));
+
+            Assert.Equal(600, Convert.ToInt32(Leer("SELECT CODEST FROM ENV_GUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "900001")));
+            Assert.Equal(fecEntrega_l, Convert.ToDateTime(Leer("SELECT FECREGEST FROM ENV_HISTORICOESTADOS WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 600", "900001")));
+            Assert.Equal("CAL", Leer("SELECT CODCIU FROM ENV_HISTORICOESTADOS WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 600", "900001"));
+            Assert.Equal("Recibio el portero", Leer("SELECT OBS FROM ENV_OBSERVACIONESGUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 61", "900001"));
+        }
+
+        [Fact]
+        public void ActualizarEstadoGuia_SinCiudadDaneUsaLaCiudadDestinoYSinNovedadNoObserva()
+        {
+            DateTime fecReparto_l = new DateTime(2024, 10, 2, 8, 0, 0);
+            Assert.Equal("true", Servicio("evvizo2024").ActualizarEstadoGuia("1101900002", fecReparto_l, 5, 0, "", "99999"));
+
+            Assert.Equal(500, Convert.ToInt32(Leer("SELECT CODEST FROM ENV_GUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "900002")));
+            Assert.Equal("MED", Leer("SELECT CODCIU FROM ENV_HISTORICOESTADOS WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 500", "900002"));
+            Assert.Equal(0, Convert.ToInt32(Leer("SELECT COUNT(*) FROM ENV_OBSERVACIONESGUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "900002")));
+        }
+
+        [Fact]
+        public void ActualizarEstadoGuia_EstadoDesconocidoOClaveErradaDevuelveElError()
+        {
+            Assert.Equal("No esta creado el codigo de estado 99 en los estados de LANTALIA",
+                Servicio("evvizo2024").ActualizarEstadoGuia("1101900001", DateTime.Now, 99, 0, "", "11001"));
+            Assert.Equal("Acceso denegado, usuario no valido.",
+                Servicio("otra").ActualizarEstadoGuia("1101900001", DateTime.Now, 6, 0, "", "11001"));
+        }
+    }
+}
