@@ -1,6 +1,6 @@
--- Stand-in for SQL Server and the company's database: the tables and the seed rows the jobs read,
--- in SQLite, with the column names the code reads. Run once by the stand-in when the database file
--- is missing or empty. Dates are text 'yyyy-MM-dd HH:mm:ss[.fff]' in DATETIME columns.
+-- Sustituto de SQL Server y de la base de la empresa: las tablas y los datos iniciales que leen los trabajos,
+-- en SQLite, con los nombres de columna que lee el codigo. El sustituto lo corre una vez, cuando el archivo de la
+-- base no existe o esta vacio. Las fechas son texto 'yyyy-MM-dd HH:mm:ss[.fff]' en columnas DATETIME.
 
 -- Seguridad
 CREATE TABLE SEG_USUARIOS_WS (
@@ -283,166 +283,6 @@ CREATE TABLE ENV_OBSERVACIONESGUIA (
     FECREGOBS DATETIME,
     CODUSU INT
 );
-
--- == J4 ==
--- Cambio de estado de guias (UpdateEstadoGuia.ActualizarEstadoGuia): estados de reparto, sus codigos de proceso
--- de TCC/LANTALIA (ENV_GETESTADOTCC), las observaciones de cada estado con su novedad LANTALIA
--- (ENV_GETOBSERVACIONESESTADOSLANTALIA) y dos guias que solo tocan las pruebas de J4.
-INSERT INTO ENV_ESTADOS VALUES (500, 'EN DISTRIBUCION', 'Guia en reparto en la ciudad destino', 400, 0, 1);
-INSERT INTO ENV_ESTADOS VALUES (600, 'ENTREGADA AL DESTINATARIO', 'Guia entregada al destinatario', 500, 0, 1);
-INSERT INTO ENV_ESTADOS VALUES (700, 'RECHAZADA POR DESTINATARIO', 'El destinatario no recibio la guia', 500, 0, 1);
-
-CREATE TABLE ENV_ESTADOSTCC (
-    IDPROCESO INT PRIMARY KEY,
-    CODEST INT NOT NULL
-);
-INSERT INTO ENV_ESTADOSTCC VALUES (5, 500);
-INSERT INTO ENV_ESTADOSTCC VALUES (6, 600);
-INSERT INTO ENV_ESTADOSTCC VALUES (7, 700);
-
-CREATE TABLE ENV_OBSERVACIONESESTADOS (
-    CODOBS INT PRIMARY KEY,
-    CODEST INT NOT NULL,
-    NOMOBS VARCHAR(100) NOT NULL,
-    IDNOVEDADTCC INT,
-    IDNOVEDADLANTALIA INT
-);
-INSERT INTO ENV_OBSERVACIONESESTADOS VALUES (61, 600, 'RECIBIDA EN PORTERIA', 1, 11);
-INSERT INTO ENV_OBSERVACIONESESTADOS VALUES (71, 700, 'DIRECCION ERRADA', 2, 12);
-
--- Guias 1101-900001 y 1101-900002, registradas (estado 0) en Bogota con destino Medellin.
-INSERT INTO ENV_GUIA (CODOFI, CONGUI, CODEST, NOMEST, CODPAI, CODDEP, CODUSUCREA, CODCIU, CODREG, FECREGGUI, APECLI, NOMCLI,
-    CODPAICLI, CODCIUCLI, APEDES, NOMDES, CODPAIDES, CODCIUDES, CODDEPDES, DIRDES, TELDES, PESPAQ, CODPRD, CODTIPENV, VALPAG, CODUSU)
-VALUES ('1101', '900001', 0, 'REGISTRADA', 'CO', 11, 1, 'BOG', 'CEN', '2024-10-01 09:00:00.000', 'GOMEZ', 'ANA',
-    'CO', 'BOG', 'RUIZ', 'PEDRO', 'CO', 'MED', 5, 'CALLE 10 # 43-20', '3009876543', 2, 1, 1, 15000, 1);
-INSERT INTO ENV_GUIA (CODOFI, CONGUI, CODEST, NOMEST, CODPAI, CODDEP, CODUSUCREA, CODCIU, CODREG, FECREGGUI, APECLI, NOMCLI,
-    CODPAICLI, CODCIUCLI, APEDES, NOMDES, CODPAIDES, CODCIUDES, CODDEPDES, DIRDES, TELDES, PESPAQ, CODPRD, CODTIPENV, VALPAG, CODUSU)
-VALUES ('1101', '900002', 0, 'REGISTRADA', 'CO', 11, 1, 'BOG', 'CEN', '2024-10-01 09:05:00.000', 'GOMEZ', 'ANA',
-    'CO', 'BOG', 'RUIZ', 'PEDRO', 'CO', 'MED', 5, 'CALLE 10 # 43-20', '3009876543', 2, 1, 1, 15000, 1);
-INSERT INTO ENV_HISTORICOESTADOS (CODOFI, CONGUI, CODEST, NOMEST, FECREGEST, INDVISCLI, CODCIU)
-VALUES ('1101', '900001', 0, 'REGISTRADA', '2024-10-01 09:00:00.000', 1, 'BOG');
-INSERT INTO ENV_HISTORICOESTADOS (CODOFI, CONGUI, CODEST, NOMEST, FECREGEST, INDVISCLI, CODCIU)
-VALUES ('1101', '900002', 0, 'REGISTRADA', '2024-10-01 09:05:00.000', 1, 'BOG');
-
--- == J3 ==
--- Destinatarios de los clientes (busqueda en linea de RegistroPedidoWS, CLI_INSERTARDESTINATARIO).
-CREATE TABLE CLI_DESTINATARIO (
-    CODDES INTEGER PRIMARY KEY AUTOINCREMENT,
-    CODCLI INT NOT NULL DEFAULT 0,
-    ID_IDENTIFICACION INT NOT NULL DEFAULT 0,
-    APEDES VARCHAR(50),
-    NOMDES VARCHAR(50),
-    CODPAI VARCHAR(3),
-    CODCIU VARCHAR(5),
-    CODDEP INT,
-    ABRDEPDES VARCHAR(5),
-    ZIPCODDES VARCHAR(10),
-    DIRDES VARCHAR(100),
-    TELDES VARCHAR(50),
-    IDEDES VARCHAR(20),
-    FECCREDES DATETIME,
-    FECMODDES DATETIME,
-    MAILDES VARCHAR(50),
-    INDACTDES BIT NOT NULL DEFAULT 1,
-    TEDDES2 VARCHAR(50),
-    DETALLE VARCHAR(50),
-    LATITUD FLOAT,
-    LONGITUD FLOAT,
-    NOMBRE_COMPANIADES VARCHAR(50),
-    BARRIODES VARCHAR(100),
-    SECTORDES VARCHAR(10),
-    ZONADES VARCHAR(30),
-    REGIONDES VARCHAR(10),
-    SECCIONDES VARCHAR(20),
-    CAMPANA VARCHAR(100),
-    RECOLECCION VARCHAR(30),
-    ID_SEDE INT NOT NULL DEFAULT 0
-);
-
--- == J2 ==
--- Membresia de ASP.NET que usa el SqlMembershipProvider de Mono (proveedor "Seguridad", aplicacion "Seguridad"):
--- aspnet_CheckSchemaVersion, aspnet_Membership_GetUserByName, aspnet_Membership_GetPasswordWithFormat,
--- aspnet_Membership_UpdateUserInfo, aspnet_Membership_GetUserByEmail. Las tablas son las de aspnet_regsql, reducidas.
-CREATE TABLE aspnet_SchemaVersions (
-    Feature NVARCHAR(128) NOT NULL,
-    CompatibleSchemaVersion NVARCHAR(128) NOT NULL,
-    IsCurrentVersion BIT NOT NULL,
-    PRIMARY KEY (Feature, CompatibleSchemaVersion)
-);
-INSERT INTO aspnet_SchemaVersions VALUES ('common', '1', 1);
-INSERT INTO aspnet_SchemaVersions VALUES ('membership', '1', 1);
-
-CREATE TABLE aspnet_Applications (
-    ApplicationId UNIQUEIDENTIFIER PRIMARY KEY,
-    ApplicationName NVARCHAR(256) NOT NULL,
-    LoweredApplicationName NVARCHAR(256) NOT NULL,
-    Description NVARCHAR(256)
-);
-INSERT INTO aspnet_Applications VALUES ('5e1a0c2d-7b1f-4c39-9a51-3f2b8d6e0a01', 'Seguridad', 'seguridad', NULL);
-
-CREATE TABLE aspnet_Users (
-    ApplicationId UNIQUEIDENTIFIER NOT NULL,
-    UserId UNIQUEIDENTIFIER PRIMARY KEY,
-    UserName NVARCHAR(256) NOT NULL,
-    LoweredUserName NVARCHAR(256) NOT NULL,
-    MobileAlias NVARCHAR(16),
-    IsAnonymous BIT NOT NULL DEFAULT 0,
-    LastActivityDate DATETIME NOT NULL
-);
-
--- Password: con passwordFormat Hashed (PasswordFormat 1) y hashAlgorithmType SHA1 es Base64(SHA1(sal + clave en UTF-16LE)).
-CREATE TABLE aspnet_Membership (
-    ApplicationId UNIQUEIDENTIFIER NOT NULL,
-    UserId UNIQUEIDENTIFIER PRIMARY KEY,
-    Password NVARCHAR(128) NOT NULL,
-    PasswordFormat INT NOT NULL DEFAULT 0,
-    PasswordSalt NVARCHAR(128) NOT NULL,
-    Email NVARCHAR(256),
-    LoweredEmail NVARCHAR(256),
-    PasswordQuestion NVARCHAR(256),
-    PasswordAnswer NVARCHAR(128),
-    IsApproved BIT NOT NULL,
-    IsLockedOut BIT NOT NULL,
-    CreateDate DATETIME NOT NULL,
-    LastLoginDate DATETIME NOT NULL,
-    LastPasswordChangedDate DATETIME NOT NULL,
-    LastLockoutDate DATETIME NOT NULL,
-    FailedPasswordAttemptCount INT NOT NULL DEFAULT 0,
-    FailedPasswordAttemptWindowStart DATETIME NOT NULL,
-    FailedPasswordAnswerAttemptCount INT NOT NULL DEFAULT 0,
-    FailedPasswordAnswerAttemptWindowStart DATETIME NOT NULL,
-    Comment TEXT
-);
-
--- Usuario corporativo: login "corporativo", clave "Corp2024*", correo "corporativo@andina.com.co"; usuario 2 de SEG_USUARIOS, del cliente 500.
-INSERT INTO aspnet_Users VALUES ('5e1a0c2d-7b1f-4c39-9a51-3f2b8d6e0a01', '8c3f6a52-2d4e-4b7a-8f19-6a0d5c7e1b02', 'corporativo', 'corporativo', NULL, 0, '2024-01-01 00:00:00.000');
-INSERT INTO aspnet_Membership (ApplicationId, UserId, Password, PasswordFormat, PasswordSalt, Email, LoweredEmail, IsApproved, IsLockedOut,
-    CreateDate, LastLoginDate, LastPasswordChangedDate, LastLockoutDate, FailedPasswordAttemptWindowStart, FailedPasswordAnswerAttemptWindowStart)
-VALUES ('5e1a0c2d-7b1f-4c39-9a51-3f2b8d6e0a01', '8c3f6a52-2d4e-4b7a-8f19-6a0d5c7e1b02', 'cuxte4jCHJToKVg6dZw7sOUEdFo=', 1, 'RXZ2aVpvU2VndXJpZGFkMQ==',
-    'corporativo@andina.com.co', 'corporativo@andina.com.co', 1, 0,
-    '2024-01-01 00:00:00.000', '2024-01-01 00:00:00.000', '2024-01-01 00:00:00.000', '1754-01-01 00:00:00.000', '1754-01-01 00:00:00.000', '1754-01-01 00:00:00.000');
-
-INSERT INTO SEG_USUARIOS (CODUSU, NOMUSU, APEUSU, CORELEUSU, LOGUSU, PASUSU, CODPAI, CODREG, CODOFI, FECULTENT, FECULTCLA, FECINGUSU,
-    CODCLI, FECINDEST, FECHHING, FECHHSAL, CODIDEN, TELUSU, TELMOVILUSU, FECNACIMIENTO, INDCLICOR, PORCENTAJECOMI)
-VALUES (2, 'USUARIO', 'CORPORATIVO ANDINA', 'corporativo@andina.com.co', 'corporativo', NULL, 'CO', 'CEN', '1101', '2024-01-01 00:00:00.000', '2024-01-01 00:00:00.000', '2024-01-01 00:00:00.000',
-    500, '2024-01-01 00:00:00.000', '2024-01-01 08:00:00.000', '2024-01-01 18:00:00.000', '1000000002', '6015550200', '3005550200', '1985-01-01 00:00:00.000', 1, '0');
-INSERT INTO SEG_GRUPOSUSUARIO VALUES (2, 1);
-
--- Codigos de seguridad corporativos (ENV_VALIDARCODIGOSEGURIDAD, ENV_UPDATEGUIACODIGO): cada codigo es de un cliente y un usuario
--- y sirve para una sola guia; al usarse se marca INDUTILIZADO con la fecha y la guia.
-CREATE TABLE ENV_CODIGOSEGURIDAD (
-    CODSEG INT PRIMARY KEY,
-    CODCLI INT NOT NULL,
-    CODUSU INT NOT NULL,
-    FECCREACION DATETIME NOT NULL,
-    INDUTILIZADO BIT NOT NULL DEFAULT 0,
-    FECUTILIZADO DATETIME,
-    CODOFI VARCHAR(6),
-    CONGUI VARCHAR(50)
-);
-INSERT INTO ENV_CODIGOSEGURIDAD (CODSEG, CODCLI, CODUSU, FECCREACION) VALUES (770001, 500, 2, '2024-09-01 00:00:00.000');
-INSERT INTO ENV_CODIGOSEGURIDAD (CODSEG, CODCLI, CODUSU, FECCREACION) VALUES (770002, 500, 2, '2024-09-01 00:00:00.000');
-INSERT INTO ENV_CODIGOSEGURIDAD (CODSEG, CODCLI, CODUSU, FECCREACION) VALUES (770003, 500, 2, '2024-09-01 00:00:00.000');
 
 -- == J1 ==
 -- Registro de envio (RegistrarEnvio.GenerarRegistroEnvio): productos, tipos de envio, rutas y sus parametros,
@@ -775,9 +615,168 @@ FROM GEN_ASIENTOSOFICINADOCUMENTO WHERE CODOFI = '1101';
 INSERT INTO GEN_PARAMETROSOFICINA SELECT '1150', CODPAIORI, CODPAIDES, CODREG, CODPRD, PRCCOMPES, PRCCOMDOM, PRCCOSTAQ, PRCCOSDOM
 FROM GEN_PARAMETROSOFICINA WHERE CODOFI = '1101';
 
--- == J2 (despues de J1: CLI_CLIENTES) ==
+-- == J2 ==
+-- Membresia de ASP.NET que usa el SqlMembershipProvider de Mono (proveedor "Seguridad", aplicacion "Seguridad"):
+-- aspnet_CheckSchemaVersion, aspnet_Membership_GetUserByName, aspnet_Membership_GetPasswordWithFormat,
+-- aspnet_Membership_UpdateUserInfo, aspnet_Membership_GetUserByEmail. Las tablas son las de aspnet_regsql, reducidas.
+CREATE TABLE aspnet_SchemaVersions (
+    Feature NVARCHAR(128) NOT NULL,
+    CompatibleSchemaVersion NVARCHAR(128) NOT NULL,
+    IsCurrentVersion BIT NOT NULL,
+    PRIMARY KEY (Feature, CompatibleSchemaVersion)
+);
+INSERT INTO aspnet_SchemaVersions VALUES ('common', '1', 1);
+INSERT INTO aspnet_SchemaVersions VALUES ('membership', '1', 1);
+
+CREATE TABLE aspnet_Applications (
+    ApplicationId UNIQUEIDENTIFIER PRIMARY KEY,
+    ApplicationName NVARCHAR(256) NOT NULL,
+    LoweredApplicationName NVARCHAR(256) NOT NULL,
+    Description NVARCHAR(256)
+);
+INSERT INTO aspnet_Applications VALUES ('5e1a0c2d-7b1f-4c39-9a51-3f2b8d6e0a01', 'Seguridad', 'seguridad', NULL);
+
+CREATE TABLE aspnet_Users (
+    ApplicationId UNIQUEIDENTIFIER NOT NULL,
+    UserId UNIQUEIDENTIFIER PRIMARY KEY,
+    UserName NVARCHAR(256) NOT NULL,
+    LoweredUserName NVARCHAR(256) NOT NULL,
+    MobileAlias NVARCHAR(16),
+    IsAnonymous BIT NOT NULL DEFAULT 0,
+    LastActivityDate DATETIME NOT NULL
+);
+
+-- Password: con passwordFormat Hashed (PasswordFormat 1) y hashAlgorithmType SHA1 es Base64(SHA1(sal + clave en UTF-16LE)).
+CREATE TABLE aspnet_Membership (
+    ApplicationId UNIQUEIDENTIFIER NOT NULL,
+    UserId UNIQUEIDENTIFIER PRIMARY KEY,
+    Password NVARCHAR(128) NOT NULL,
+    PasswordFormat INT NOT NULL DEFAULT 0,
+    PasswordSalt NVARCHAR(128) NOT NULL,
+    Email NVARCHAR(256),
+    LoweredEmail NVARCHAR(256),
+    PasswordQuestion NVARCHAR(256),
+    PasswordAnswer NVARCHAR(128),
+    IsApproved BIT NOT NULL,
+    IsLockedOut BIT NOT NULL,
+    CreateDate DATETIME NOT NULL,
+    LastLoginDate DATETIME NOT NULL,
+    LastPasswordChangedDate DATETIME NOT NULL,
+    LastLockoutDate DATETIME NOT NULL,
+    FailedPasswordAttemptCount INT NOT NULL DEFAULT 0,
+    FailedPasswordAttemptWindowStart DATETIME NOT NULL,
+    FailedPasswordAnswerAttemptCount INT NOT NULL DEFAULT 0,
+    FailedPasswordAnswerAttemptWindowStart DATETIME NOT NULL,
+    Comment TEXT
+);
+
+-- Usuario corporativo: login "corporativo", clave "Corp2024*", correo "corporativo@andina.com.co"; usuario 2 de SEG_USUARIOS, del cliente 500.
+INSERT INTO aspnet_Users VALUES ('5e1a0c2d-7b1f-4c39-9a51-3f2b8d6e0a01', '8c3f6a52-2d4e-4b7a-8f19-6a0d5c7e1b02', 'corporativo', 'corporativo', NULL, 0, '2024-01-01 00:00:00.000');
+INSERT INTO aspnet_Membership (ApplicationId, UserId, Password, PasswordFormat, PasswordSalt, Email, LoweredEmail, IsApproved, IsLockedOut,
+    CreateDate, LastLoginDate, LastPasswordChangedDate, LastLockoutDate, FailedPasswordAttemptWindowStart, FailedPasswordAnswerAttemptWindowStart)
+VALUES ('5e1a0c2d-7b1f-4c39-9a51-3f2b8d6e0a01', '8c3f6a52-2d4e-4b7a-8f19-6a0d5c7e1b02', 'cuxte4jCHJToKVg6dZw7sOUEdFo=', 1, 'RXZ2aVpvU2VndXJpZGFkMQ==',
+    'corporativo@andina.com.co', 'corporativo@andina.com.co', 1, 0,
+    '2024-01-01 00:00:00.000', '2024-01-01 00:00:00.000', '2024-01-01 00:00:00.000', '1754-01-01 00:00:00.000', '1754-01-01 00:00:00.000', '1754-01-01 00:00:00.000');
+
+INSERT INTO SEG_USUARIOS (CODUSU, NOMUSU, APEUSU, CORELEUSU, LOGUSU, PASUSU, CODPAI, CODREG, CODOFI, FECULTENT, FECULTCLA, FECINGUSU,
+    CODCLI, FECINDEST, FECHHING, FECHHSAL, CODIDEN, TELUSU, TELMOVILUSU, FECNACIMIENTO, INDCLICOR, PORCENTAJECOMI)
+VALUES (2, 'USUARIO', 'CORPORATIVO ANDINA', 'corporativo@andina.com.co', 'corporativo', NULL, 'CO', 'CEN', '1101', '2024-01-01 00:00:00.000', '2024-01-01 00:00:00.000', '2024-01-01 00:00:00.000',
+    500, '2024-01-01 00:00:00.000', '2024-01-01 08:00:00.000', '2024-01-01 18:00:00.000', '1000000002', '6015550200', '3005550200', '1985-01-01 00:00:00.000', 1, '0');
+INSERT INTO SEG_GRUPOSUSUARIO VALUES (2, 1);
+
+-- Codigos de seguridad corporativos (ENV_VALIDARCODIGOSEGURIDAD, ENV_UPDATEGUIACODIGO): cada codigo es de un cliente y un usuario
+-- y sirve para una sola guia; al usarse se marca INDUTILIZADO con la fecha y la guia.
+CREATE TABLE ENV_CODIGOSEGURIDAD (
+    CODSEG INT PRIMARY KEY,
+    CODCLI INT NOT NULL,
+    CODUSU INT NOT NULL,
+    FECCREACION DATETIME NOT NULL,
+    INDUTILIZADO BIT NOT NULL DEFAULT 0,
+    FECUTILIZADO DATETIME,
+    CODOFI VARCHAR(6),
+    CONGUI VARCHAR(50)
+);
+INSERT INTO ENV_CODIGOSEGURIDAD (CODSEG, CODCLI, CODUSU, FECCREACION) VALUES (770001, 500, 2, '2024-09-01 00:00:00.000');
+INSERT INTO ENV_CODIGOSEGURIDAD (CODSEG, CODCLI, CODUSU, FECCREACION) VALUES (770002, 500, 2, '2024-09-01 00:00:00.000');
+INSERT INTO ENV_CODIGOSEGURIDAD (CODSEG, CODCLI, CODUSU, FECCREACION) VALUES (770003, 500, 2, '2024-09-01 00:00:00.000');
+
 -- Cliente corporativo 500 (remitente de los envios corporativos; el usuario corporativo 2 es de este cliente).
 INSERT INTO CLI_CLIENTES (CODCLI, APECLI, NOMCLI, TELCLI, CODPAI, CODCIU, CODDEP, ABRDEP, ZIPCODCLI, DIRCLI, CORELECLI, INDCLICOR,
     FECCRECLI, FECMODCLI, NOMBRE_COMPANIA, IDECLI)
 VALUES (500, 'ANDINA', 'COMERCIAL', '6015550500', 'CO', 'BOG', 11, 'DC', '110911', 'AVENIDA 68 # 13-50', 'envios@andina.com.co', 1,
     '2024-01-01 00:00:00.000', '2024-01-01 00:00:00.000', 'COMERCIAL ANDINA S.A.S.', '900500500');
+
+-- == J3 ==
+-- Destinatarios de los clientes (busqueda en linea de RegistroPedidoWS, CLI_INSERTARDESTINATARIO).
+CREATE TABLE CLI_DESTINATARIO (
+    CODDES INTEGER PRIMARY KEY AUTOINCREMENT,
+    CODCLI INT NOT NULL DEFAULT 0,
+    ID_IDENTIFICACION INT NOT NULL DEFAULT 0,
+    APEDES VARCHAR(50),
+    NOMDES VARCHAR(50),
+    CODPAI VARCHAR(3),
+    CODCIU VARCHAR(5),
+    CODDEP INT,
+    ABRDEPDES VARCHAR(5),
+    ZIPCODDES VARCHAR(10),
+    DIRDES VARCHAR(100),
+    TELDES VARCHAR(50),
+    IDEDES VARCHAR(20),
+    FECCREDES DATETIME,
+    FECMODDES DATETIME,
+    MAILDES VARCHAR(50),
+    INDACTDES BIT NOT NULL DEFAULT 1,
+    TEDDES2 VARCHAR(50),
+    DETALLE VARCHAR(50),
+    LATITUD FLOAT,
+    LONGITUD FLOAT,
+    NOMBRE_COMPANIADES VARCHAR(50),
+    BARRIODES VARCHAR(100),
+    SECTORDES VARCHAR(10),
+    ZONADES VARCHAR(30),
+    REGIONDES VARCHAR(10),
+    SECCIONDES VARCHAR(20),
+    CAMPANA VARCHAR(100),
+    RECOLECCION VARCHAR(30),
+    ID_SEDE INT NOT NULL DEFAULT 0
+);
+
+-- == J4 ==
+-- Cambio de estado de guias (UpdateEstadoGuia.ActualizarEstadoGuia): estados de reparto, sus codigos de proceso
+-- de TCC/LANTALIA (ENV_GETESTADOTCC), las observaciones de cada estado con su novedad LANTALIA
+-- (ENV_GETOBSERVACIONESESTADOSLANTALIA) y dos guias que solo tocan las pruebas de J4.
+INSERT INTO ENV_ESTADOS VALUES (500, 'EN DISTRIBUCION', 'Guia en reparto en la ciudad destino', 400, 0, 1);
+INSERT INTO ENV_ESTADOS VALUES (600, 'ENTREGADA AL DESTINATARIO', 'Guia entregada al destinatario', 500, 0, 1);
+INSERT INTO ENV_ESTADOS VALUES (700, 'RECHAZADA POR DESTINATARIO', 'El destinatario no recibio la guia', 500, 0, 1);
+
+CREATE TABLE ENV_ESTADOSTCC (
+    IDPROCESO INT PRIMARY KEY,
+    CODEST INT NOT NULL
+);
+INSERT INTO ENV_ESTADOSTCC VALUES (5, 500);
+INSERT INTO ENV_ESTADOSTCC VALUES (6, 600);
+INSERT INTO ENV_ESTADOSTCC VALUES (7, 700);
+
+CREATE TABLE ENV_OBSERVACIONESESTADOS (
+    CODOBS INT PRIMARY KEY,
+    CODEST INT NOT NULL,
+    NOMOBS VARCHAR(100) NOT NULL,
+    IDNOVEDADTCC INT,
+    IDNOVEDADLANTALIA INT
+);
+INSERT INTO ENV_OBSERVACIONESESTADOS VALUES (61, 600, 'RECIBIDA EN PORTERIA', 1, 11);
+INSERT INTO ENV_OBSERVACIONESESTADOS VALUES (71, 700, 'DIRECCION ERRADA', 2, 12);
+
+-- Guias 1101-900001 y 1101-900002, registradas (estado 0) en Bogota con destino Medellin.
+INSERT INTO ENV_GUIA (CODOFI, CONGUI, CODEST, NOMEST, CODPAI, CODDEP, CODUSUCREA, CODCIU, CODREG, FECREGGUI, APECLI, NOMCLI,
+    CODPAICLI, CODCIUCLI, APEDES, NOMDES, CODPAIDES, CODCIUDES, CODDEPDES, DIRDES, TELDES, PESPAQ, CODPRD, CODTIPENV, VALPAG, CODUSU)
+VALUES ('1101', '900001', 0, 'REGISTRADA', 'CO', 11, 1, 'BOG', 'CEN', '2024-10-01 09:00:00.000', 'GOMEZ', 'ANA',
+    'CO', 'BOG', 'RUIZ', 'PEDRO', 'CO', 'MED', 5, 'CALLE 10 # 43-20', '3009876543', 2, 1, 1, 15000, 1);
+INSERT INTO ENV_GUIA (CODOFI, CONGUI, CODEST, NOMEST, CODPAI, CODDEP, CODUSUCREA, CODCIU, CODREG, FECREGGUI, APECLI, NOMCLI,
+    CODPAICLI, CODCIUCLI, APEDES, NOMDES, CODPAIDES, CODCIUDES, CODDEPDES, DIRDES, TELDES, PESPAQ, CODPRD, CODTIPENV, VALPAG, CODUSU)
+VALUES ('1101', '900002', 0, 'REGISTRADA', 'CO', 11, 1, 'BOG', 'CEN', '2024-10-01 09:05:00.000', 'GOMEZ', 'ANA',
+    'CO', 'BOG', 'RUIZ', 'PEDRO', 'CO', 'MED', 5, 'CALLE 10 # 43-20', '3009876543', 2, 1, 1, 15000, 1);
+INSERT INTO ENV_HISTORICOESTADOS (CODOFI, CONGUI, CODEST, NOMEST, FECREGEST, INDVISCLI, CODCIU)
+VALUES ('1101', '900001', 0, 'REGISTRADA', '2024-10-01 09:00:00.000', 1, 'BOG');
+INSERT INTO ENV_HISTORICOESTADOS (CODOFI, CONGUI, CODEST, NOMEST, FECREGEST, INDVISCLI, CODCIU)
+VALUES ('1101', '900002', 0, 'REGISTRADA', '2024-10-01 09:05:00.000', 1, 'BOG');

@@ -1,6 +1,6 @@
--- Stand-in for SQL Server and the company's database: GEN_GETTASACAMBIO_VALOR(@PAIS char(2), @FECHA datetime).
--- The rate in force for the country on that date: the latest one dated on or before @FECHA, as one row
--- CODPAI, FECHA, VALOR (TasasCambio reads column index 2); no row when there is none.
+-- Sustituto de SQL Server: GEN_GETTASACAMBIO_VALOR(@PAIS char(2), @FECHA datetime).
+-- La tasa vigente del pais en esa fecha: la ultima con fecha igual o anterior a @FECHA, como una fila
+-- CODPAI, FECHA, VALOR (TasasCambio lee la columna 2); ninguna fila si no hay.
 SELECT CODPAI, FECHA, VALOR
   FROM GEN_TASASCAMBIO
  WHERE TRIM(CODPAI) = TRIM(@PAIS)

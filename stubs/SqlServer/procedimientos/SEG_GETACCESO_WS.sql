@@ -1,5 +1,5 @@
--- Stand-in for SQL Server and the company's database: SEG_GETACCESO_WS(@USUARIO, @PSW).
--- One row, one integer column: 1 when the pair is a web-service user, else 0
--- (WSSecurity.ConsultarUsuarioWS checks ExecuteScalar().ToString() == "1").
+-- Sustituto de SQL Server: SEG_GETACCESO_WS(@USUARIO, @PSW).
+-- Una fila con una columna entera: 1 si el par es un usuario de los servicios web, si no 0
+-- (WSSecurity.ConsultarUsuarioWS compara ExecuteScalar().ToString() con "1").
 SELECT CASE WHEN EXISTS (SELECT 1 FROM SEG_USUARIOS_WS WHERE USUARIO = @USUARIO AND PSW = @PSW)
             THEN 1 ELSE 0 END AS ACCESO;
