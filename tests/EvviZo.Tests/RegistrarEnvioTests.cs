@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.Data;
-using System.Data.SqlClient;
 using BraneTro.Clases.WS;
 using EvviZo.Servicios.Envios;
 using Xunit;
@@ -58,18 +56,6 @@ namespace EvviZo.Tests
             return ds_p.Tables[0].Select("TIPORESULTADO = 'Mensajes'")[0]["VALORRESULTADO"].ToString();
         }
 
-        private static object Consultar(string strSql_p, string strOficina_p, string strGuia_p)
-        {
-            using (SqlConnection cnx = new SqlConnection(ConfigurationManager.AppSettings["connectionStringBD"]))
-            {
-                SqlCommand cmd = new SqlCommand(strSql_p, cnx);
-                cmd.Parameters.AddWithValue("@CODOFI", strOficina_p);
-                cmd.Parameters.AddWithValue("@CONGUI", strGuia_p);
-                cnx.Open();
-                return cmd.ExecuteScalar();
-            }
-        }
-
         [Fact]
         public void GenerarRegistroEnvio_GuardaLaGuiaConElPrecioDeLasFormulasYElConsecutivoSiguiente()
         {
@@ -84,12 +70,12 @@ namespace EvviZo.Tests
             // Flete 3 kg = 12000, manejo 1 % de 100000 = 1000, seguro 2 % de 50000 = 1000, recargo regional 10 % del flete = 1200:
             // 750 = 15200; IVA 19 % = 2888; 900 = 18088 (TaxesOrigen).
             Assert.Equal("15200", Valor(ds, "750"));
-            Assert.Equal(18088.0, Consultar("SELECT VALPAG FROM ENV_GUIA WHERE CODOFI = @CODOFI AND CONGUI = @CONGUI", "1150", strGuia));
-            Assert.Equal("MED", Consultar("SELECT CODCIUDES FROM ENV_GUIA WHERE CODOFI = @CODOFI AND CONGUI = @CONGUI", "1150", strGuia));
+            Assert.Equal(18088.0, BaseDatos.Valor("SELECT VALPAG FROM ENV_GUIA WHERE CODOFI = '1150' AND CONGUI = @CONGUI", "@CONGUI", strGuia));
+            Assert.Equal("MED", BaseDatos.Valor("SELECT CODCIUDES FROM ENV_GUIA WHERE CODOFI = '1150' AND CONGUI = @CONGUI", "@CONGUI", strGuia));
 
             // La fecha de registro queda en la guia: la respuesta y el movimiento de puntos la llevan.
             Assert.Equal(DateTime.Today, DateTime.Parse(Valor(ds, "FECREGGUI")).Date);
-            Assert.Equal(15200000L, Convert.ToInt64(Consultar("SELECT MOVI_PUNTOS FROM GEN_MOVIMIENTOS_PUNTOS WHERE CODOFI = @CODOFI AND CONGUI = @CONGUI", "1150", strGuia)));
+            Assert.Equal(15200000L, Convert.ToInt64(BaseDatos.Valor("SELECT MOVI_PUNTOS FROM GEN_MOVIMIENTOS_PUNTOS WHERE CODOFI = '1150' AND CONGUI = @CONGUI", "@CONGUI", strGuia)));
         }
 
         [Fact]

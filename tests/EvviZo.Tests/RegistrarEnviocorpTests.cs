@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using BraneTro.Clases.WS;
 using EvviZo.Servicios.Envios;
@@ -90,14 +89,7 @@ namespace EvviZo.Tests
 
         private static DataTable CodigoSeguridad(int intCodigo_p)
         {
-            using (SqlConnection cnn = new SqlConnection(ConfigurationManager.AppSettings["connectionStringBD"]))
-            {
-                SqlCommand cmd = new SqlCommand("SELECT INDUTILIZADO, CODOFI, CONGUI FROM ENV_CODIGOSEGURIDAD WHERE CODSEG = @CODSEG", cnn);
-                cmd.Parameters.AddWithValue("@CODSEG", intCodigo_p);
-                DataTable dt = new DataTable();
-                new SqlDataAdapter(cmd).Fill(dt);
-                return dt;
-            }
+            return BaseDatos.Consultar("SELECT INDUTILIZADO, CODOFI, CONGUI FROM ENV_CODIGOSEGURIDAD WHERE CODSEG = @CODSEG", "@CODSEG", intCodigo_p);
         }
 
         [Fact]

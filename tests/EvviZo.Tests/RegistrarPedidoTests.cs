@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.Data;
-using System.Data.SqlClient;
 using BraneTro.Clases.WS;
 using EvviZo.Servicios.Envios;
 using Xunit;
@@ -75,18 +73,6 @@ namespace EvviZo.Tests
             return strFilas;
         }
 
-        private static DataTable Consultar(string strSql_p, string strParametro_p, object objValor_p)
-        {
-            using (SqlConnection cnn = new SqlConnection(ConfigurationManager.AppSettings["connectionStringBD"]))
-            {
-                SqlCommand cmd = new SqlCommand(strSql_p, cnn);
-                cmd.Parameters.AddWithValue(strParametro_p, objValor_p);
-                DataTable dt = new DataTable();
-                new SqlDataAdapter(cmd).Fill(dt);
-                return dt;
-            }
-        }
-
         [Fact]
         public void GenerarRegistroPedido_GuardaLaGuiaConElPedidoYElDestinatarioNuevo()
         {
@@ -98,13 +84,13 @@ namespace EvviZo.Tests
             Assert.False(string.IsNullOrEmpty(strConGui));
             Assert.NotEqual(DateTime.MinValue.ToString(), Valor(ds, "FECREGGUI"));
 
-            DataTable dtGuia = Consultar("SELECT CODOFI, CONGUI, CODCIUDES, IDEDES, CODDES FROM ENV_GUIA WHERE PEDIDO1 = @PEDIDO1", "@PEDIDO1", "J3-PED-0001");
+            DataTable dtGuia = BaseDatos.Consultar("SELECT CODOFI, CONGUI, CODCIUDES, IDEDES, CODDES FROM ENV_GUIA WHERE PEDIDO1 = @PEDIDO1", "@PEDIDO1", "J3-PED-0001");
             Assert.Equal(1, dtGuia.Rows.Count);
             Assert.Equal("1101", dtGuia.Rows[0]["CODOFI"].ToString());
             Assert.Equal(strConGui, dtGuia.Rows[0]["CONGUI"].ToString());
             Assert.Equal("MED", dtGuia.Rows[0]["CODCIUDES"].ToString());
 
-            DataTable dtDestinatario = Consultar("SELECT CODDES, NOMDES, APEDES, CODCIU FROM CLI_DESTINATARIO WHERE IDEDES = @IDEDES", "@IDEDES", "J3-71000001");
+            DataTable dtDestinatario = BaseDatos.Consultar("SELECT CODDES, NOMDES, APEDES, CODCIU FROM CLI_DESTINATARIO WHERE IDEDES = @IDEDES", "@IDEDES", "J3-71000001");
             Assert.Equal(1, dtDestinatario.Rows.Count);
             Assert.Equal("LUIS", dtDestinatario.Rows[0]["NOMDES"].ToString());
             Assert.Equal("MED", dtDestinatario.Rows[0]["CODCIU"].ToString());
@@ -120,8 +106,8 @@ namespace EvviZo.Tests
             ds = Servicio("evvizo2024").GenerarRegistroPedido(Pedido("J3-PED-0002", "J3-71000002"));
             Assert.Contains("GUIA MANUAL NO DISPONIBLE", Valor(ds, ".0003"));
 
-            Assert.Equal(1, Consultar("SELECT CONGUI FROM ENV_GUIA WHERE PEDIDO1 = @PEDIDO1", "@PEDIDO1", "J3-PED-0002").Rows.Count);
-            Assert.Equal(1, Consultar("SELECT CODDES FROM CLI_DESTINATARIO WHERE IDEDES = @IDEDES", "@IDEDES", "J3-71000002").Rows.Count);
+            Assert.Equal(1, BaseDatos.Consultar("SELECT CONGUI FROM ENV_GUIA WHERE PEDIDO1 = @PEDIDO1", "@PEDIDO1", "J3-PED-0002").Rows.Count);
+            Assert.Equal(1, BaseDatos.Consultar("SELECT CODDES FROM CLI_DESTINATARIO WHERE IDEDES = @IDEDES", "@IDEDES", "J3-71000002").Rows.Count);
         }
 
         [Fact]

@@ -1,6 +1,4 @@
 using System;
-using System.Configuration;
-using System.Data.SqlClient;
 using EvviZo.Servicios.Envios;
 using Xunit;
 
@@ -14,17 +12,6 @@ namespace EvviZo.Tests
             return new UpdateEstadoGuia { sHeader = new AuthHeader { Username = "evvizo", Password = strClave_p } };
         }
 
-        private static object Leer(string strSql_p, string strConsecutivo_p)
-        {
-            using (SqlConnection objConexion_l = new SqlConnection(ConfigurationManager.AppSettings["connectionStringBD"]))
-            {
-                SqlCommand objComando_l = new SqlCommand(strSql_p, objConexion_l);
-                objComando_l.Parameters.AddWithValue("@CONGUI", strConsecutivo_p);
-                objConexion_l.Open();
-                return objComando_l.ExecuteScalar();
-            }
-        }
-
         [Fact]
         public void ActualizarEstadoGuia_GuardaEstadoFechaCiudadYObservacion()
         {
@@ -32,10 +19,10 @@ namespace EvviZo.Tests
             // proceso LANTALIA 6 = estado 600; novedad 11 = observacion 61; DANE 76001 = Cali
             Assert.Equal("true", Servicio("evvizo2024").ActualizarEstadoGuia("1101900001", fecEntrega_l, 6, 11, "Recibio el portero", "76001"));
 
-            Assert.Equal(600, Convert.ToInt32(Leer("SELECT CODEST FROM ENV_GUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "900001")));
-            Assert.Equal(fecEntrega_l, Convert.ToDateTime(Leer("SELECT FECREGEST FROM ENV_HISTORICOESTADOS WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 600", "900001")));
-            Assert.Equal("CAL", Leer("SELECT CODCIU FROM ENV_HISTORICOESTADOS WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 600", "900001"));
-            Assert.Equal("Recibio el portero", Leer("SELECT OBS FROM ENV_OBSERVACIONESGUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 61", "900001"));
+            Assert.Equal(600, Convert.ToInt32(BaseDatos.Valor("SELECT CODEST FROM ENV_GUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "@CONGUI", "900001")));
+            Assert.Equal(fecEntrega_l, Convert.ToDateTime(BaseDatos.Valor("SELECT FECREGEST FROM ENV_HISTORICOESTADOS WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 600", "@CONGUI", "900001")));
+            Assert.Equal("CAL", BaseDatos.Valor("SELECT CODCIU FROM ENV_HISTORICOESTADOS WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 600", "@CONGUI", "900001"));
+            Assert.Equal("Recibio el portero", BaseDatos.Valor("SELECT OBS FROM ENV_OBSERVACIONESGUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 61", "@CONGUI", "900001"));
         }
 
         [Fact]
@@ -44,9 +31,9 @@ namespace EvviZo.Tests
             DateTime fecReparto_l = new DateTime(2024, 10, 2, 8, 0, 0);
             Assert.Equal("true", Servicio("evvizo2024").ActualizarEstadoGuia("1101900002", fecReparto_l, 5, 0, "", "99999"));
 
-            Assert.Equal(500, Convert.ToInt32(Leer("SELECT CODEST FROM ENV_GUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "900002")));
-            Assert.Equal("MED", Leer("SELECT CODCIU FROM ENV_HISTORICOESTADOS WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 500", "900002"));
-            Assert.Equal(0, Convert.ToInt32(Leer("SELECT COUNT(*) FROM ENV_OBSERVACIONESGUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "900002")));
+            Assert.Equal(500, Convert.ToInt32(BaseDatos.Valor("SELECT CODEST FROM ENV_GUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "@CONGUI", "900002")));
+            Assert.Equal("MED", BaseDatos.Valor("SELECT CODCIU FROM ENV_HISTORICOESTADOS WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 500", "@CONGUI", "900002"));
+            Assert.Equal(0, Convert.ToInt32(BaseDatos.Valor("SELECT COUNT(*) FROM ENV_OBSERVACIONESGUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "@CONGUI", "900002")));
         }
 
         [Fact]
