@@ -42,11 +42,11 @@ namespace BRIDEVEL.Clases.Envios
         {
             get
             {
-                return intConsecutivo;
+                return intConsecutivoMaestro;
             }
             set
             {
-                intConsecutivo = value;
+                intConsecutivoMaestro = value;
             }
         }
         public double ValorUnitario
