@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Web;
 using BRIDEVEL.Componentes.Log;
 using BRIDEVEL.Componentes.BD;
@@ -573,7 +574,7 @@ namespace BRIDEVEL.Clases.Envios
             {
                 //Regionales
                 strSQL = "SELECT DISTINCT GEN_REGIONALES.CODPAI, GEN_REGIONALES.CODREG, GEN_REGIONALES.NOMREG";
-                strSQL = strSQL + " FROM dbo.ENV_GETVENTASDIARIASCONSOLIDADAS('" + fecFechaInicial_p.ToString() + "', '" + fecFechaFinal_p.ToString() + "', @CODPAI) CONSOLIDADO INNER JOIN GEN_REGIONALES ON CONSOLIDADO.CODPAI = GEN_REGIONALES.CODPAI AND CONSOLIDADO.CODREG = GEN_REGIONALES.CODREG";
+                strSQL = strSQL + " FROM dbo.ENV_GETVENTASDIARIASCONSOLIDADAS('" + fecFechaInicial_p.ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture) + "', '" + fecFechaFinal_p.ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture) + "', @CODPAI) CONSOLIDADO INNER JOIN GEN_REGIONALES ON CONSOLIDADO.CODPAI = GEN_REGIONALES.CODPAI AND CONSOLIDADO.CODREG = GEN_REGIONALES.CODREG";
 
                 if (strRegional_p != "")
                 {
@@ -590,7 +591,7 @@ namespace BRIDEVEL.Clases.Envios
 
                 //Oficinas
                 strSQL = "SELECT DISTINCT CONSOLIDADO.CODPAI, CONSOLIDADO.CODREG, CONSOLIDADO.CODOFI, GEN_OFICINAS.NOMOFI";
-                strSQL = strSQL + " FROM dbo.ENV_GETVENTASDIARIASCONSOLIDADAS('" + fecFechaInicial_p.ToString() + "', '" + fecFechaFinal_p.ToString() + "', @CODPAI) CONSOLIDADO INNER JOIN GEN_OFICINAS ON CONSOLIDADO.CODOFI = GEN_OFICINAS.CODOFI";
+                strSQL = strSQL + " FROM dbo.ENV_GETVENTASDIARIASCONSOLIDADAS('" + fecFechaInicial_p.ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture) + "', '" + fecFechaFinal_p.ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture) + "', @CODPAI) CONSOLIDADO INNER JOIN GEN_OFICINAS ON CONSOLIDADO.CODOFI = GEN_OFICINAS.CODOFI";
                 if (strRegional_p != "")
                 {
                     strSQL = strSQL + " WHERE CONSOLIDADO.CODREG = @CODREG";
@@ -615,8 +616,8 @@ namespace BRIDEVEL.Clases.Envios
             else
             {
                 strSQL = "SELECT CALENDARIO.*, CONSOLIDADO.*";
-                strSQL = strSQL + " FROM dbo.GEN_GETDIASRANGOFECHAS('" + fecFechaInicial_p.ToString() + "', '" + fecFechaFinal_p.ToString() + "') CALENDARIO";
-                strSQL = strSQL + " LEFT JOIN dbo.ENV_GETVENTASDIARIASCONSOLIDADAS('" + fecFechaInicial_p.ToString() + "', '" + fecFechaFinal_p.ToString() + "', @CODPAI) CONSOLIDADO";
+                strSQL = strSQL + " FROM dbo.GEN_GETDIASRANGOFECHAS('" + fecFechaInicial_p.ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture) + "', '" + fecFechaFinal_p.ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture) + "') CALENDARIO";
+                strSQL = strSQL + " LEFT JOIN dbo.ENV_GETVENTASDIARIASCONSOLIDADAS('" + fecFechaInicial_p.ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture) + "', '" + fecFechaFinal_p.ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture) + "', @CODPAI) CONSOLIDADO";
                 strSQL = strSQL + " ON CALENDARIO.FECHA = CONSOLIDADO.FECREGGUI";
                 if (strRegional_p != "")
                 {
