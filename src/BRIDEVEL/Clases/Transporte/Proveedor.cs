@@ -136,7 +136,8 @@ namespace BRIDEVEL.Clases.Transporte
             }
             catch (Exception ex)
             {
-                pTrans.Rollback();
+                if (pTrans != null)
+                    pTrans.Rollback();
                 pConn.Close();
 
                 if (ex.Message.Contains("UNIQUE KEY"))
@@ -190,7 +191,8 @@ namespace BRIDEVEL.Clases.Transporte
             }
             catch (Exception ex)
             {
-                pTrans.Rollback();
+                if (pTrans != null)
+                    pTrans.Rollback();
                 pConn.Close();
 
                 if (ex.Message.Contains("UNIQUE KEY"))
