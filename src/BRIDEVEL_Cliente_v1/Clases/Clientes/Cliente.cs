@@ -437,7 +437,7 @@ namespace BRIDEVEL.Clases.Clientes
             parCODPAI.Direction = ParameterDirection.Output;
             objComando.Parameters.Add(parCODPAI);
 
-            SqlParameter parCODCIU = new SqlParameter("@CODCIU", SqlDbType.VarChar, 3);
+            SqlParameter parCODCIU = new SqlParameter("@CODCIU", SqlDbType.VarChar, 5);
             parCODCIU.Direction = ParameterDirection.Output;
             objComando.Parameters.Add(parCODCIU);
 
@@ -746,6 +746,18 @@ namespace BRIDEVEL.Clases.Clientes
                 {
                     blnIndicadorCorreo = System.Convert.ToBoolean(parINDCORREO.Value.ToString());
                 }
+                if (parVALADUANAL.Value != System.DBNull.Value)
+                { dblValorAduanal = System.Convert.ToDouble(parVALADUANAL.Value.ToString()); } // VALOR ADUANAL
+                if (parVALMINIMA.Value != System.DBNull.Value)
+                { dblValorMinima = System.Convert.ToDouble(parVALMINIMA.Value.ToString()); } // VALOR MINIMA
+                if (parID_CAMPANNA.Value != System.DBNull.Value)
+                { intCampanna = System.Convert.ToInt32(parID_CAMPANNA.Value.ToString()); } // CAMPANNA
+                if (parID_MTARIFA.Value != System.DBNull.Value)
+                { intMTarifa = System.Convert.ToInt32(parID_MTARIFA.Value.ToString()); } // MAESTRO TARIFA
+                if (parID_TIPOCLIENTE.Value != System.DBNull.Value)
+                { intTipoCliente = System.Convert.ToInt32(parID_TIPOCLIENTE.Value.ToString()); } // TIPO
+                if (parID_REGIMENCLIENTE.Value != System.DBNull.Value)
+                { intRegimenCliente = System.Convert.ToInt32(parID_REGIMENCLIENTE.Value.ToString()); } // REGIMEN
             }
             catch (Exception ex)
             {
@@ -1359,7 +1371,8 @@ namespace BRIDEVEL.Clases.Clientes
                     intCodigo_l = (int)parCODCLI.Value;
                 }
 
-                intTipoIdentificacion = System.Convert.ToInt32(parTIPOIDENTIFICACION.Value.ToString());
+                if (parTIPOIDENTIFICACION.Value != System.DBNull.Value)
+                { intTipoIdentificacion = System.Convert.ToInt32(parTIPOIDENTIFICACION.Value.ToString()); }
 
                 if (parDIROFICLI.Value != System.DBNull.Value)
                 { strDireccionOficina = parDIROFICLI.Value.ToString(); }
@@ -2277,27 +2290,27 @@ namespace BRIDEVEL.Clases.Clientes
             parintCliext.Direction = ParameterDirection.Output;
             objComando.Parameters.Add(parintCliext);
 
-            SqlParameter parACTIVIDADCOMERCIAL = new SqlParameter("@ACTIVIDADCOMERCIAL", SqlDbType.VarChar, 20);
+            SqlParameter parACTIVIDADCOMERCIAL = new SqlParameter("@ACTIVIDADCOMERCIAL", SqlDbType.VarChar, 100);
             parACTIVIDADCOMERCIAL.Value = strACTIVIDADCOMERCIAL;
             objComando.Parameters.Add(parACTIVIDADCOMERCIAL);
 
-            SqlParameter parREPRESENTANTELEGAL = new SqlParameter("@REPRESENTANTELEGAL", SqlDbType.VarChar, 20);
+            SqlParameter parREPRESENTANTELEGAL = new SqlParameter("@REPRESENTANTELEGAL", SqlDbType.VarChar, 100);
             parREPRESENTANTELEGAL.Value = strREPRESENTANTELEGAL;
             objComando.Parameters.Add(parREPRESENTANTELEGAL);
 
-            SqlParameter parGERENTE = new SqlParameter("@GERENTE", SqlDbType.VarChar, 20);
+            SqlParameter parGERENTE = new SqlParameter("@GERENTE", SqlDbType.VarChar, 100);
             parGERENTE.Value = strGERENTE;
             objComando.Parameters.Add(parGERENTE);
 
-            SqlParameter parCONTACTO = new SqlParameter("@CONTACTO", SqlDbType.VarChar, 20);
+            SqlParameter parCONTACTO = new SqlParameter("@CONTACTO", SqlDbType.VarChar, 100);
             parCONTACTO.Value = strCONTACTO;
             objComando.Parameters.Add(parCONTACTO);
 
-            SqlParameter parCARGO = new SqlParameter("@CARGO", SqlDbType.VarChar, 20);
+            SqlParameter parCARGO = new SqlParameter("@CARGO", SqlDbType.VarChar, 100);
             parCARGO.Value = strCARGO;
             objComando.Parameters.Add(parCARGO);
 
-            SqlParameter parFAX = new SqlParameter("@FAX", SqlDbType.VarChar, 20);
+            SqlParameter parFAX = new SqlParameter("@FAX", SqlDbType.VarChar, 50);
             parFAX.Value = strFAX;
             objComando.Parameters.Add(parFAX);
 
@@ -2992,6 +3005,7 @@ namespace BRIDEVEL.Clases.Clientes
                 objComando.ExecuteNonQuery();
 
                 pSqlTransaction.Commit();
+                objConexion.Close();
 
             }
             catch (Exception ex)
