@@ -176,7 +176,7 @@ namespace BraneTro.Clases.Transporte
         public int Actualizar(int vIdContrato, SqlTransaction objTransaction = null)
         {
             BDAcceso objBD = new BDAcceso();
-            SqlConnection objConexion = objBD.GetConnectionPVentas();
+            SqlConnection objConexion = objTransaction == null ? objBD.GetConnectionPVentas() : objTransaction.Connection;
             SqlCommand objSqlCommand = new SqlCommand("set_Actualizar_TRP_CONTRATOSOCASIONALES", objConexion);
             SqlTransaction objSqlTransaction = null;
             try
@@ -204,14 +204,20 @@ namespace BraneTro.Clases.Transporte
                 if (strTelefonoReponsable != string.Empty)
                     objSqlCommand.Parameters.Add(BDAcceso.getSqlParameter("TELEFONORESP", SqlDbType.VarChar, 30, this.strTelefonoReponsable, false));
 
-                objConexion.Open();
-                objSqlTransaction = objConexion.BeginTransaction();
-                objSqlCommand.Transaction = objSqlTransaction;
+                if (objTransaction == null)
+                {
+                    objConexion.Open();
+                    objSqlTransaction = objConexion.BeginTransaction();
+                }
+                objSqlCommand.Transaction = objTransaction ?? objSqlTransaction;
 
                 int i = objSqlCommand.ExecuteNonQuery();
 
-                objSqlTransaction.Commit();
-                objConexion.Close();
+                if (objTransaction == null)
+                {
+                    objSqlTransaction.Commit();
+                    objConexion.Close();
+                }
 
                 return i;
             }
@@ -219,7 +225,8 @@ namespace BraneTro.Clases.Transporte
             {
                 if (objSqlTransaction != null)
                     objSqlTransaction.Rollback();
-                objConexion.Close();
+                if (objTransaction == null)
+                    objConexion.Close();
 
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
