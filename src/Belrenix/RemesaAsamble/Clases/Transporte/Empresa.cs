@@ -151,8 +151,11 @@ namespace BraneTro.Clases.Transporte
             parameter.Value = (object)dtFecha;
             objSqlCommand.Parameters.Add(parameter);
             //Conecto la base de datos
-            objConexion.Open();
-            objSqlCommand.ExecuteNonQuery();
+            using (objConexion)
+            {
+                objConexion.Open();
+                objSqlCommand.ExecuteNonQuery();
+            }
         }
 
         /// <summary>
@@ -170,16 +173,19 @@ namespace BraneTro.Clases.Transporte
                 parameter.Value = (object)strParametro;
                 objSqlCommand.Parameters.Add(parameter);
                 //Conecto la base de datos
-                objConexion.Open();
-                objSqlCommand.ExecuteNonQuery();
-                SqlDataAdapter objAdaptador = new SqlDataAdapter(objSqlCommand);
-                DataSet objDataSet = new DataSet();
-                objAdaptador.Fill(objDataSet, "get_TRP_EMPRESA_PARAMETRO");
-                if (objDataSet.Tables.Count > 0)
+                using (objConexion)
                 {
-                    if (objDataSet.Tables[0].Rows.Count == 1)
+                    objConexion.Open();
+                    objSqlCommand.ExecuteNonQuery();
+                    SqlDataAdapter objAdaptador = new SqlDataAdapter(objSqlCommand);
+                    DataSet objDataSet = new DataSet();
+                    objAdaptador.Fill(objDataSet, "get_TRP_EMPRESA_PARAMETRO");
+                    if (objDataSet.Tables.Count > 0)
                     {
-                        return objDataSet.Tables[0].Rows[0][strParametro].ToString();
+                        if (objDataSet.Tables[0].Rows.Count == 1)
+                        {
+                            return objDataSet.Tables[0].Rows[0][strParametro].ToString();
+                        }
                     }
                 }
 
