@@ -72,7 +72,7 @@ namespace BraneTro.Clases.Transporte
                 SqlConnection objConexion = objBD.GetConnectionPVentas();
                 SqlCommand objSqlCommand = new SqlCommand("get_TRP_ITINERARIO", objConexion);
                 objSqlCommand.CommandType = CommandType.StoredProcedure;
-                objSqlCommand.Parameters.Add(BDAcceso.getSqlParameter("ID_CONTRATO", SqlDbType.SmallInt, 0, IdContrato.ToString(), false));
+                objSqlCommand.Parameters.Add(BDAcceso.getSqlParameter("ID_CONTRATO", SqlDbType.Int, 0, IdContrato.ToString(), false));
                 SqlDataAdapter objAdaptador = new SqlDataAdapter(objSqlCommand);
                 DataSet objDataSet = new DataSet();
                 objAdaptador.Fill(objDataSet, "get_TRP_ITINERARIO");
