@@ -133,7 +133,7 @@ namespace BraneTro.Clases.Envios
         }
         public GuiaMaestra()
         {
-            DataTable datBolsas = new DataTable("BOLSASGUIAMAESTRA");
+            DataTable datBolsas = datBolsas_l;
             datBolsas.Columns.Add("CODOFI", typeof(String));
             datBolsas.Columns.Add("CODBOL", typeof(String));
             datBolsas.Columns.Add("PESSIS", typeof(Double));
