@@ -123,20 +123,32 @@ namespace BraneTro.Clases.Administracion
             sqlparam5.Value = strOficina_p;
             sqlCmd.Parameters.Add(sqlparam5);
             sqlCon.Open();
-            SqlDataReader sqlData = sqlCmd.ExecuteReader();
-            if (sqlData.Read())
+            try
             {
-                this.strPaisOrigen_g = strPaisOrigen_p;
-                this.strPaisDestino_g = strPaisDestino_p;
-                this.strCiudad_g = strCiudad_p;
-                this.intProducto_g = intProducto_p;
-                this.intTipoEnvio_g = intTipoEnvio_p;
-                this.strOficina_g = strOficina_p;
-                this.strTiempoEstimado_g = sqlData.GetString(sqlData.GetOrdinal("ETA"));
-                this.intDiasEntulado_g = sqlData.GetInt32(sqlData.GetOrdinal("DIAS_ENTULADO"));
+                SqlDataReader sqlData = sqlCmd.ExecuteReader();
+                try
+                {
+                    if (sqlData.Read())
+                    {
+                        this.strPaisOrigen_g = strPaisOrigen_p;
+                        this.strPaisDestino_g = strPaisDestino_p;
+                        this.strCiudad_g = strCiudad_p;
+                        this.intProducto_g = intProducto_p;
+                        this.intTipoEnvio_g = intTipoEnvio_p;
+                        this.strOficina_g = strOficina_p;
+                        this.strTiempoEstimado_g = sqlData.GetString(sqlData.GetOrdinal("ETA"));
+                        this.intDiasEntulado_g = sqlData.GetInt32(sqlData.GetOrdinal("DIAS_ENTULADO"));
+                    }
+                }
+                finally
+                {
+                    sqlData.Close();
+                }
             }
-            sqlData.Close();
-            sqlCon.Close();
+            finally
+            {
+                sqlCon.Close();
+            }
         }
 
         #endregion
@@ -179,8 +191,14 @@ namespace BraneTro.Clases.Administracion
             sqlCmd.Parameters.Add(sqlparam7);
 
             sqlCon.Open();
-            sqlCmd.ExecuteNonQuery();
-            sqlCon.Close();
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                sqlCon.Close();
+            }
 
             return "";
         }
@@ -221,8 +239,14 @@ namespace BraneTro.Clases.Administracion
             sqlCmd.Parameters.Add(sqlparam7);
 
             sqlCon.Open();
-            sqlCmd.ExecuteNonQuery();
-            sqlCon.Close();
+            try
+            {
+                sqlCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                sqlCon.Close();
+            }
 
             return "";
         }
@@ -255,8 +279,14 @@ namespace BraneTro.Clases.Administracion
             sqlCon.Open();
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(sqlCmd);
             DataSet objDataSet = new DataSet();
-            objDataAdapter.Fill(objDataSet, "GEN_TIEMPOSENTREGA");
-            sqlCon.Close();
+            try
+            {
+                objDataAdapter.Fill(objDataSet, "GEN_TIEMPOSENTREGA");
+            }
+            finally
+            {
+                sqlCon.Close();
+            }
             return objDataSet;
         }
 
@@ -301,13 +331,25 @@ namespace BraneTro.Clases.Administracion
             sqlparam5.Value = strOficina_p;
             sqlCmd.Parameters.Add(sqlparam5);
             sqlCon.Open();
-            SqlDataReader sqlData = sqlCmd.ExecuteReader();
-            if (sqlData.Read())
+            try
             {
-                strTiempoEstimado = sqlData.GetString(sqlData.GetOrdinal("ETA"));
+                SqlDataReader sqlData = sqlCmd.ExecuteReader();
+                try
+                {
+                    if (sqlData.Read())
+                    {
+                        strTiempoEstimado = sqlData.GetString(sqlData.GetOrdinal("ETA"));
+                    }
+                }
+                finally
+                {
+                    sqlData.Close();
+                }
             }
-            sqlData.Close();
-            sqlCon.Close();
+            finally
+            {
+                sqlCon.Close();
+            }
             return strTiempoEstimado;
         }
 
