@@ -169,6 +169,10 @@ namespace BraneTro.Clases.Clientes
             {
                 throw ex;
             }
+            finally
+            {
+                cnn.Close();
+            }
 
         }
 
@@ -238,6 +242,10 @@ namespace BraneTro.Clases.Clientes
             {
                 throw ex;
             }
+            finally
+            {
+                cnn.Close();
+            }
         }
 
         /// <summary>
@@ -292,6 +300,11 @@ namespace BraneTro.Clases.Clientes
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                if (pSqlTransaction == null)
+                    cnn.Close();
             }
         }
 
