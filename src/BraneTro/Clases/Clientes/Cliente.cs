@@ -597,7 +597,7 @@ namespace BraneTro.Clases.Clientes
 			SqlParameter parametro46 = new SqlParameter("@INDCORREO", SqlDbType.Bit);
 			parametro46.Direction = ParameterDirection.Output;
 			comando.Parameters.Add(parametro46);
-			SqlParameter parametro47 = new SqlParameter("@INDTIPOLIQ", SqlDbType.Char);
+			SqlParameter parametro47 = new SqlParameter("@INDTIPOLIQ", SqlDbType.Char, 1);
 			parametro47.Direction = ParameterDirection.Output;
 			comando.Parameters.Add(parametro47);
 			SqlParameter parametro48 = new SqlParameter("@INDSMS", SqlDbType.Bit);
@@ -708,6 +708,18 @@ namespace BraneTro.Clases.Clientes
 					blnValidadorsms = Convert.ToBoolean(parametro48.Value.ToString());
 				if (parametro49.Value != DBNull.Value)
 					Validadorclicorpliq = Convert.ToBoolean(parametro49.Value.ToString());
+				if (parametro50.Value != DBNull.Value)
+					dblValorAduanal = Convert.ToDouble(parametro50.Value.ToString());
+				if (parametro51.Value != DBNull.Value)
+					dblValorMinima = Convert.ToDouble(parametro51.Value.ToString());
+				if (parametro52.Value != DBNull.Value)
+					intCampanna = Convert.ToInt32(parametro52.Value.ToString());
+				if (parametro53.Value != DBNull.Value)
+					intMTarifa = Convert.ToInt32(parametro53.Value.ToString());
+				if (parametro54.Value != DBNull.Value)
+					intTipoCliente = Convert.ToInt32(parametro54.Value.ToString());
+				if (parametro55.Value != DBNull.Value)
+					intRegimenCliente = Convert.ToInt32(parametro55.Value.ToString());
 			}
 			catch (Exception err)
 			{
@@ -1208,7 +1220,8 @@ namespace BraneTro.Clases.Clientes
 				if (parametro35.Value != DBNull.Value)	// Cliext en listados
 					intCodigo_l = (int)parametro35.Value;
 
-				intTipoIdentificacion = Convert.ToInt32(parametro36.Value.ToString());
+				if (parametro36.Value != DBNull.Value)
+					intTipoIdentificacion = Convert.ToInt32(parametro36.Value.ToString());
 				if (parametro37.Value != DBNull.Value)
 					strDireccionOficina = parametro37.Value.ToString();
 				if (parametro38.Value != DBNull.Value)
@@ -1968,22 +1981,22 @@ namespace BraneTro.Clases.Clientes
 			parametro34.Direction = ParameterDirection.Output;
 			comando.Parameters.Add(parametro34);
 			// Comerciales
-			SqlParameter parametro35 = new SqlParameter("@ACTIVIDADCOMERCIAL", SqlDbType.VarChar, 20);
+			SqlParameter parametro35 = new SqlParameter("@ACTIVIDADCOMERCIAL", SqlDbType.VarChar, 100);
 			parametro35.Value = strACTIVIDADCOMERCIAL;
 			comando.Parameters.Add(parametro35);
-			SqlParameter parametro36 = new SqlParameter("@REPRESENTANTELEGAL", SqlDbType.VarChar, 20);
+			SqlParameter parametro36 = new SqlParameter("@REPRESENTANTELEGAL", SqlDbType.VarChar, 100);
 			parametro36.Value = strREPRESENTANTELEGAL;
 			comando.Parameters.Add(parametro36);
-			SqlParameter parametro37 = new SqlParameter("@GERENTE", SqlDbType.VarChar, 20);
+			SqlParameter parametro37 = new SqlParameter("@GERENTE", SqlDbType.VarChar, 100);
 			parametro37.Value = strGERENTE;
 			comando.Parameters.Add(parametro37);
-			SqlParameter parametro38 = new SqlParameter("@CONTACTO", SqlDbType.VarChar, 20);
+			SqlParameter parametro38 = new SqlParameter("@CONTACTO", SqlDbType.VarChar, 100);
 			parametro38.Value = strCONTACTO;
 			comando.Parameters.Add(parametro38);
-			SqlParameter parametro39 = new SqlParameter("@CARGO", SqlDbType.VarChar, 20);
+			SqlParameter parametro39 = new SqlParameter("@CARGO", SqlDbType.VarChar, 100);
 			parametro39.Value = strCARGO;
 			comando.Parameters.Add(parametro39);
-			SqlParameter parametro40 = new SqlParameter("@FAX", SqlDbType.VarChar, 20);
+			SqlParameter parametro40 = new SqlParameter("@FAX", SqlDbType.VarChar, 50);
 			parametro40.Value = strFAX;
 			comando.Parameters.Add(parametro40);
 			SqlParameter parametro41 = new SqlParameter("@TIPOIDENTIFICACION", SqlDbType.Int);
