@@ -54,7 +54,7 @@ namespace BraneTro.Clases
             CnnSql.Open();
             SqlDataAdapter adpt1 = new SqlDataAdapter(dcmSql1);
             DataSet dts = new DataSet();
-            adpt1.Fill(dts);
+            try { adpt1.Fill(dts); } finally { CnnSql.Close(); }
             return dts;
         }
 
@@ -72,7 +72,7 @@ namespace BraneTro.Clases
             CnnSql.Open();
             SqlDataAdapter adpt1 = new SqlDataAdapter(dcmSql1);
             DataSet dts = new DataSet();
-            adpt1.Fill(dts);
+            try { adpt1.Fill(dts); } finally { CnnSql.Close(); }
             return dts;
         }
 
@@ -97,7 +97,7 @@ namespace BraneTro.Clases
             CnnSql.Open();
             SqlDataAdapter adpt1 = new SqlDataAdapter(dcmSql1);
             DataSet dts = new DataSet();
-            adpt1.Fill(dts);
+            try { adpt1.Fill(dts); } finally { CnnSql.Close(); }
             return dts;
         }
 
@@ -115,7 +115,7 @@ namespace BraneTro.Clases
             CnnSql.Open();
             SqlDataAdapter adpt1 = new SqlDataAdapter(dcmSql1);
             DataSet dts = new DataSet();
-            adpt1.Fill(dts);
+            try { adpt1.Fill(dts); } finally { CnnSql.Close(); }
             return dts;
         }
 
@@ -133,7 +133,7 @@ namespace BraneTro.Clases
             CnnSql.Open();
             SqlDataAdapter adpt1 = new SqlDataAdapter(dcmSql1);
             DataSet dts = new DataSet();
-            adpt1.Fill(dts);
+            try { adpt1.Fill(dts); } finally { CnnSql.Close(); }
             return dts;
         }
 
@@ -150,7 +150,7 @@ namespace BraneTro.Clases
             CnnSql.Open();
             SqlDataAdapter adpt1 = new SqlDataAdapter(dcmSql1);
             DataSet dts = new DataSet();
-            adpt1.Fill(dts);
+            try { adpt1.Fill(dts); } finally { CnnSql.Close(); }
             return dts;
         }
 
@@ -167,7 +167,7 @@ namespace BraneTro.Clases
             CnnSql.Open();
             SqlDataAdapter adpt1 = new SqlDataAdapter(dcmSql1);
             DataSet dts = new DataSet();
-            adpt1.Fill(dts);
+            try { adpt1.Fill(dts); } finally { CnnSql.Close(); }
             return dts;
         }
 
@@ -311,11 +311,12 @@ namespace BraneTro.Clases
                 dcmSql1.Transaction = sqlTran;
                 dcmSql1.ExecuteNonQuery();
                 sqlTran.Commit();
+                CnnSql.Close();
 
             }
             catch (Exception ex)
             {
-                sqlTran.Rollback();
+                if (sqlTran != null) sqlTran.Rollback();
                 CnnSql.Close();
 
                 throw ex;
@@ -346,7 +347,7 @@ namespace BraneTro.Clases
             CnnSql.Open();
             SqlDataAdapter adpt1 = new SqlDataAdapter(dcmSql1);
             DataSet dts = new DataSet();
-            adpt1.Fill(dts);
+            try { adpt1.Fill(dts); } finally { CnnSql.Close(); }
             return dts;
         }
 
@@ -372,7 +373,7 @@ namespace BraneTro.Clases
             CnnSql.Open();
             SqlDataAdapter adpt1 = new SqlDataAdapter(dcmSql1);
             DataSet dts = new DataSet();
-            adpt1.Fill(dts);
+            try { adpt1.Fill(dts); } finally { CnnSql.Close(); }
             return dts;
         }
 
@@ -415,11 +416,12 @@ namespace BraneTro.Clases
                 dcmSql1.Transaction = sqlTran;
                 dcmSql1.ExecuteNonQuery();
                 sqlTran.Commit();
+                CnnSql.Close();
 
             }
             catch (Exception ex)
             {
-                sqlTran.Rollback();
+                if (sqlTran != null) sqlTran.Rollback();
                 CnnSql.Close();
                 throw ex;
             }
@@ -452,11 +454,12 @@ namespace BraneTro.Clases
                 dcmSql1.Transaction = sqlTran;
                 dcmSql1.ExecuteNonQuery();
                 sqlTran.Commit();
+                CnnSql.Close();
 
             }
             catch (Exception ex)
             {
-                sqlTran.Rollback();
+                if (sqlTran != null) sqlTran.Rollback();
                 CnnSql.Close();
                 throw ex;
             }
@@ -484,7 +487,7 @@ namespace BraneTro.Clases
             CnnSql.Open();
             SqlDataAdapter adpt1 = new SqlDataAdapter(dcmSql1);
             DataSet dts = new DataSet();
-            adpt1.Fill(dts);
+            try { adpt1.Fill(dts); } finally { CnnSql.Close(); }
             return dts;
         }
 
