@@ -78,7 +78,7 @@ namespace BraneTro.Clases.Envios
 
         public DespachoOficina()
         {
-            DataTable datBolsas = new DataTable("BOLSAS");
+            DataTable datBolsas = datBolsas_l;
 
             datBolsas.Columns.Add("CODBOL", typeof(string));
             datBolsas.Columns.Add("PESBOL", typeof(double));
