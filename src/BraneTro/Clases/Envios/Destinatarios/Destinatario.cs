@@ -689,7 +689,7 @@ namespace BraneTro.Clases.Envios.Destinatarios
             }
 
             parSEDE_F = new SqlParameter("@ID_SEDE", SqlDbType.Int);
-            parSEDE_F.Value = 0;
+            parSEDE_F.Value = intSede;
             myCommandCLI_INSERTARDESTINATARIO.Parameters.Add(parSEDE_F);
 
             try
@@ -769,7 +769,7 @@ namespace BraneTro.Clases.Envios.Destinatarios
             parCODPAI_F.Value = objCiudad_l.Pais;
             myCommandCLI_ACTUALIZARDESTINATARIO.Parameters.Add(parCODPAI_F);
 
-            parCODCIU_F = new SqlParameter("@CODCIU", SqlDbType.VarChar, 3);
+            parCODCIU_F = new SqlParameter("@CODCIU", SqlDbType.VarChar, 5);
             parCODCIU_F.Value = objCiudad_l.Codigo;
             myCommandCLI_ACTUALIZARDESTINATARIO.Parameters.Add(parCODCIU_F);
 
@@ -868,7 +868,7 @@ namespace BraneTro.Clases.Envios.Destinatarios
             }
 
             parSEDE_F = new SqlParameter("@ID_SEDE", SqlDbType.Int);
-            parSEDE_F.Value = 0;
+            parSEDE_F.Value = intSede;
             myCommandCLI_ACTUALIZARDESTINATARIO.Parameters.Add(parSEDE_F);
 
             try
