@@ -160,7 +160,7 @@ namespace BRIDEVEL.Clases.Transporte
 			}
 			catch (Exception ex)
 			{
-				tran.Rollback();
+				if (tran != null) tran.Rollback();
 				cnn.Close();
 
 				if (ex.Message.Contains("UNIQUE KEY"))
@@ -209,7 +209,7 @@ namespace BRIDEVEL.Clases.Transporte
             }
             catch (Exception ex)
             {
-                tran.Rollback();
+                if (tran != null) tran.Rollback();
                 cnn.Close();
 
                 if (ex.Message.Contains("UNIQUE KEY"))
