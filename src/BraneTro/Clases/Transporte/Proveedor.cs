@@ -168,7 +168,7 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception ex)
             {
-                oTrans.Rollback();
+                if (oTrans != null) oTrans.Rollback();
                 conn.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
@@ -218,7 +218,7 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception ex)
             {
-                oTrans.Rollback();
+                if (oTrans != null) oTrans.Rollback();
                 conn.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
