@@ -970,6 +970,7 @@ namespace BraneTro.Clases.Transporte
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             DataSet ds = new DataSet();
             da.Fill(ds);
+            cn.Close();
             return ds;
         }
 
@@ -991,6 +992,7 @@ namespace BraneTro.Clases.Transporte
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             DataSet ds = new DataSet();
             da.Fill(ds);
+            cn.Close();
             return ds;
         }
 
@@ -1028,6 +1030,7 @@ namespace BraneTro.Clases.Transporte
                 cmd.Transaction = tran;
                 cmd.ExecuteNonQuery();
                 tran.Commit();
+                cn.Close();
             }
             catch (Exception ex)
             {
@@ -1075,6 +1078,7 @@ namespace BraneTro.Clases.Transporte
                 cmd.Transaction = tran;
                 cmd.ExecuteNonQuery();
                 tran.Commit();
+                cn.Close();
             }
             catch (Exception ex)
             {
@@ -1110,6 +1114,7 @@ namespace BraneTro.Clases.Transporte
                 cmd.Transaction = tran;
                 cmd.ExecuteNonQuery();
                 tran.Commit();
+                cn.Close();
             }
             catch (Exception ex)
             {
