@@ -50,7 +50,8 @@ namespace BraneTro.Clases.Utilidades
                         }
                         else{
                              itemAsString = item.ToString();
-                             itemAsString = itemAsString.Replace("\"", "\"\"");                  
+                             if (itemAsString.Contains("\"") || itemAsString.Contains(delimiter))
+                                 itemAsString = "\"" + itemAsString.Replace("\"", "\"\"") + "\"";
                         }                                             
                         result.Append(itemAsString + delimiter);
                     }
