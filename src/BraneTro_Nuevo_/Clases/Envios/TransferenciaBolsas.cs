@@ -196,6 +196,7 @@ namespace BraneTro.Clases.Envios
             objBolsas_l.Columns.Add("CODTIPENV", typeof(System.Int32));
             objBolsas_l.Columns.Add("NOMTIPENV", typeof(System.String));
             objBolsas_l.Columns.Add("INDRECBOL", typeof(System.Boolean));
+            this.datBolsas_l = objBolsas_l;
         }
 
         public void Adicionar()
