@@ -127,6 +127,7 @@ namespace BRIDEVEL.Clases.CallCenter
             catch (Exception e)
             {
                 String strError = e.Message;
+                throw;
             }
             finally
             {
@@ -314,6 +315,7 @@ namespace BRIDEVEL.Clases.CallCenter
                         if (s.Trim() != "")
                         {
                             arrMatchOr = s.Split(separators2[0]);
+                            requisito = false;
                             if (arrMatchOr.Length > 0)
                             {
                                 foreach (String sOr in arrMatchOr)
