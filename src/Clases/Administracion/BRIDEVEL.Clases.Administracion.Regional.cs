@@ -453,7 +453,7 @@ namespace BRIDEVEL.Clases.Administracion
                 string strConsecutivoGuiaBolsa_l = objComando.Parameters["@CONTRABOLREG"].Value.ToString();
                 ConfiguracionSistema objConfiguracionSistema_l = new ConfiguracionSistema();
                 strConsecutivoGuiaBolsa_l = objConfiguracionSistema_l.FormatearConsecutivo(strConsecutivoGuiaBolsa_l);
-                this.strConsecutivoDespacho_l = strConsecutivoGuiaBolsa_l;
+                this.strConsecutivoTransferenciaBolsa_l = strConsecutivoGuiaBolsa_l;
 
                 return strConsecutivoGuiaBolsa_l;
             }
@@ -491,7 +491,14 @@ namespace BRIDEVEL.Clases.Administracion
 
 				//Se abre la conexión y se ejecuta el comando
 				objConexion.Open();				
-				objComando.ExecuteNonQuery();
+				try
+				{
+					objComando.ExecuteNonQuery();
+				}
+				finally
+				{
+					objConexion.Close();
+				}
 
                 if (objComando.Parameters["@CODOFI"].Value != System.DBNull.Value)
                 {
