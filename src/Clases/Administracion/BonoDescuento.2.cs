@@ -557,6 +557,7 @@ namespace BRIDEVEL.Clases.Administracion
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             DataSet ds = new DataSet();
             da.Fill(ds, "ENV_BONOSREGISTRADOS");
+            conn.Close();
             return ds;
         }
 
@@ -586,6 +587,7 @@ namespace BRIDEVEL.Clases.Administracion
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             DataSet ds = new DataSet();
             da.Fill(ds, "ENV_BONOSREGISTRADOS");
+            conn.Close();
             return ds;
         }
 
@@ -614,6 +616,7 @@ namespace BRIDEVEL.Clases.Administracion
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             DataSet ds = new DataSet();
             da.Fill(ds, "ENV_BONOSBATCH");
+            conn.Close();
             return ds;
         }
 
@@ -744,6 +747,7 @@ namespace BRIDEVEL.Clases.Administracion
             }
             catch (Exception) {
                 existe = true;
+                throw;
             }
             
             return existe;
