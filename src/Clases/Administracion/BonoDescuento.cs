@@ -426,6 +426,8 @@ namespace BraneTro.Clases.Administracion
             DataSet objTablaDataSet = new DataSet();
             objTablaDataAdapter.Fill(objTablaDataSet, "ENV_BONOSREGISTRADOS");
 
+            objSqlConnection.Close();
+
             return objTablaDataSet;
         }
         /// <summary>
@@ -449,6 +451,8 @@ namespace BraneTro.Clases.Administracion
             SqlDataAdapter objTablaDataAdapter = new SqlDataAdapter(objSqlCommand);
             DataSet objTablaDataSet = new DataSet();
             objTablaDataAdapter.Fill(objTablaDataSet, "ENV_BONOSREGISTRADOS");
+
+            objSqlConnection.Close();
 
             return objTablaDataSet;
         }
@@ -474,6 +478,8 @@ namespace BraneTro.Clases.Administracion
             SqlDataAdapter objTablaDataAdapter = new SqlDataAdapter(objSqlCommand);
             DataSet objTablaDataSet = new DataSet();
             objTablaDataAdapter.Fill(objTablaDataSet, "ENV_BONOSBATCH");
+
+            objSqlConnection.Close();
 
             return objTablaDataSet;
         }
@@ -600,7 +606,7 @@ namespace BraneTro.Clases.Administracion
             catch (Exception)
             {
                 bolExiste = true;
-
+                throw;
             }
 
             return bolExiste;
