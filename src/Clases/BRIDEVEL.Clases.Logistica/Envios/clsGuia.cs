@@ -20,7 +20,14 @@ namespace BRIDEVEL.Clases.Envios
 		    conEnvios.Open();
 		    SqlDataAdapter daEnvios = new SqlDataAdapter(cmdEnvios);
 		    DataSet dsEnvios = new DataSet();
-		    daEnvios.Fill(dsEnvios);
+		    try
+		    {
+			    daEnvios.Fill(dsEnvios);
+		    }
+		    finally
+		    {
+			    conEnvios.Close();
+		    }
 		    return dsEnvios;
 	    }
     }
