@@ -97,10 +97,10 @@ namespace BRIDEVEL.Clases.CallCenter
         {
             BDAcceso oAcceso = new BDAcceso();
             SqlConnection oCon = oAcceso.GetConnectionPVentas();
-            SqlCommand oCmd = new SqlCommand(@"CCT_INSERTARCATEGORIA", oCon);
+            SqlCommand oCmd = new SqlCommand(@"CCT_ACTUALIZARCATEGORIA", oCon);
             oCmd.CommandType = CommandType.StoredProcedure;
             SqlParameter oParCodigoCategoria = new SqlParameter("@CATID", SqlDbType.SmallInt);
-            oParCodigoCategoria.Direction = ParameterDirection.Output;
+            oParCodigoCategoria.Value = shortCodigoCategoria;
             oCmd.Parameters.Add(oParCodigoCategoria);
             SqlParameter oParCodigoMotivoContacto = new SqlParameter("@MOTCONTID", SqlDbType.SmallInt);
             oParCodigoMotivoContacto.Value = shortCodigoMotivoContacto;
