@@ -79,7 +79,7 @@ namespace BraneTro.Clases.CallCenter
             cmd.Parameters.Add(p3);
 
             SqlParameter p4 = new SqlParameter("@PROESTADO", SqlDbType.Char, 1);
-            p4.Value = Convert.ToString(estEstado);
+            p4.Value = Convert.ToString(Convert.ToInt32(estEstado));
             cmd.Parameters.Add(p4);
             
             cn.Open();
