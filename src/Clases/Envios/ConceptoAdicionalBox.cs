@@ -454,6 +454,10 @@ namespace BraneTro.Clases.Envios
 				objSqlTransaction.Rollback();
 				throw objEx;
 			}
+			finally
+			{
+				objSqlConnection.Close();
+			}
         }
 
 		public void Eliminar(int intCodigoPrealerta)
@@ -479,6 +483,10 @@ namespace BraneTro.Clases.Envios
 			{
 				objSqlTransaction.Rollback();
 				throw objEx;
+			}
+			finally
+			{
+				objSqlConnection.Close();
 			}
 		}
 
@@ -1028,9 +1036,9 @@ namespace BraneTro.Clases.Envios
 		/// </summary>
 		static public void ActualizarEstadoPrealertados(int intCodigosConceptoBox, int intCodigoEstado, SqlTransaction pSqlTransaction = null)
 		{
+			SqlConnection objSqlConnection = null;
 			try
 			{
-				SqlConnection objSqlConnection = null;
 				if (pSqlTransaction == null)
 				{
 					BDAcceso objBDAcceso = new BDAcceso();
@@ -1060,6 +1068,11 @@ namespace BraneTro.Clases.Envios
 			{
 				throw objEx;
 			}
+			finally
+			{
+				if (pSqlTransaction == null && objSqlConnection != null)
+					objSqlConnection.Close();
+			}
 		}
 
 		/// <summary>
@@ -1067,9 +1080,9 @@ namespace BraneTro.Clases.Envios
 		/// </summary>
 		static public void ActualizarConsecutivoGuia(int intCodigosConceptoBox, string strConsecutivoGuia, SqlTransaction pSqlTransaction = null)
 		{
+			SqlConnection objSqlConnection = null;
 			try
 			{
-				SqlConnection objSqlConnection = null;
 				if (pSqlTransaction == null)
 				{
 					BDAcceso objBDAcceso = new BDAcceso();
@@ -1098,6 +1111,11 @@ namespace BraneTro.Clases.Envios
 			catch (Exception objEx)
 			{
 				throw objEx;
+			}
+			finally
+			{
+				if (pSqlTransaction == null && objSqlConnection != null)
+					objSqlConnection.Close();
 			}
 		}
 
@@ -1136,6 +1154,10 @@ namespace BraneTro.Clases.Envios
 				objSqlTransaction.Rollback();
 				throw objEx;
 			}
+			finally
+			{
+				objSqlConnection.Close();
+			}
 		}
 
 		/// <summary>
@@ -1168,6 +1190,10 @@ namespace BraneTro.Clases.Envios
 			{
 				objSqlTransaction.Rollback();
 				throw objEx;
+			}
+			finally
+			{
+				objSqlConnection.Close();
 			}
 		}
 
