@@ -309,7 +309,14 @@ namespace BraneTro.Clases.Envios
             SqlDataAdapter adapter = new SqlDataAdapter(comando);
             DataSet dtstPaises = new DataSet();
 
-            adapter.Fill(dtstPaises);
+            try
+            {
+                adapter.Fill(dtstPaises);
+            }
+            finally
+            {
+                objConexion.Close();
+            }
 
             dtstPaises.Tables[0].TableName = "PAISESORIGEN";
             dtstPaises.Tables[1].TableName = "CANTIDADGUIAS";
@@ -373,7 +380,14 @@ namespace BraneTro.Clases.Envios
 
             SqlDataAdapter adapter = new SqlDataAdapter(comando);
             DataSet dtstPaises = new DataSet();
-            adapter.Fill(dtstPaises);
+            try
+            {
+                adapter.Fill(dtstPaises);
+            }
+            finally
+            {
+                objConexion.Close();
+            }
             dtstPaises.Tables[0].TableName = "GUIASRECIBIDAS";
 
             return dtstPaises;
