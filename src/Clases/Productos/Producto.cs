@@ -210,11 +210,14 @@ namespace BraneTro.Clases.Productos
             intCodigo_l = intCodigoProducto_p;
             if(!blnSinTiposEnvio)
                arrTiposEnvio_l=TipoEnvio.TiposEnvioProducto(intCodigoProducto_p);
+            if (senombre_l.Value.ToString() != String.Empty)
+            {
             this.strNombre_l = senombre_l.Value.ToString();
             this.strDescripcion_l = sedescripcion_l.Value.ToString();
             this.intDiasDiferencia_l = Int32.Parse(seDiasDiferencia_l.Value.ToString());
             this.fltPesoDesde_l = System.Convert.ToSingle(sePesoDesde_l.Value);
             this.blnIndCarMan_l = Boolean.Parse(seIndCarMan_l.Value.ToString());
+            }
         }
 
 
