@@ -187,7 +187,7 @@ namespace BraneTro.Clases.Productos
                 fltPesoDesde = float.Parse(parPesoDesde.Value.ToString());
                 strDescripcionArancel_l = parDescripcionArancel.Value.ToString();
                 blnAplicaArancel_l = Convert.ToBoolean(parAplicaArancel.Value.ToString());
-                intMInPiezas = Convert.ToInt32(parMinPiezas.Value.ToString());
+                intMInPiezas = parMinPiezas.Value == DBNull.Value ? (int?)null : Convert.ToInt32(parMinPiezas.Value);
             }
         }
         #endregion
@@ -333,7 +333,7 @@ namespace BraneTro.Clases.Productos
             SqlCommand cmdEliminar = new SqlCommand("PRD_ELIMINARTIPOENVIO", objConexion);
             cmdEliminar.CommandType = System.Data.CommandType.StoredProcedure;
 
-            SqlParameter parCodTipoEnvio = new SqlParameter("@CODTIPENV", System.Data.SqlDbType.VarChar, 3);
+            SqlParameter parCodTipoEnvio = new SqlParameter("@CODTIPENV", System.Data.SqlDbType.Int);
             parCodTipoEnvio.Value = intCodigo_p;
             cmdEliminar.Parameters.Add(parCodTipoEnvio);
 
