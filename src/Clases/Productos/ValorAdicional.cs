@@ -451,11 +451,11 @@ namespace BraneTro.Clases.Productos
             sqlSEL.Parameters.Add(parCodigo);
 
             // Codigo de la oficina de origen
-            SqlParameter parOfiOrigen = new SqlParameter("@CODOFIORI", SqlDbType.Int);
+            SqlParameter parOfiOrigen = new SqlParameter("@CODOFIORI", SqlDbType.VarChar, 6);
             parOfiOrigen.Value = objValorAdicional_p.OficinaEnvio;
             sqlSEL.Parameters.Add(parOfiOrigen);
-            parCodigo.Direction = ParameterDirection.Output;
-            parCodigo.Value = objValorAdicional_p.OficinaEnvio;
+            parCodigo.Direction = ParameterDirection.Input;
+            parCodigo.Value = objValorAdicional_p.Codigo;
 
             // Indicador de Editar Valor
             SqlParameter parEditarValor = new SqlParameter("@INDEDITVAL", SqlDbType.Bit);
@@ -654,6 +654,7 @@ namespace BraneTro.Clases.Productos
             this.IndActivo = System.Convert.ToBoolean(parIndAct.Value);
             this.strPaisOrigen_l = System.Convert.ToString(parPaisOrigen.Value);
             this.strPaisDestino_l = System.Convert.ToString(parPaisDestino.Value);
+            this.strCiudadOrigen_l = System.Convert.ToString(parCiudadOrigen.Value);
             this.intProducto_l = System.Convert.ToInt32(parCodPrd.Value);
             this.intTipoEnvio_l = System.Convert.ToInt32(parCodTipEnv.Value);
             this.blnEditarValor_l = System.Convert.ToBoolean(parEditarValor.Value);
