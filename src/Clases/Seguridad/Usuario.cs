@@ -1014,10 +1014,11 @@ namespace BraneTro.Clases.Seguridad
                 objSqlCommand.ExecuteNonQuery();
 
                 objSqlTransaction.Commit();
+                objSqlConnection.Close();
             }
             catch (System.Exception ex)
             {
-                objSqlTransaction.Rollback();
+                if (objSqlTransaction != null) objSqlTransaction.Rollback();
                 objSqlConnection.Close();
                 throw ex;
             }
@@ -1056,10 +1057,11 @@ namespace BraneTro.Clases.Seguridad
                 objSqlCommand.ExecuteNonQuery();
 
                 objSqlTransaction.Commit();
+                objSqlConnection.Close();
             }
             catch (System.Exception ex)
             {
-                objSqlTransaction.Rollback();
+                if (objSqlTransaction != null) objSqlTransaction.Rollback();
                 objSqlConnection.Close();
                 throw ex;
             }
@@ -1106,6 +1108,7 @@ namespace BraneTro.Clases.Seguridad
 
                 objSqlConnection.Open();
                 objSqlCommand.ExecuteNonQuery();
+                objSqlConnection.Close();
 
                 return strPassword_l;
             }
@@ -1423,6 +1426,7 @@ namespace BraneTro.Clases.Seguridad
 
                 objSqlConnection.Open();
                 objSqlCommand.ExecuteNonQuery();
+                objSqlConnection.Close();
 
                 return true;
             }
@@ -1713,9 +1717,9 @@ namespace BraneTro.Clases.Seguridad
             objSqlParameter.Direction = ParameterDirection.Output;
             objSqlCommand.Parameters.Add(objSqlParameter);
 
-            objSqlParameter = new SqlParameter("@BUSCA_USUEXT", SqlDbType.Bit);
-            objSqlParameter.Value = blnUsuarioExterno_p;
-            objSqlCommand.Parameters.Add(objSqlParameter);
+            SqlParameter objSqlParameterUsuExt = new SqlParameter("@BUSCA_USUEXT", SqlDbType.Bit);
+            objSqlParameterUsuExt.Value = blnUsuarioExterno_p;
+            objSqlCommand.Parameters.Add(objSqlParameterUsuExt);
             objSqlCommand.CommandTimeout = 0;
             objSqlConnection.Open();
             objSqlCommand.ExecuteNonQuery();
@@ -2201,6 +2205,7 @@ namespace BraneTro.Clases.Seguridad
                 DataSet objDataSet = new DataSet();
 
                 objSqlDataAdapter.Fill(objDataSet, "GETTIMETOKEN");
+                objSqlConnection.Close();
 
                 return objDataSet.Tables[0].Rows[0]["TIMETOKEN"].ToString();
             }
@@ -2424,10 +2429,11 @@ namespace BraneTro.Clases.Seguridad
                 objSqlCommand.ExecuteNonQuery();
 
                 objSqlTransaction.Commit();
+                objSqlConnection.Close();
             }
             catch (System.Exception ex)
             {
-                objSqlTransaction.Rollback();
+                if (objSqlTransaction != null) objSqlTransaction.Rollback();
                 objSqlConnection.Close();
                 throw ex;
             }
@@ -2655,6 +2661,7 @@ namespace BraneTro.Clases.Seguridad
                 objSqlCommand.Parameters.Add(objSqlParameter);
 
                 objSqlCommand.ExecuteNonQuery();
+                objSqlConnection.Close();
                 return strPassword_l;
             }
             catch (Exception ex)
