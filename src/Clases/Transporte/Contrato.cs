@@ -237,25 +237,15 @@ namespace BRIDEVEL.Clases.Transporte
                 objCommand.Transaction = objTransaction;
                 objCommand.ExecuteNonQuery();
 
-                bool first = true;
+                new ConductorContrato().Eliminar(intIdContrato, objTransaction);
                 foreach (ConductorContrato obj in lstConductorContrato)
                 {
-                    if (first)
-                    {
-                        obj.Eliminar(intIdContrato, objTransaction);
-                        first = false;
-                    }
                     obj.Adicionar(intIdContrato, objTransaction);
                 }
 
-                first = true;
+                new Itinerario().Eliminar(intIdContrato, objTransaction);
                 foreach (Itinerario obj in lstItinerario)
                 {
-                    if (first)
-                    {
-                        obj.Eliminar(intIdContrato, objTransaction);
-                        first = false;
-                    }
                     obj.Adicionar(intIdContrato, objTransaction);
                 }
 
@@ -286,7 +276,7 @@ namespace BRIDEVEL.Clases.Transporte
             {
                 BRIDEVEL.Componentes.BD.BDAcceso objAccessBD = new Componentes.BD.BDAcceso();
                 SqlConnection objConn = objAccessBD.GetConnectionPVentas();
-                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(new SqlCommand("get_TRP_CONTRATO", objConn) { CommandType = CommandType.StoredProcedure, Parameters = { BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", System.Data.SqlDbType.SmallInt, 0, IdContrato.ToString(), false) } });
+                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(new SqlCommand("get_TRP_CONTRATO", objConn) { CommandType = CommandType.StoredProcedure, Parameters = { BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", System.Data.SqlDbType.Int, 0, IdContrato.ToString(), false) } });
                 DataSet ds = new DataSet();
                 objSqlDataAdapter.Fill(ds, "get_TRP_CONTRATO");
                 return ds;
@@ -350,7 +340,7 @@ namespace BRIDEVEL.Clases.Transporte
             {
                 BRIDEVEL.Componentes.BD.BDAcceso objAccessBD = new Componentes.BD.BDAcceso();
                 SqlConnection objConn = objAccessBD.GetConnectionPVentas();
-                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(new SqlCommand("get_ItinerarioContrato", objConn) { CommandType = CommandType.StoredProcedure, Parameters = { BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", System.Data.SqlDbType.SmallInt, 0, IdContrato.ToString(), false) } });
+                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(new SqlCommand("get_ItinerarioContrato", objConn) { CommandType = CommandType.StoredProcedure, Parameters = { BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", System.Data.SqlDbType.Int, 0, IdContrato.ToString(), false) } });
                 DataSet ds = new DataSet();
                 objSqlDataAdapter.Fill(ds, "get_ItinerarioContrato");
                 return ds;
@@ -368,7 +358,7 @@ namespace BRIDEVEL.Clases.Transporte
             {
                 BRIDEVEL.Componentes.BD.BDAcceso objAccessBD = new Componentes.BD.BDAcceso();
                 SqlConnection objConn = objAccessBD.GetConnectionPVentas();
-                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(new SqlCommand("get_TRP_CONDUCTORCONTRATO", objConn) { CommandType = CommandType.StoredProcedure, Parameters = { BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", System.Data.SqlDbType.SmallInt, 0, IdContrato.ToString(), false) } });
+                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(new SqlCommand("get_TRP_CONDUCTORCONTRATO", objConn) { CommandType = CommandType.StoredProcedure, Parameters = { BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", System.Data.SqlDbType.Int, 0, IdContrato.ToString(), false) } });
                 DataSet ds = new DataSet();
                 objSqlDataAdapter.Fill(ds, "get_TRP_CONDUCTORCONTRATO");
                 return ds;
@@ -386,7 +376,7 @@ namespace BRIDEVEL.Clases.Transporte
             {
                 BRIDEVEL.Componentes.BD.BDAcceso objAccessBD = new Componentes.BD.BDAcceso();
                 SqlConnection objConn = objAccessBD.GetConnectionPVentas();
-                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(new SqlCommand("get_EstrategiaContrato", objConn) { CommandType = CommandType.StoredProcedure, Parameters = { BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", System.Data.SqlDbType.SmallInt, 0, IdContrato.ToString(), false) } });
+                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(new SqlCommand("get_EstrategiaContrato", objConn) { CommandType = CommandType.StoredProcedure, Parameters = { BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", System.Data.SqlDbType.Int, 0, IdContrato.ToString(), false) } });
                 DataSet ds = new DataSet();
                 objSqlDataAdapter.Fill(ds, "get_EstrategiaContrato");
                 return ds;
