@@ -126,20 +126,23 @@ namespace BRIDEVEL.Clases.Transporte
         public static void ActualizarFechaEmailCaja(DateTime dtFecha)
         {
             BRIDEVEL.Componentes.BD.BDAcceso objAccessBD = new Componentes.BD.BDAcceso();
-            SqlConnection objConn = objAccessBD.GetConnectionPVentas();
+            using (SqlConnection objConn = objAccessBD.GetConnectionPVentas())
+            {
             SqlCommand objCommand = new SqlCommand("set_TRP_EMPRESA", objConn) { CommandType = CommandType.StoredProcedure };
             SqlParameter param = new SqlParameter("@FECHAEMAILCAJA", SqlDbType.SmallDateTime);
             param.Value = dtFecha;
             objCommand.Parameters.Add(param);
             objConn.Open();
             objCommand.ExecuteNonQuery();
+            }
         }
 
         public static string ParametroEmpresa(string strParametro)
         {
             try{
                 BRIDEVEL.Componentes.BD.BDAcceso objAccessBD = new Componentes.BD.BDAcceso();
-                SqlConnection objConn = objAccessBD.GetConnectionPVentas();
+                using (SqlConnection objConn = objAccessBD.GetConnectionPVentas())
+                {
                 SqlCommand objCommand = new SqlCommand("get_TRP_EMPRESA_PARAMETRO", objConn) { CommandType = CommandType.StoredProcedure};
                 SqlParameter param = new SqlParameter("@PARAMETRO", SqlDbType.VarChar, 30);
                 param.Value = strParametro;
@@ -153,6 +156,7 @@ namespace BRIDEVEL.Clases.Transporte
                     return ds.Tables[0].Rows[0][strParametro].ToString();
                 }else{
                     return "";
+                }
                 }
 
             }
