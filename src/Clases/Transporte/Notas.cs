@@ -154,7 +154,8 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception ex)
             {
-                trans.Rollback();
+                if (trans != null)
+                    trans.Rollback();
                 conn.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
@@ -288,7 +289,8 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception ex)
             {
-                trans.Rollback();
+                if (trans != null)
+                    trans.Rollback();
                 conn.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
@@ -331,7 +333,8 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception ex)
             {
-                trans.Rollback();
+                if (trans != null)
+                    trans.Rollback();
                 conn.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
@@ -370,7 +373,8 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception ex)
             {
-                trans.Rollback();
+                if (trans != null)
+                    trans.Rollback();
                 conn.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
@@ -419,7 +423,8 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception ex)
             {
-                trans.Rollback();
+                if (trans != null)
+                    trans.Rollback();
                 conn.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
@@ -551,7 +556,8 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception ex)
             {
-                trans.Rollback();
+                if (trans != null)
+                    trans.Rollback();
                 conn.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
