@@ -505,7 +505,14 @@ namespace BraneTro.Clases.Administracion
 
                 /// Se abre la conexión y se lanza la ejecución del comando
                 objConexion.Open();
-                objSqlCommand.ExecuteNonQuery();
+                try
+                {
+                    objSqlCommand.ExecuteNonQuery();
+                }
+                finally
+                {
+                    objConexion.Close();
+                }
 
                 /// Se valida que la regional tenga una oficina principal definida
                 if (objSqlCommand.Parameters["@CODOFI"].Value != DBNull.Value)
