@@ -183,7 +183,7 @@ namespace BRIDEVEL.Clases.Administracion
             SqlParameter prmPaisDestino = new SqlParameter("@CODPAIDES", SqlDbType.VarChar, 3);
             prmPaisDestino.Value = strPaisDestino_p;
             cmdX.Parameters.Add(prmPaisDestino);
-            SqlParameter prmcodProducto = new SqlParameter("@CODPRD", SqlDbType.VarChar, 3);
+            SqlParameter prmcodProducto = new SqlParameter("@CODPRD", SqlDbType.Int);
             prmcodProducto.Value = intProducto_p;
             cmdX.Parameters.Add(prmcodProducto);
             cnnConexion.Open();
