@@ -1011,7 +1011,7 @@ namespace BRIDEVEL.Clases.Envios
         {
             BDAcceso objBDAcceso_l = new BDAcceso();
             SqlConnection objSqlConnection_l = objBDAcceso_l.GetConnectionPVentas();
-            SqlCommand objSqlCommand_l = new SqlCommand("ENV_AGREGARGUIACARGUE", objSqlConnection_l);
+            SqlCommand objSqlCommand_l = new SqlCommand("ENV_AGREGARGUIACARGUE", objSqlTransaction_p.Connection);
             objSqlCommand_l.CommandType = CommandType.StoredProcedure;
 
             if (objOficina_l!=null )
@@ -1034,9 +1034,7 @@ namespace BRIDEVEL.Clases.Envios
             parCodCargue_l.Value = strCodCargue;
             objSqlCommand_l.Parameters.Add(parCodCargue_l);
             
-            objSqlConnection_l.Open();
-            SqlTransaction objTransaccion_l = objSqlConnection_l.BeginTransaction();
-            objSqlCommand_l.Transaction = objTransaccion_l;
+            objSqlCommand_l.Transaction = objSqlTransaction_p;
 
             try
             {
@@ -1061,15 +1059,10 @@ namespace BRIDEVEL.Clases.Envios
                     objSqlCommand_l.ExecuteNonQuery();
                 }
 
-                objTransaccion_l.Commit();
-                objSqlConnection_l.Close();
-
                 return strCodCargue;
             }
             catch (Exception e)
             {
-                objTransaccion_l.Rollback();
-                objSqlConnection_l.Close();
                 throw e;
             }
 
@@ -1085,11 +1078,11 @@ namespace BRIDEVEL.Clases.Envios
             SqlCommand objSqlCommand_l = new SqlCommand("EV_GETCARGUE", objSqlConnection_l);
             objSqlCommand_l.CommandType = CommandType.StoredProcedure;
 
-            SqlParameter parOficina_l = new SqlParameter("@CODOFI", SqlDbType.VarChar, 4);
+            SqlParameter parOficina_l = new SqlParameter("@CODOFI", SqlDbType.VarChar, 6);
             parOficina_l.Value = strOficina_p;
             objSqlCommand_l.Parameters.Add(parOficina_l);
 
-            SqlParameter parConsecutivo_l = new SqlParameter("@CODCARGUE", SqlDbType.VarChar, 10);
+            SqlParameter parConsecutivo_l = new SqlParameter("@CODCARGUE", SqlDbType.VarChar, 50);
             parConsecutivo_l.Value = strConsecutivo_p;
             objSqlCommand_l.Parameters.Add(parConsecutivo_l);
 
