@@ -888,6 +888,7 @@ namespace BRIDEVEL.Clases.Seguridad
                 
                 sComando.ExecuteNonQuery();
                 tranActualizarUsuarioD.Commit();
+                objConexion.Close();
             }
             catch(Exception ex)
             {
@@ -926,6 +927,7 @@ namespace BRIDEVEL.Clases.Seguridad
                 
                 sComando.ExecuteNonQuery();
                 tranActualizarUsuarioD.Commit();
+                objConexion.Close();
             }
             catch(Exception ex)
             {
@@ -971,6 +973,7 @@ namespace BRIDEVEL.Clases.Seguridad
                 objConexion.Open();
 
                 sComando.ExecuteNonQuery();
+                objConexion.Close();
 
                 return strPassword_l;
             }
@@ -1290,6 +1293,7 @@ namespace BRIDEVEL.Clases.Seguridad
 
                 objConexion.Open();
                 sComando.ExecuteNonQuery();
+                objConexion.Close();
 
                 return true;
 
@@ -1937,6 +1941,7 @@ namespace BRIDEVEL.Clases.Seguridad
 
                 DataSet RESPU = new DataSet();
                 Adapter.Fill(RESPU, "GETTIMETOKEN");
+                MysqlConexion.Close();
 
                 return RESPU.Tables[0].Rows[0]["TIMETOKEN"].ToString();
             }
@@ -2110,6 +2115,7 @@ namespace BRIDEVEL.Clases.Seguridad
 
                 sComando.ExecuteNonQuery();
                 tranActualizarUsuarioD.Commit();
+                objConexion.Close();
             }
             catch (Exception ex)
             {
@@ -2279,6 +2285,7 @@ namespace BRIDEVEL.Clases.Seguridad
                 sComando_UnlockUser.Parameters.Add(pLoginUsu);
    
                 sComando_UnlockUser.ExecuteNonQuery();
+                objConexion.Close();
 
                 return strPassword_l;
             }
