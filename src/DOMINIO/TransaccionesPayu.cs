@@ -78,7 +78,8 @@ namespace FENTEDEX.Clases
             }
             catch (Exception ex)
             {
-                SqlTransaccion.Rollback();
+                if (SqlTransaccion != null)
+                    SqlTransaccion.Rollback();
                 Conexion.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                     return 3;
@@ -112,7 +113,8 @@ namespace FENTEDEX.Clases
             }
             catch (Exception ex)
             {
-                SqlTransaccion.Rollback();
+                if (SqlTransaccion != null)
+                    SqlTransaccion.Rollback();
                 Conexion.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                     return 3;
