@@ -195,9 +195,9 @@ namespace FENTEDEX.Clases.Transporte
         public int Actualizar(int vIdContrato, SqlTransaction objTransaction = null)
         {
             BDAcceso objBD = new BDAcceso();
-            SqlConnection Conexion = objBD.GetConnectionPVentas();
+            SqlConnection Conexion = objTransaction == null ? objBD.GetConnectionPVentas() : objTransaction.Connection;
             SqlCommand SqlComando = new SqlCommand("set_Actualizar_TRP_CONTRATOSOCASIONALES", Conexion);
-            SqlTransaction SqlTransaccion = null;
+            SqlTransaction SqlTransaccion = objTransaction;
             try
             {
                 SqlComando.CommandType = CommandType.StoredProcedure;
@@ -234,20 +234,29 @@ namespace FENTEDEX.Clases.Transporte
                     SqlComando.Parameters.Add(BDAcceso.getSqlParameter("TELEFONORESP", SqlDbType.VarChar, 30, strTelefonoReponsable, false));
                 }
 
-                Conexion.Open();
-                SqlTransaccion = Conexion.BeginTransaction();
+                if (objTransaction == null)
+                {
+                    Conexion.Open();
+                    SqlTransaccion = Conexion.BeginTransaction();
+                }
                 SqlComando.Transaction = SqlTransaccion;
 
                 int intresut = SqlComando.ExecuteNonQuery();
-                SqlTransaccion.Commit();
-                Conexion.Close();
+                if (objTransaction == null)
+                {
+                    SqlTransaccion.Commit();
+                    Conexion.Close();
+                }
                 return intresut;
 
             }
             catch (Exception ex)
             {
-                SqlTransaccion.Rollback();
-                Conexion.Close();
+                if (objTransaction == null)
+                {
+                    SqlTransaccion.Rollback();
+                    Conexion.Close();
+                }
                 if (ex.Message.Contains("UNIQUE KEY"))
                     return 3;
                 else
