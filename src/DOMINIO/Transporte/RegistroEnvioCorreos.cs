@@ -119,7 +119,8 @@ namespace FENTEDEX.Clases.Transporte
             }
             catch (Exception ex)
             {
-                SqlTransaccion.Rollback();
+                if (SqlTransaccion != null)
+                    SqlTransaccion.Rollback();
                 Conexion.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                     return 3;
@@ -159,7 +160,8 @@ namespace FENTEDEX.Clases.Transporte
             }
             catch (Exception ex)
             {
-                SqlTransaccion.Rollback();
+                if (SqlTransaccion != null)
+                    SqlTransaccion.Rollback();
                 Conexion.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                     return 3;
@@ -180,7 +182,7 @@ namespace FENTEDEX.Clases.Transporte
                 BDAcceso objBD = new BDAcceso();
                 SqlConnection Conexion = objBD.GetConnectionPVentas();
                 SqlDataAdapter SqlAdaptador = new SqlDataAdapter(new SqlCommand("get_Lista_TRP_REGISTROENVIOCORREOS", Conexion) 
-                { CommandType = CommandType.StoredProcedure, Parameters = {BDAcceso.getSqlParameter("IDTERCERO", SqlDbType.SmallInt, 0, intIdTercero.ToString(), false)} });
+                { CommandType = CommandType.StoredProcedure, Parameters = {BDAcceso.getSqlParameter("IDTERCERO", SqlDbType.Int, 0, intIdTercero.ToString(), false)} });
                 DataSet Ds = new DataSet();
                 //Llenamos el dataset
                 SqlAdaptador.Fill(Ds, "TRP_REGISTROENVIOCORREOS");
