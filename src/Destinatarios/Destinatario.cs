@@ -535,7 +535,7 @@ namespace BRIDEVEL.Clases.Envios.Destinatarios
 			objPar = new SqlParameter ("@CODPAI", SqlDbType.VarChar, 3);
 			objPar.Value = objCiudad_l.Pais;
 			objComm.Parameters.Add (objPar);
-			objPar = new SqlParameter ("@CODCIU", SqlDbType.VarChar, 3);
+			objPar = new SqlParameter ("@CODCIU", SqlDbType.VarChar, 5);
 			objPar.Value = objCiudad_l.Codigo;
 			objComm.Parameters.Add (objPar);
 			objPar = new SqlParameter ("@CODDEP", SqlDbType.Int);
