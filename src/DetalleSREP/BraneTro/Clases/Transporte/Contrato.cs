@@ -423,7 +423,7 @@ namespace BraneTro.Clases.Transporte
                 SqlCommand cmd = new SqlCommand("get_TRP_CONTRATO", conexion);
                 cmd.CommandType = CommandType.StoredProcedure;
 
-                cmd.Parameters.Add(BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", SqlDbType.SmallInt, 0, IdContrato.ToString(), false));
+                cmd.Parameters.Add(BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", SqlDbType.Int, 0, IdContrato.ToString(), false));
 
                 SqlDataAdapter da = new SqlDataAdapter(cmd);
                 DataSet ds = new DataSet();
@@ -495,7 +495,7 @@ namespace BraneTro.Clases.Transporte
                 SqlCommand cmd = new SqlCommand("get_ItinerarioContrato", conexion);
                 cmd.CommandType = CommandType.StoredProcedure;
 
-                cmd.Parameters.Add(BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", SqlDbType.SmallInt, 0, IdContrato.ToString(), false));
+                cmd.Parameters.Add(BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", SqlDbType.Int, 0, IdContrato.ToString(), false));
 
                 SqlDataAdapter da = new SqlDataAdapter(cmd);
                 DataSet ds = new DataSet();
@@ -520,7 +520,7 @@ namespace BraneTro.Clases.Transporte
                 SqlCommand cmd = new SqlCommand("get_TRP_CONDUCTORCONTRATO", conexion);
                 cmd.CommandType = CommandType.StoredProcedure;
 
-                cmd.Parameters.Add(BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", SqlDbType.SmallInt, 0, IdContrato.ToString(), false));
+                cmd.Parameters.Add(BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", SqlDbType.Int, 0, IdContrato.ToString(), false));
 
                 SqlDataAdapter da = new SqlDataAdapter(cmd);
                 DataSet ds = new DataSet();
@@ -545,7 +545,7 @@ namespace BraneTro.Clases.Transporte
                 SqlCommand cmd = new SqlCommand("get_EstrategiaContrato", conexion);
                 cmd.CommandType = CommandType.StoredProcedure;
 
-                cmd.Parameters.Add(BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", SqlDbType.SmallInt, 0, IdContrato.ToString(), false));
+                cmd.Parameters.Add(BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", SqlDbType.Int, 0, IdContrato.ToString(), false));
 
                 SqlDataAdapter da = new SqlDataAdapter(cmd);
                 DataSet ds = new DataSet();
