@@ -367,7 +367,14 @@ namespace BRIDEVEL.Clases.Envios
             SqlDataAdapter objDA = new SqlDataAdapter(objComando);
 
             DataSet objDataset = new DataSet();
-            objDA.Fill(objDataset);
+            try
+            {
+                objDA.Fill(objDataset);
+            }
+            finally
+            {
+                objConexion.Close();
+            }
 
             objDataset.Tables[0].TableName = "PAISESORIGEN";
             objDataset.Tables[1].TableName = "CANTIDADGUIAS";
@@ -432,7 +439,14 @@ namespace BRIDEVEL.Clases.Envios
             SqlDataAdapter objDA = new SqlDataAdapter(objComando);
 
             DataSet objDataset = new DataSet();
-            objDA.Fill(objDataset);
+            try
+            {
+                objDA.Fill(objDataset);
+            }
+            finally
+            {
+                objConexion.Close();
+            }
 
             objDataset.Tables[0].TableName = "GUIASRECIBIDAS";
 
