@@ -28,11 +28,11 @@ namespace BraneTro.Clases.Envios
         {
             get
             {
-                return intConsecutivo;
+                return intConsecutivoMaestro;
             }
             set
             {
-                intConsecutivo = value;
+                intConsecutivoMaestro = value;
             }
         }
         public double ValorUnitario
