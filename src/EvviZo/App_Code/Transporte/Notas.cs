@@ -179,7 +179,7 @@ namespace BRIDEVEL.Clases.Transporte
             }
             catch (Exception ex)
             {
-                Transaction.Rollback();
+                if (Transaction != null) Transaction.Rollback();
                 cnVentas.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
@@ -343,7 +343,7 @@ namespace BRIDEVEL.Clases.Transporte
             }
             catch (Exception ex)
             {
-                Transaction.Rollback();
+                if (Transaction != null) Transaction.Rollback();
                 cnVentas.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
@@ -392,7 +392,7 @@ namespace BRIDEVEL.Clases.Transporte
             }
             catch (Exception ex)
             {
-                Transaction.Rollback();
+                if (Transaction != null) Transaction.Rollback();
                 cnVentas.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
@@ -513,7 +513,7 @@ namespace BRIDEVEL.Clases.Transporte
             }
             catch (Exception ex)
             {
-                Transaction.Rollback();
+                if (Transaction != null) Transaction.Rollback();
                 cnVentas.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
