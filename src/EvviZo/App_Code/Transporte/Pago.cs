@@ -107,8 +107,15 @@ namespace BRIDEVEL.Clases.Transporte
             SqlParamIdUsuario.Value = intUsuario;
             cmd.Parameters.Add(SqlParamIdUsuario);
 
-            cnSICMT.Open();
-            cmd.ExecuteNonQuery();
+            try
+            {
+                cnSICMT.Open();
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                cnSICMT.Close();
+            }
             
             if (SqlParamId != null)
                 intId = Convert.ToInt32(SqlParamId.Value.ToString());
@@ -129,8 +136,15 @@ namespace BRIDEVEL.Clases.Transporte
             SqlParamActivo.Value = blnActivo;
             cmd.Parameters.Add(SqlParamActivo);
 
-            cnSICMT.Open();
-            cmd.ExecuteNonQuery();
+            try
+            {
+                cnSICMT.Open();
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                cnSICMT.Close();
+            }
         }
 
         public static DataSet getPago(int IdPago)
@@ -140,7 +154,7 @@ namespace BRIDEVEL.Clases.Transporte
                 BDAcceso bdAcceso = new BDAcceso();
                 SqlConnection cnSICMT = bdAcceso.GetConnectionPVentas();
 
-                SqlDataAdapter adapter = new SqlDataAdapter(new SqlCommand("get_TRP_PAGO", cnSICMT) { CommandType = CommandType.StoredProcedure, Parameters = { BDAcceso.getSqlParameter("ID", SqlDbType.SmallInt, 0, IdPago.ToString(), false) } });
+                SqlDataAdapter adapter = new SqlDataAdapter(new SqlCommand("get_TRP_PAGO", cnSICMT) { CommandType = CommandType.StoredProcedure, Parameters = { BDAcceso.getSqlParameter("ID", SqlDbType.Int, 0, IdPago.ToString(), false) } });
                 DataSet dataset = new DataSet();
                 adapter.Fill(dataset, "get_TRP_PAGO");
                 return dataset;
