@@ -221,8 +221,8 @@ namespace BRIDEVEL.Clases.Envios
 
                 SqlCommand objCommandSREP = new SqlCommand(strSQL, objConexionSREP);
                 objCommandSREP.Parameters.Add("@CODPAI", SqlDbType.VarChar).Value = strPais_p ?? string.Empty;
-                objCommandSREP.Parameters.Add("@FECINI", SqlDbType.VarChar).Value = fecFechaInicial_p.ToString();
-                objCommandSREP.Parameters.Add("@FECFIN", SqlDbType.VarChar).Value = fecFechaFinal_p.ToString();
+                objCommandSREP.Parameters.Add("@FECINI", SqlDbType.VarChar).Value = fecFechaInicial_p.ToString("yyyyMMdd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                objCommandSREP.Parameters.Add("@FECFIN", SqlDbType.VarChar).Value = fecFechaFinal_p.ToString("yyyyMMdd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
                 SqlDataAdapter objAdapterSREP = new SqlDataAdapter(objCommandSREP);
                 objAdapterSREP.Fill(dstRetorno, "ENV_CLIENTES");
@@ -232,8 +232,8 @@ namespace BRIDEVEL.Clases.Envios
 
                 SqlCommand objCommand2SREP = new SqlCommand(strSQL, objConexionSREP);
                 objCommand2SREP.Parameters.Add("@CODPAI", SqlDbType.VarChar).Value = strPais_p ?? string.Empty;
-                objCommand2SREP.Parameters.Add("@FECINI", SqlDbType.VarChar).Value = fecFechaInicial_p.ToString();
-                objCommand2SREP.Parameters.Add("@FECFIN", SqlDbType.VarChar).Value = fecFechaFinal_p.ToString();
+                objCommand2SREP.Parameters.Add("@FECINI", SqlDbType.VarChar).Value = fecFechaInicial_p.ToString("yyyyMMdd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                objCommand2SREP.Parameters.Add("@FECFIN", SqlDbType.VarChar).Value = fecFechaFinal_p.ToString("yyyyMMdd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                 
                 SqlDataAdapter objAdapter2SREP = new SqlDataAdapter(objCommand2SREP);
                 objAdapter2SREP.Fill(dstRetorno, "ENV_GUIAS");
@@ -597,6 +597,7 @@ namespace BRIDEVEL.Clases.Envios
             SqlDataAdapter objAdaptadorSREP = new SqlDataAdapter(objCommadSREP);
             DataSet dstRetonoSREP = new DataSet();
             objAdaptadorSREP.Fill(dstRetonoSREP);
+            objConexionSREP.Close();
             return dstRetonoSREP;
         }
 
@@ -628,6 +629,7 @@ namespace BRIDEVEL.Clases.Envios
             SqlDataAdapter objAdaptadorSREP = new SqlDataAdapter(objCommadSREP);
             DataSet dstRetonoSREP = new DataSet();
             objAdaptadorSREP.Fill(dstRetonoSREP);
+            objConexionSREP.Close();
             return dstRetonoSREP;
         }
 
@@ -648,6 +650,7 @@ namespace BRIDEVEL.Clases.Envios
             SqlDataAdapter objAdaptadorSREP = new SqlDataAdapter(objCommadSREP);
             DataSet dstRetonoSREP = new DataSet();
             objAdaptadorSREP.Fill(dstRetonoSREP);
+            objConexionSREP.Close();
             return dstRetonoSREP;
         }
 
