@@ -95,6 +95,7 @@ namespace BraneTro.Clases.Administracion
             catch (Exception)
             {
                 objTransaction_t.Rollback();
+                throw;
             }
             finally
             {
