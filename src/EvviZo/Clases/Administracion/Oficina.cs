@@ -768,6 +768,7 @@ namespace BRIDEVEL.Clases.Administracion
             strWEB = objParametroWeb.Value.ToString();
             strEmpresa = objParametroNombreEmpresa.Value.ToString();
             strConsecutivoLeg = objParametroConLeg.Value.ToString();
+            strConsecutivoBolsa_l = objParametroConBolsa.Value.ToString();
         }
 
         /// <summary>
@@ -984,6 +985,7 @@ namespace BRIDEVEL.Clases.Administracion
             strEmpresa = objParametroNombreEmpresa.Value.ToString();
             strConsecutivoLeg = objParametroConLeg.Value.ToString();
             strConConsecutivo = objParametroConAlmacenar.Value.ToString();
+            strConsecutivoBolsa_l = objParametroConBolsa.Value.ToString();
         }
 
         #endregion
@@ -1083,7 +1085,7 @@ namespace BRIDEVEL.Clases.Administracion
             objCommand.Parameters.Add(objParametroOficinaActiva);
 
             SqlParameter objParametroUsuario = new SqlParameter("@CODUSU", SqlDbType.Int);
-            if (objUsuario_l.Codigo != 0)
+            if (objUsuario_l != null && objUsuario_l.Codigo != 0)
             { objParametroUsuario.Value = objUsuario_l.Codigo; }
             else { objParametroUsuario.Value = DBNull.Value; }
             objCommand.Parameters.Add(objParametroUsuario);
@@ -1263,7 +1265,7 @@ namespace BRIDEVEL.Clases.Administracion
             objCommand.Parameters.Add(objParametroOficinaActiva);
 
             SqlParameter objParametroUsuario  = new SqlParameter("@CODUSU", SqlDbType.Int);
-            if (objUsuario_l.Codigo != 0)
+            if (objUsuario_l != null && objUsuario_l.Codigo != 0)
             { objParametroUsuario.Value  = objUsuario_l.Codigo; }
             else { objParametroUsuario.Value  = DBNull.Value; }
             objCommand.Parameters.Add(objParametroUsuario);
@@ -1503,10 +1505,10 @@ namespace BRIDEVEL.Clases.Administracion
         /// <returns>String con consecutivo de la bolsa</returns>
         public string GenerarConsecutivoBolsa()
         {
+            BDAcceso objBDAcceso = new BDAcceso();
+            SqlConnection objConexion = objBDAcceso.GetConnectionPVentas();
             try
             {
-                BDAcceso objBDAcceso = new BDAcceso();
-                SqlConnection objConexion = objBDAcceso.GetConnectionPVentas();
                 objConexion.Open();
                 string strConsecutivo;
                 do
@@ -1521,7 +1523,7 @@ namespace BRIDEVEL.Clases.Administracion
                     strConsecutivo = objCommand.Parameters["@CODCONBOL"].Value.ToString();
                     ConfiguracionSistema objConfigSistema = new ConfiguracionSistema();
                     strConsecutivo = objConfigSistema.FormatearConsecutivo(strConsecutivo);
-                    strConsecutivoDespacho_l = strConsecutivo;
+                    strConsecutivoBolsa_l = strConsecutivo;
 
                 }
                 while (Bolsa.TraerDatosBolsa(strCodigo_l, strConsecutivo).Tables[0].Rows.Count > 0);
@@ -1531,6 +1533,8 @@ namespace BRIDEVEL.Clases.Administracion
             }
             catch (Exception ex)
             { throw ex; }
+            finally
+            { objConexion.Close(); }
         }
 
         /// <summary>
@@ -1555,7 +1559,7 @@ namespace BRIDEVEL.Clases.Administracion
                 string strConsecutivo = objCommand.Parameters["@CONTRA"].Value.ToString();
                 ConfiguracionSistema objConfigSistema  = new ConfiguracionSistema();
                 strConsecutivo = objConfigSistema.FormatearConsecutivo(strConsecutivo);
-                strConsecutivoGuia_l = strConsecutivo;
+                strConsecutivoTransferencia_l = strConsecutivo;
                 return strConsecutivo;
             }
             catch (Exception ex)
