@@ -56,7 +56,7 @@ namespace BRIDEVEL.Clases
                                                  strCodPaiOri_p, strCodPaiDes_p, intCodTipProd_p, intCodTipEnv_p,
                                                  fltPeso_p, fltValorDeclarado_p, fltValorAsegurado_p,
                                                   sbEsDomicilio_p, strBono_p, sbEsCollect_p,
-                                                 fltTotalAdicionales_p, 0, string.Empty, 1, 0,0,1, decimal.Zero);
+                                                 fltTotalAdicionales_p, 0, string.Empty, 1, 0,0,1, intPorcentual);
         }
         
       
