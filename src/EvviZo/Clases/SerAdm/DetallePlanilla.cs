@@ -56,8 +56,15 @@ namespace BraneTro.Clases
             parmCantidad.Value = intCantidad;
             objCommand.Parameters.Add(parmCantidad);
 
-            mySqlConnection.Open();
-            objCommand.ExecuteNonQuery();
+            try
+            {
+                mySqlConnection.Open();
+                objCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                mySqlConnection.Close();
+            }
         }
     }
 }
