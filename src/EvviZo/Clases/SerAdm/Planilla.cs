@@ -112,8 +112,11 @@ namespace BraneTro.Clases
             objCommand.Parameters.Add(parmAreaRemota);
 
 
-            mySqlConnection.Open();
-            objCommand.ExecuteNonQuery();
+            using (mySqlConnection)
+            {
+                mySqlConnection.Open();
+                objCommand.ExecuteNonQuery();
+            }
 
             if (parmID != null)
                 intId = Convert.ToInt32(parmID.Value.ToString());
