@@ -77,8 +77,16 @@ namespace BRIDEVEL.Clases.Transporte
             sqlParam.Value = intMes;
             ObjCmd.Parameters.Add(sqlParam);
 
-            ObjConn.Open();
-            ObjCmd.ExecuteNonQuery();
+            try
+            {
+                ObjConn.Open();
+                ObjCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                ObjCmd.Dispose();
+                ObjConn.Close();
+            }
         }
 
 
