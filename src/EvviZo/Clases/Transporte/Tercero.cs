@@ -550,8 +550,14 @@ namespace BraneTro.Clases.Transporte
                 spUserId.Direction = ParameterDirection.Output;
                 objCmd.Parameters.Add(spUserId);
                 objConn.Open();
-
-                objCmd.ExecuteNonQuery();
+                try
+                {
+                    objCmd.ExecuteNonQuery();
+                }
+                finally
+                {
+                    objConn.Close();
+                }
 
                 return true;
             }
@@ -801,7 +807,8 @@ namespace BraneTro.Clases.Transporte
                 objCmd.Parameters.Add(spPasswordFormat);
 
                 objConn.Open();
-
+                try
+                {
                 objCmd.ExecuteNonQuery();
 
                 objCmd = new SqlCommand("aspnet_Membership_UnlockUser", objConn);
@@ -816,6 +823,11 @@ namespace BraneTro.Clases.Transporte
                 objCmd.Parameters.Add(spUserName);
 
                 objCmd.ExecuteNonQuery();
+                }
+                finally
+                {
+                    objConn.Close();
+                }
 
                 return this.strPassword;
             }
@@ -860,8 +872,14 @@ namespace BraneTro.Clases.Transporte
                 objCmd.Parameters.Add(spCELULAR);
 
                 objConn.Open();
-
-                objCmd.ExecuteNonQuery();
+                try
+                {
+                    objCmd.ExecuteNonQuery();
+                }
+                finally
+                {
+                    objConn.Close();
+                }
 
                 return this.strPassword;
             }
