@@ -29,7 +29,7 @@ namespace BraneTro.Clases
     {
       return CalcularLiquidacion( strOficina_p, strCodCiuOri_p, strCodPaiOri_p, strCodPaiDes_p,
        intCodTipProd_p, intCodTipEnv_p, fltPeso_p, fltValorDeclarado_p, fltValorAsegurado_p,
-       sbEsDomicilio_p, strBono_p, sbEsCollect_p, fltTotalAdicionales_p, _intodcli, _strCodCiudes,1,0,0, 1, 0);
+       sbEsDomicilio_p, strBono_p, sbEsCollect_p, fltTotalAdicionales_p, _intodcli, _strCodCiudes,1,0,0, 1, intPorcentual);
     }
 
       public static DataSet CalcularLiquidacion(string strOficina_p, string strCodCiuOri_p, string strCodPaiOri_p, string strCodPaiDes_p, 
