@@ -88,7 +88,7 @@ namespace BRIDEVEL.Componentes.BD
 			{
 				SqlParameter objSqlParameter = null;
 				
-				if (sdtTipoDato == SqlDbType.Char || sdtTipoDato == SqlDbType.NText || sdtTipoDato == SqlDbType.NVarChar || sdtTipoDato == SqlDbType.Text)
+				if (sdtTipoDato == SqlDbType.Char || sdtTipoDato == SqlDbType.NText || sdtTipoDato == SqlDbType.NVarChar || sdtTipoDato == SqlDbType.Text || sdtTipoDato == SqlDbType.VarChar || sdtTipoDato == SqlDbType.NChar)
 					objSqlParameter = new SqlParameter("@" + strParametro, sdtTipoDato, intTamanna);
         
 				else
