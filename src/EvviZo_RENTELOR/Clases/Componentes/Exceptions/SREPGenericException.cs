@@ -36,6 +36,7 @@ namespace BRIDEVEL.Componentes.Exceptions
                 objComando.Transaction = transaccion;
                 objComando.ExecuteNonQuery();
                 transaccion.Commit();
+                cnx.Close();
             }
             catch (Exception excepcion)
             {
