@@ -74,9 +74,16 @@ namespace BRIDEVEL.Componentes.Logs
             p4.Value = descripcion;
             objComando.Parameters.Add(p4);
 
-            cnx.Open();
-            objComando.ExecuteNonQuery();
-            cnx.Close();
+            try
+            {
+                cnx.Open();
+                objComando.ExecuteNonQuery();
+            }
+            finally
+            {
+                objComando.Dispose();
+                cnx.Close();
+            }
         }
     }
 }
