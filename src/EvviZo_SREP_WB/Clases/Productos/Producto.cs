@@ -278,11 +278,14 @@ namespace BRIDEVEL.Clases.Productos
             {
                 arrTiposEnvio_l = TipoEnvio.TiposEnvioProducto(intCodigoProducto_p);
             }
+            if (prmNombre_l.Value.ToString() != string.Empty)
+            {
             strNombre_l = prmNombre_l.Value.ToString();
             strDescripcion_l = prmDescripcion_l.Value.ToString();
             intDiasDiferencia_l = int.Parse(prmDiaDif_l.Value.ToString());
             fltPesoDesde_l = Convert.ToSingle(prmPesDesde_l.Value); 
             blnIndCarMan_l = bool.Parse(prmIndCarMan.Value.ToString());
+            }
         }
 
         public Producto(int intCodPrd, int intCodTipEnv)
@@ -459,12 +462,16 @@ namespace BRIDEVEL.Clases.Productos
                 objCod_l.ExecuteNonQuery(); //Ejecuta el comando
                 objCod_l.Parameters.Clear();    //Elimina los parámetros del comando.
                 //Elimina todos lo tipos de envío de este producto que ya no están en el listado, si es que ha cambiado.
-                foreach (TipoEnvio objTipoEnv_l in arrTiposEnvio_l)
+                if (arrTiposEnvio_l != null)
                 {
-                    strListaTiposEnvio_l += objTipoEnv_l.Codigo + ",";
+                    foreach (TipoEnvio objTipoEnv_l in arrTiposEnvio_l)
+                    {
+                        strListaTiposEnvio_l += objTipoEnv_l.Codigo + ",";
+                    }
                 }
-                strListaTiposEnvio_l = strListaTiposEnvio_l.Remove(strListaTiposEnvio_l.Length - 1, 1);
-                objCod_l.CommandText = "DELETE FROM PRD_PRODUCTOSOPC WHERE CODPRD =" + intCodigo_l.ToString() + " AND CODTIPENV NOT IN (" + strListaTiposEnvio_l + ")";
+                if (strListaTiposEnvio_l.Length > 0)
+                    strListaTiposEnvio_l = strListaTiposEnvio_l.Remove(strListaTiposEnvio_l.Length - 1, 1);
+                objCod_l.CommandText = "DELETE FROM PRD_PRODUCTOSOPC WHERE CODPRD =" + intCodigo_l.ToString() + (strListaTiposEnvio_l.Length > 0 ? " AND CODTIPENV NOT IN (" + strListaTiposEnvio_l + ")" : "");
                 objCod_l.CommandType = CommandType.Text;
                 objCod_l.ExecuteNonQuery();
 
