@@ -183,7 +183,7 @@ namespace BraneTro.Clases.Administracion
             SqlParameter objPARCODPAIDES = new SqlParameter("@CODPAIDES", SqlDbType.VarChar, 3);
             objPARCODPAIDES.Value = strPaisDestino_p;
             objCMDGUIA.Parameters.Add(objPARCODPAIDES);
-            SqlParameter objPARPRODUCTO = new SqlParameter("@CODPRD", SqlDbType.VarChar, 3);
+            SqlParameter objPARPRODUCTO = new SqlParameter("@CODPRD", SqlDbType.Int);
             objPARPRODUCTO.Value = intProducto_p;
             objCMDGUIA.Parameters.Add(objPARPRODUCTO);
 
