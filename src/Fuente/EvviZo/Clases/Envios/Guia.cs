@@ -333,7 +333,8 @@ namespace BraneTro.Clases.Envios
             }
             catch (Exception excepcion_l)
             {
-                objTransaccion_l.Rollback();
+                if (objTransaccion_l.Connection != null)
+                    objTransaccion_l.Rollback();
                 objConexion_l.Close();
                 throw excepcion_l;
             }
