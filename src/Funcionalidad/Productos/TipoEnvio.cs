@@ -312,7 +312,7 @@ namespace BRIDEVEL.Clases.Productos
             SqlCommand objDatos_l = new SqlCommand("PRD_ELIMINARTIPOENVIO", objConexion_l);
             objDatos_l.CommandType = CommandType.StoredProcedure;
 
-            SqlParameter prmCodigo_l = new SqlParameter("@CODTIPENV", System.Data.SqlDbType.VarChar, 3);
+            SqlParameter prmCodigo_l = new SqlParameter("@CODTIPENV", System.Data.SqlDbType.Int);
             prmCodigo_l.Value = intCodigo_p;
             objDatos_l.Parameters.Add(prmCodigo_l);
 
