@@ -74,7 +74,14 @@ namespace BraneTro.Clases.Transporte
             objSqlCommand.Parameters.Add(pintMes);
 
             objSqlConnection.Open();
-            objSqlCommand.ExecuteNonQuery();
+            try
+            {
+                objSqlCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                objSqlConnection.Close();
+            }
         }
 
         public static void UltimoMesPago(int intConcepto, string strPlaca,ref int intMes, ref double dblValor)
