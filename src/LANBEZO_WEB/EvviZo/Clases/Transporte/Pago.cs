@@ -93,7 +93,8 @@ namespace BraneTro.Clases.Transporte
             objSqlCommand.Parameters.Add(pint);
 
             objSqlConnection.Open();
-            objSqlCommand.ExecuteNonQuery();
+            try { objSqlCommand.ExecuteNonQuery(); }
+            finally { objSqlConnection.Close(); }
 
             if (pintId != null)
                 intId = Convert.ToInt32(pintId.Value.ToString());
@@ -115,7 +116,8 @@ namespace BraneTro.Clases.Transporte
             objSqlCommand.Parameters.Add(pblnActivo);
 
             objSqlConnection.Open();
-            objSqlCommand.ExecuteNonQuery();
+            try { objSqlCommand.ExecuteNonQuery(); }
+            finally { objSqlConnection.Close(); }
         }
 
         public static DataSet getPago(int IdPago)
@@ -126,7 +128,7 @@ namespace BraneTro.Clases.Transporte
                 SqlConnection objSqlConnection = objBDA.GetConnectionPVentas();
                 SqlCommand objSqlCommand = new SqlCommand("get_TRP_PAGO", objSqlConnection);
                 objSqlCommand.CommandType = CommandType.StoredProcedure;
-                objSqlCommand.Parameters.Add(BDAcceso.getSqlParameter("ID", SqlDbType.SmallInt, 0, IdPago.ToString(), false));
+                objSqlCommand.Parameters.Add(BDAcceso.getSqlParameter("ID", SqlDbType.Int, 0, IdPago.ToString(), false));
 
                 SqlDataAdapter objSqlData = new SqlDataAdapter(objSqlCommand);
                 DataSet objDataSet = new DataSet();
