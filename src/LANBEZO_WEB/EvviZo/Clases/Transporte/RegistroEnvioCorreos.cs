@@ -181,7 +181,7 @@ namespace BraneTro.Clases.Transporte
                 SqlConnection objSqlConnection = objBDA.GetConnectionPVentas();
                 SqlCommand objSqlCommand = new SqlCommand("get_Lista_TRP_REGISTROENVIOCORREOS", objSqlConnection);
                 objSqlCommand.CommandType = CommandType.StoredProcedure;
-                objSqlCommand.Parameters.Add(BDAcceso.getSqlParameter("IDTERCERO", SqlDbType.SmallInt, 0, intIdTercero.ToString(), false));
+                objSqlCommand.Parameters.Add(BDAcceso.getSqlParameter("IDTERCERO", SqlDbType.Int, 0, intIdTercero.ToString(), false));
 
                 SqlDataAdapter objSqlData = new SqlDataAdapter(objSqlCommand);
                 DataSet objDataSet = new DataSet();
