@@ -317,10 +317,11 @@ namespace BraneTro.Clases.Envios
                 objcommand.Parameters.Add(par_codcli);
 
                 SqlParameter par_congui = new SqlParameter("@CONGUI", SqlDbType.VarChar, 50);
-                strConsecutivo_l = par_congui.Value.ToString();
+                par_congui.Direction = ParameterDirection.Output;
                 objcommand.Parameters.Add(par_congui);
 
                 objcommand.ExecuteNonQuery();
+                strConsecutivo_l = par_congui.Value.ToString();
 
                 if (strBono_l != string.Empty && strBono_l != null)
                 {
