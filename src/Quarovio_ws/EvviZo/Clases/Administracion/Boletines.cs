@@ -321,6 +321,7 @@ namespace BraneTro.Clases.Administracion
             SqlDataAdapter dadDatos = new SqlDataAdapter(objCommand);
             DataSet dtsDatos = new DataSet();
             dadDatos.Fill(dtsDatos, "GEN_BOLETINES");
+            objSQLConexion.Close();
             return dtsDatos;
         }
 
@@ -337,6 +338,7 @@ namespace BraneTro.Clases.Administracion
             SqlDataAdapter dadDatos = new SqlDataAdapter(objCommand);
             DataSet dtsDatos = new DataSet();
             dadDatos.Fill(dtsDatos, "GEN_BOLETINES");
+            objSQLConexion.Close();
             return dtsDatos;
         }
 
@@ -350,6 +352,7 @@ namespace BraneTro.Clases.Administracion
             SqlDataAdapter dadDatos = new SqlDataAdapter(objCommand);
             DataSet dtsDatos = new DataSet();
             dadDatos.Fill(dtsDatos, "GEN_SECCIONES_BOLETINES");
+            objSQLConexion.Close();
             return dtsDatos;
         }
 
@@ -366,6 +369,7 @@ namespace BraneTro.Clases.Administracion
             SqlDataAdapter dadDatos = new SqlDataAdapter(objCommand);
             DataSet dtsDatos = new DataSet();
             dadDatos.Fill(dtsDatos, "GEN_BOLETINES");
+            objSQLConexion.Close();
             return dtsDatos;
         }
 
@@ -382,6 +386,7 @@ namespace BraneTro.Clases.Administracion
             SqlDataAdapter dadDatos = new SqlDataAdapter(objCommand);
             DataSet dtsDatos = new DataSet();
             dadDatos.Fill(dtsDatos, "GEN_BOLETINES");
+            objSQLConexion.Close();
             return dtsDatos;
         }
 
