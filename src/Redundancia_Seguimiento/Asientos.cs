@@ -109,11 +109,17 @@ namespace BRIDEVEL.Clases.Envios
         {
             while (!Evaluada)
             {
+                bool bolAvance_l = false;
                 foreach (AsientoContable objAsientoContable in dicAsientosDocumento_l.Values)
                 {
                     if (!objAsientoContable.Evaluada)
+                    {
                         objAsientoContable.EvaluarAsiento(objParametros_p, objReferencias_p, objTransaccion_p);
+                        bolAvance_l = bolAvance_l || objAsientoContable.Evaluada;
+                    }
                 }
+                if (!bolAvance_l)
+                    throw new Exception("No fue posible evaluar todos los asientos del documento");
             }
         }
         #endregion
@@ -378,7 +384,7 @@ namespace BRIDEVEL.Clases.Envios
                 objComando.Parameters.AddWithValue(strNombre_l, objValor_l is IConvertible ? objValor_l : Convert.ToString(objValor_l));
             }
             objComando.CommandText = strSQL_p;
-            return (double)objComando.ExecuteScalar();
+            return Convert.ToDouble(objComando.ExecuteScalar());
         }
 
         /// <summary>
