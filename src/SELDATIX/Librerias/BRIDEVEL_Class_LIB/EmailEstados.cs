@@ -270,6 +270,7 @@ namespace BRIDEVEL.Clases
                 {
                     dtFecha = pdtFechaGuia;
                     strSuite = pstrCodigoPrealerta_O_Guia;
+                    strGuiaLocal = pstrCodigoPrealerta_O_Guia;
                     EstadoGuia estGuia = new EstadoGuia(pintEstado);
                     strEstado = estGuia.Nombre;
                 }
@@ -314,9 +315,9 @@ namespace BRIDEVEL.Clases
                                 strSuite, 
                                 dtFecha.ToShortDateString(), 
                                 strDescripcionGuia,
-                                objConceptoAdicionalBox.Valor.ToString(),
+                                objConceptoAdicionalBox != null ? objConceptoAdicionalBox.Valor.ToString() : string.Empty,
                                 strPeso,
-                                objConceptoAdicionalBox.Guia,
+                                objConceptoAdicionalBox != null ? objConceptoAdicionalBox.Guia : pstrCodigoPrealerta_O_Guia,
                                 rowEmails["ASUNTO"].ToString()
                                 );
                         }
@@ -1147,6 +1148,8 @@ namespace BRIDEVEL.Clases
 
                 foreach (DataRow row in dschek.Tables[0].Rows)
                 {
+                    strEmail = string.Empty;
+                    strIdVehiculo = string.Empty;
                     if (row["EMAIL"] != null && row["EMAIL"].ToString() != string.Empty)
                         strEmail = row["EMAIL"].ToString();
 
