@@ -556,6 +556,9 @@ namespace BraneTro.Clases.Administracion
             strWEB = objCommand.Parameters["@WEB"].Value.ToString();
             strEmpresa = objCommand.Parameters["@NOMBREEMPRESA"].Value.ToString();
             strConsecutivoLeg = objCommand.Parameters["@CONSECUTIVOLEGALIZACION"].Value.ToString();
+            strConsecutivoBolsa_l = objCommand.Parameters["@CODCONBOL"].Value.ToString();
+            if (objCommand.Parameters["@MAXPRODUCTOSFRECUENTES"].Value != System.DBNull.Value)
+                maxProductosFrecuentes = Convert.ToInt32(objCommand.Parameters["@MAXPRODUCTOSFRECUENTES"].Value);
         }
         public Oficina(string strCodigo_p, SqlTransaction objTransaccion_p)
         {
@@ -715,6 +718,9 @@ namespace BraneTro.Clases.Administracion
             strEmpresa = objCommand.Parameters["@NOMBREEMPRESA"].Value.ToString();
             strConConsecutivo = objCommand.Parameters["@CONALMACENAMIENTO"].Value.ToString();
             strConsecutivoLeg = objCommand.Parameters["@CONSECUTIVOLEGALIZACION"].Value.ToString();
+            strConsecutivoBolsa_l = objCommand.Parameters["@CODCONBOL"].Value.ToString();
+            if (objCommand.Parameters["@MAXPRODUCTOSFRECUENTES"].Value != System.DBNull.Value)
+                maxProductosFrecuentes = Convert.ToInt32(objCommand.Parameters["@MAXPRODUCTOSFRECUENTES"].Value);
         }
         public static DataSet TraerOficina(string strOficina_p)
         {
@@ -1106,10 +1112,10 @@ namespace BraneTro.Clases.Administracion
         }
         public string GenerarConsecutivoBolsa()
         {
+            BDAcceso objDatabase = new BDAcceso();
+            SqlConnection objConnectionPVentas = objDatabase.GetConnectionPVentas();
             try
             {
-                BDAcceso objDatabase = new BDAcceso();
-                SqlConnection objConnectionPVentas = objDatabase.GetConnectionPVentas();
                 objConnectionPVentas.Open();
                 string strConsecutivoBolsa;
                 do
@@ -1125,13 +1131,14 @@ namespace BraneTro.Clases.Administracion
                     strConsecutivoBolsa = objCommand.Parameters["@CODCONBOL"].Value.ToString();
                     ConfiguracionSistema ObjCSis = new ConfiguracionSistema();
                     strConsecutivoBolsa = ObjCSis.FormatearConsecutivo(strConsecutivoBolsa);
-                    strConsecutivoDespacho_l = strConsecutivoBolsa;
+                    strConsecutivoBolsa_l = strConsecutivoBolsa;
                 } while (Clases.Envios.Bolsa.TraerDatosBolsa(strCodigo_l, strConsecutivoBolsa).Tables[0].Rows.Count > 0);
                 objConnectionPVentas.Close();
                 return strConsecutivoBolsa;
             }
             catch (Exception objError_p)
             {
+                objConnectionPVentas.Close();
                 throw objError_p;
             }
         }
@@ -1152,7 +1159,7 @@ namespace BraneTro.Clases.Administracion
                 strConsecutivoTransferencia = objCommand.Parameters["@CONTRA"].Value.ToString();
                 ConfiguracionSistema objCSis = new ConfiguracionSistema();
                 strConsecutivoTransferencia = objCSis.FormatearConsecutivo(strConsecutivoTransferencia);
-                strConsecutivoGuia_l = strConsecutivoTransferencia;
+                strConsecutivoTransferencia_l = strConsecutivoTransferencia;
                 return strConsecutivoTransferencia;
             }
             catch (Exception objError_p)
