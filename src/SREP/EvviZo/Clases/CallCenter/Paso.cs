@@ -78,6 +78,7 @@ namespace BraneTro.Clases.CallCenter
             catch (Exception ex)
             {
                 string mensajeerror = ex.Message;
+                throw;
             }
             finally
             {
