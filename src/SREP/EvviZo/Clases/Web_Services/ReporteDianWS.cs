@@ -36,13 +36,14 @@ namespace BraneTro.Clases
         /// <param name="strCodigoGuiaMaestra_p">Código de la guía maestra a generar el reporte. Vacío o nulo se trae todas las guías maestras</param>
         public static DataSet GenerarReporte(string strPaisOrigen_p, string strPaisDestino_p, string strRegionalDestino_p, DateTime fecFechaInicial_p, DateTime fecFechaFinal_p, string strCodigoGuiaMaestra_p)
         {
+            SqlConnection consqlPVentas = null;
             try
             {
                 DataTable datResultado = new DataTable("ResultadoReporte");
                 ConfiguracionSistema clsConfiguracionSistema = new ConfiguracionSistema();
 
                 BDAcceso objBDAcceso = new BDAcceso();
-                SqlConnection consqlPVentas = objBDAcceso.GetConnectionPVentas();
+                consqlPVentas = objBDAcceso.GetConnectionPVentas();
 
                 SqlCommand sqlConsulta = new SqlCommand("ENV_GETIMPUESTOSDIANPAISDESTINOws", consqlPVentas);
                 sqlConsulta.CommandType = CommandType.StoredProcedure;
@@ -101,6 +102,8 @@ namespace BraneTro.Clases
             }
             catch (Exception)
             {
+                if (consqlPVentas != null)
+                    consqlPVentas.Close();
                 DataTable datResultado = new DataTable("ResultadoReporte");
                 datResultado.Columns.Add("TIPORESULTADO", typeof(string));
                 datResultado.Columns.Add("DESCRIPTIVORESULTADO", typeof(string));
