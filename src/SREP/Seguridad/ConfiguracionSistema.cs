@@ -91,7 +91,7 @@ namespace BraneTro.Clases.Seguridad
                 strTipoCompaniaFAA_l = objRegistro.GetString(objRegistro.GetOrdinal("TIPCOM"));
                 strNombreCompania_l = objRegistro.GetString(objRegistro.GetOrdinal("NOMCOM"));
                 dblToleranciaPeso_l = objRegistro.GetDouble(objRegistro.GetOrdinal("TOLPES"));
-                strPartidaArancelaria_l = objRegistro.GetString(objRegistro.GetOrdinal("PARARA"));
+                strPartidaArancelaria_l = objRegistro.IsDBNull(objRegistro.GetOrdinal("PARARA")) ? null : objRegistro.GetString(objRegistro.GetOrdinal("PARARA"));
                 strPostFijoConsecutivoDocumento_l = objRegistro.GetString(objRegistro.GetOrdinal("POSCONDOC"));
                 intNumeroDiasExpiracionPassword_l = objRegistro.GetInt32(objRegistro.GetOrdinal("NUMDIAEXPPASUSU"));
             }
