@@ -208,28 +208,28 @@ namespace BraneTro.Clases.CallCenter
             objCommand.Parameters.Add(P8);
 
             System.Data.SqlClient.SqlParameter P9 = new System.Data.SqlClient.SqlParameter("@CODPAI", System.Data.SqlDbType.VarChar, 3);
-            if (strCodigoPais == "")
+            if (string.IsNullOrEmpty(strCodigoPais))
                 P9.Value = System.DBNull.Value;
             else
                 P9.Value = strCodigoPais;
             objCommand.Parameters.Add(P9);
 
             System.Data.SqlClient.SqlParameter P10 = new System.Data.SqlClient.SqlParameter("@CODREG", System.Data.SqlDbType.VarChar, 5);
-            if (strCodigoRegional == "")
+            if (string.IsNullOrEmpty(strCodigoRegional))
                 P10.Value = System.DBNull.Value;
             else
                 P10.Value = strCodigoRegional;
             objCommand.Parameters.Add(P10);
 
             System.Data.SqlClient.SqlParameter P11 = new System.Data.SqlClient.SqlParameter("@CODOF", System.Data.SqlDbType.VarChar, 6);
-            if (strCodigoOficina == "")
+            if (string.IsNullOrEmpty(strCodigoOficina))
                 P11.Value = System.DBNull.Value;
             else
                 P11.Value = strCodigoOficina;
             objCommand.Parameters.Add(P11);
 
             System.Data.SqlClient.SqlParameter P12 = new System.Data.SqlClient.SqlParameter("@CODPAIDES", System.Data.SqlDbType.VarChar, 3);
-            if (strCodigoPaisDestino == "")
+            if (string.IsNullOrEmpty(strCodigoPaisDestino))
                 P12.Value = System.DBNull.Value;
             else
                 P12.Value = strCodigoPaisDestino;
@@ -263,7 +263,7 @@ namespace BraneTro.Clases.CallCenter
             objCommand.Parameters.Add(P18);
 
             System.Data.SqlClient.SqlParameter P19 = new System.Data.SqlClient.SqlParameter("@CODPAILLAMADA", System.Data.SqlDbType.VarChar, 3);
-            if (strCodigoPaisOrigenLlamada == "")
+            if (string.IsNullOrEmpty(strCodigoPaisOrigenLlamada))
                 P19.Value = System.DBNull.Value;
             else
                 P19.Value = strCodigoPaisOrigenLlamada;
