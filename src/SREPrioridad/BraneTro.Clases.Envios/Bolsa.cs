@@ -1118,7 +1118,8 @@ namespace BraneTro.Clases.Envios
             //Componente de acceso a Datos.
             BRIDEVEL.Componentes.BD.BDAcceso objDatos_l = new BRIDEVEL.Componentes.BD.BDAcceso();
             //Objeto para obtener la conexión a la BD.
-            System.Data.SqlClient.SqlConnection cnnDataBase_l = objDatos_l.GetConnectionPVentas();
+            System.Data.SqlClient.SqlConnection cnnDataBase_l = objSqlTransaction_p != null ? objSqlTransaction_p.Connection : objDatos_l.GetConnectionPVentas();
+            bool blnTransaccionPropia_l = objSqlTransaction_p == null;
 
             SqlCommand cmdComandoBaseSql = new SqlCommand("ENV_AGREGARGUIACARGUE", cnnDataBase_l);
             cmdComandoBaseSql.CommandType = CommandType.StoredProcedure;
@@ -1146,8 +1147,8 @@ namespace BraneTro.Clases.Envios
             parCodCargue.Value = strCodCargue;
             cmdComandoBaseSql.Parameters.Add(parCodCargue);
 
-            cnnDataBase_l.Open();
-            SqlTransaction tx = cnnDataBase_l.BeginTransaction();
+            if (blnTransaccionPropia_l) cnnDataBase_l.Open();
+            SqlTransaction tx = blnTransaccionPropia_l ? cnnDataBase_l.BeginTransaction() : objSqlTransaction_p;
             cmdComandoBaseSql.Transaction = tx;
 
             try
@@ -1178,14 +1179,20 @@ namespace BraneTro.Clases.Envios
                     cmdComandoBaseSql.ExecuteNonQuery();
                 }
 
-                tx.Commit();
-                cnnDataBase_l.Close();
+                if (blnTransaccionPropia_l)
+                {
+                    tx.Commit();
+                    cnnDataBase_l.Close();
+                }
                 return strCodCargue;
             }
             catch (Exception ex)
             {
-                tx.Rollback();
-                cnnDataBase_l.Close();
+                if (blnTransaccionPropia_l)
+                {
+                    tx.Rollback();
+                    cnnDataBase_l.Close();
+                }
                 throw ex;
             }
         }
@@ -1204,11 +1211,11 @@ namespace BraneTro.Clases.Envios
             SqlCommand cmdComandoBaseSql = new SqlCommand("EV_GETCARGUE", cnnDataBase_l);
             cmdComandoBaseSql.CommandType = CommandType.StoredProcedure;
 
-            SqlParameter parCodigoofi = new SqlParameter("@CODOFI", SqlDbType.VarChar, 4);
+            SqlParameter parCodigoofi = new SqlParameter("@CODOFI", SqlDbType.VarChar, 6);
             parCodigoofi.Value = strOficina_p;
             cmdComandoBaseSql.Parameters.Add(parCodigoofi);
 
-            SqlParameter parCodigocargue = new SqlParameter("@CODCARGUE", SqlDbType.VarChar, 10);
+            SqlParameter parCodigocargue = new SqlParameter("@CODCARGUE", SqlDbType.VarChar, 50);
             parCodigocargue.Value = strConsecutivo_p;
             cmdComandoBaseSql.Parameters.Add(parCodigocargue);
 
