@@ -254,6 +254,7 @@ namespace BRIDEVEL.Clases.Envios
 			datBolsas.Columns.Add( "CODBOL",typeof(System.String));
 			datBolsas.Columns.Add( "PESSIS",typeof(System.Double));
 			datBolsas.Columns.Add( "INDRECBOL",typeof(System.Boolean));
+			this.datBolsas_l = datBolsas;
 		}
 
 		public void Adicionar()
