@@ -626,7 +626,14 @@ namespace BRIDEVEL.Clases.Envios
 
                 objTransaction_l.Commit();
 
-                EmailEstados.EnviarEmail(objOficina_l.Codigo + strConsecutivo_l, objCliente_l.Codigo, 1, objEstadoGuia_l.Codigo, fecFechaRegistro_l.Date, null);
+                try
+                {
+                    EmailEstados.EnviarEmail(objOficina_l.Codigo + strConsecutivo_l, objCliente_l.Codigo, 1, objEstadoGuia_l.Codigo, fecFechaRegistro_l.Date, null);
+                }
+                catch (Exception)
+                {
+                    // La guia ya quedo registrada; el envio del correo no afecta el resultado.
+                }
 
 
                 objConnection_l.Close();
