@@ -131,6 +131,7 @@ namespace BRIDEVEL.Clases
             strPaisDestino_l = strPaisDestino_p;
             strCiudadDestino_l = strCiudadDestino_p;
             dblTarifaPesoComision_l = dblPesoMaximo_p;
+            intCodigoUsuario_l = intCodigoUsuario_p;
 
             BRIDEVEL.Componentes.BD.BDAcceso objBD = new BRIDEVEL.Componentes.BD.BDAcceso();
             System.Data.SqlClient.SqlConnection objConexion = objBD.GetConnectionPVentas();
