@@ -1025,6 +1025,7 @@ namespace BRIDEVEL.Clases.Transporte
             SqlDataAdapter objData = new SqlDataAdapter(objCommand);
             DataSet objResultado = new DataSet();
             objData.Fill(objResultado);
+            objconexion.Close();
             return objResultado;
         }
         public DataSet ListadoPreguntasPESV()
@@ -1039,6 +1040,7 @@ namespace BRIDEVEL.Clases.Transporte
             SqlDataAdapter objData = new SqlDataAdapter(objCommand);
             DataSet objResultado = new DataSet();
             objData.Fill(objResultado);
+            objconexion.Close();
             return objResultado;
         }
 
@@ -1079,6 +1081,7 @@ namespace BRIDEVEL.Clases.Transporte
                 objCommandHistorial.Transaction = objTran;
                 objCommandHistorial.ExecuteNonQuery();
                 objTran.Commit();
+                objConexion.Close();
 
             }
             catch (Exception ex)
@@ -1127,6 +1130,7 @@ namespace BRIDEVEL.Clases.Transporte
                 objCommandHistorial.Transaction = objTran;
                 objCommandHistorial.ExecuteNonQuery();
                 objTran.Commit();
+                objConexion.Close();
 
             }
             catch (Exception ex)
@@ -1166,6 +1170,7 @@ namespace BRIDEVEL.Clases.Transporte
                 objUpdate.Transaction = objTran;
                 objUpdate.ExecuteNonQuery();
                 objTran.Commit();
+                objconexion.Close();
 
             }
             catch (Exception ex)
