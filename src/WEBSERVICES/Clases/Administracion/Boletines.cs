@@ -357,6 +357,7 @@ namespace BRIDEVEL.Clases.Administracion
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComm);
             DataSet objDataSet = new DataSet();
             objDataAdapter.Fill(objDataSet, "GEN_BOLETINES");
+            objConn.Close();
             return objDataSet;
         }
 
@@ -374,6 +375,7 @@ namespace BRIDEVEL.Clases.Administracion
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComm);
             DataSet objDataSet = new DataSet();
             objDataAdapter.Fill(objDataSet, "GEN_BOLETINES");
+            objConn.Close();
             return objDataSet;
         }
 
@@ -388,6 +390,7 @@ namespace BRIDEVEL.Clases.Administracion
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComm);
             DataSet objDataSet = new DataSet();
             objDataAdapter.Fill(objDataSet, "GEN_SECCIONES_BOLETINES");
+            objConn.Close();
             return objDataSet;
         }
 
@@ -405,6 +408,7 @@ namespace BRIDEVEL.Clases.Administracion
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComm);
             DataSet objDataSet = new DataSet();
             objDataAdapter.Fill(objDataSet, "GEN_BOLETINES");
+            objConn.Close();
             return objDataSet;
         }
     }
