@@ -174,7 +174,7 @@ namespace BRIDEVEL.Clases.Envios
 		/// </summary>
 		public TransferenciaBolsas()
 		{
-		    DataTable dtBolsas = new DataTable("BOLSASTRANSFERIR");
+		    DataTable dtBolsas = datBolsas_l;
 		    dtBolsas.Columns.Add("CODOFI", typeof(string));
 		    dtBolsas.Columns.Add("CODBOL", typeof(string));
 		    dtBolsas.Columns.Add("PESSIS", typeof(double));
