@@ -4,7 +4,8 @@ using Xunit;
 
 namespace EvviZo.Tests
 {
-    // Guias 1101-900001 y 1101-900002 (seccion J4 de stubs/SqlServer/esquema.sql): registradas en Bogota con destino Medellin.
+    // Guias 1101-900001 y 1101-900002 (stubs/SqlServer/esquema.sql): registradas en Bogota con destino Medellin;
+    // 1101-900003 con destino en una ciudad que no esta en GEN_CIUDADES.
     public class UpdateEstadoGuiaTests
     {
         private static UpdateEstadoGuia Servicio(string strClave_p)
@@ -34,6 +35,16 @@ namespace EvviZo.Tests
             Assert.Equal(500, Convert.ToInt32(BaseDatos.Valor("SELECT CODEST FROM ENV_GUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "@CONGUI", "900002")));
             Assert.Equal("MED", BaseDatos.Valor("SELECT CODCIU FROM ENV_HISTORICOESTADOS WHERE CODOFI = '1101' AND CONGUI = @CONGUI AND CODEST = 500", "@CONGUI", "900002"));
             Assert.Equal(0, Convert.ToInt32(BaseDatos.Valor("SELECT COUNT(*) FROM ENV_OBSERVACIONESGUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "@CONGUI", "900002")));
+        }
+
+        [Fact]
+        public void ActualizarEstadoGuia_SinCiudadDaneNiCiudadDestinoNoEscribeNada()
+        {
+            Assert.Equal("No se encontro la ciudad con codigo DANE 99999",
+                Servicio("evvizo2024").ActualizarEstadoGuia("1101900003", new DateTime(2024, 10, 3, 9, 0, 0), 6, 11, "Recibio el portero", "99999"));
+
+            Assert.Equal(0, Convert.ToInt32(BaseDatos.Valor("SELECT CODEST FROM ENV_GUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "@CONGUI", "900003")));
+            Assert.Equal(0, Convert.ToInt32(BaseDatos.Valor("SELECT COUNT(*) FROM ENV_OBSERVACIONESGUIA WHERE CODOFI = '1101' AND CONGUI = @CONGUI", "@CONGUI", "900003")));
         }
 
         [Fact]

@@ -58,6 +58,8 @@ namespace EvviZo.Servicios.Envios
                 {
                      Guia.ActualizarEstado(ref myTransaction, CiuOfi, Consecutivo, oEstado, null, null);
                 }
+                else
+                    throw new Exception("No se encontro la ciudad con codigo DANE " + CodigoDane);
 
                 //actualizar fecha en histórico
 
