@@ -61,7 +61,10 @@ namespace BRIDEVEL.Clases.Utilidades
                     else
                     {
                         field = value.ToString();
-                        field = field.Replace("\"", "\"\"");
+                        if (field.Contains("\"") || field.Contains(delimiter) || field.Contains("\r") || field.Contains("\n"))
+                        {
+                            field = "\"" + field.Replace("\"", "\"\"") + "\"";
+                        }
                     }
 
                     result.Append(field + delimiter);
