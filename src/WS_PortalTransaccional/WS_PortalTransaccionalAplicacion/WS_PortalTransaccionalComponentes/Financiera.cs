@@ -221,7 +221,7 @@ namespace BraneTro.Clases
                 strWhere += "CODREG = @CODREG";
             }
             if (strWhere != string.Empty) strWhere += " AND ";
-            strWhere += "(FECHA >= @FECINI AND FECHA <= @FECFIN)";
+            strWhere += "(FECHA >= @FECINI AND FECHA < @FECFIN)";
             strSQL = "SELECT * FROM CRUCEFINAN ";
 
             if(strWhere != string.Empty ) strSQL +="WHERE "+ strWhere;
@@ -243,12 +243,12 @@ namespace BraneTro.Clases
                 objParaCODREG.Value = (object)strRegional ?? string.Empty;
                 objCommand.Parameters.Add(objParaCODREG);
             }
-            SqlParameter objParaFECINI = new SqlParameter("@FECINI", SqlDbType.VarChar);
-            objParaFECINI.Value = dtFechaInicial.ToShortDateString();
+            SqlParameter objParaFECINI = new SqlParameter("@FECINI", SqlDbType.DateTime);
+            objParaFECINI.Value = dtFechaInicial.Date;
             objCommand.Parameters.Add(objParaFECINI);
 
-            SqlParameter objParaFECFIN = new SqlParameter("@FECFIN", SqlDbType.VarChar);
-            objParaFECFIN.Value = dtFechaFinal.ToShortDateString();
+            SqlParameter objParaFECFIN = new SqlParameter("@FECFIN", SqlDbType.DateTime);
+            objParaFECFIN.Value = dtFechaFinal.Date.AddDays(1);
             objCommand.Parameters.Add(objParaFECFIN);
             
             DataSet DS = new DataSet();
