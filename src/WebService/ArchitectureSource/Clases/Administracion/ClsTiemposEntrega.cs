@@ -247,6 +247,7 @@ namespace BRIDEVEL.Clases.Administracion
             SqlDataAdapter objSQLDA = new SqlDataAdapter(objSQLCmd);
             DataSet objDS = new DataSet();
             objSQLDA.Fill(objDS, "GEN_TIEMPOSENTREGA");
+            cnSQL.Close();
 
             return objDS;
         }
