@@ -50,6 +50,7 @@ namespace BRIDEVEL.Clases
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComando);
             DataSet dstDataSet = new DataSet();
             objDataAdapter.Fill(dstDataSet);
+            objConexion.Close();
             return dstDataSet;
         }
 
@@ -66,6 +67,7 @@ namespace BRIDEVEL.Clases
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComando);
             DataSet dstDataSet = new DataSet();
             objDataAdapter.Fill(dstDataSet);
+            objConexion.Close();
             return dstDataSet;
         }
 
@@ -85,6 +87,7 @@ namespace BRIDEVEL.Clases
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComando);
             DataSet dstDataSet = new DataSet();
             objDataAdapter.Fill(dstDataSet);
+            objConexion.Close();
             return dstDataSet;
         }
 
@@ -101,6 +104,7 @@ namespace BRIDEVEL.Clases
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComando);
             DataSet dstDataSet = new DataSet();
             objDataAdapter.Fill(dstDataSet);
+            objConexion.Close();
             return dstDataSet;
         }
 
@@ -117,6 +121,7 @@ namespace BRIDEVEL.Clases
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComando);
             DataSet dstDataSet = new DataSet();
             objDataAdapter.Fill(dstDataSet);
+            objConexion.Close();
             return dstDataSet;
         }
 
@@ -133,6 +138,7 @@ namespace BRIDEVEL.Clases
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComando);
             DataSet dstDataSet = new DataSet();
             objDataAdapter.Fill(dstDataSet);
+            objConexion.Close();
             return dstDataSet;
         }
 
@@ -223,10 +229,11 @@ namespace BRIDEVEL.Clases
                 objComando.Transaction = objTransaccion;
                 objComando.ExecuteNonQuery();
                 objTransaccion.Commit();
+                objConexion.Close();
             }
             catch (Exception ex)
             {
-                objTransaccion.Rollback();
+                if (objTransaccion != null) objTransaccion.Rollback();
                 objConexion.Close();
                 throw ex;
             }
@@ -252,6 +259,7 @@ namespace BRIDEVEL.Clases
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComando);
             DataSet dstDataSet = new DataSet();
             objDataAdapter.Fill(dstDataSet);
+            objConexion.Close();
             return dstDataSet;
         }
 
@@ -274,6 +282,7 @@ namespace BRIDEVEL.Clases
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComando);
             DataSet dstDataSet = new DataSet();
             objDataAdapter.Fill(dstDataSet);
+            objConexion.Close();
             return dstDataSet;
         }
 
@@ -307,10 +316,11 @@ namespace BRIDEVEL.Clases
                 objComando.Transaction = objTransaccion;
                 objComando.ExecuteNonQuery();
                 objTransaccion.Commit();
+                objConexion.Close();
             }
             catch (Exception ex)
             {
-                objTransaccion.Rollback();
+                if (objTransaccion != null) objTransaccion.Rollback();
                 objConexion.Close();
                 throw ex;
             }
@@ -338,10 +348,11 @@ namespace BRIDEVEL.Clases
                 objComando.Transaction = objTransaccion;
                 objComando.ExecuteNonQuery();
                 objTransaccion.Commit();
+                objConexion.Close();
             }
             catch (Exception ex)
             {
-                objTransaccion.Rollback();
+                if (objTransaccion != null) objTransaccion.Rollback();
                 objConexion.Close();
                 throw ex;
             }
@@ -360,6 +371,7 @@ namespace BRIDEVEL.Clases
             SqlDataAdapter objDataAdapter = new SqlDataAdapter(objComando);
             DataSet dstDataSet = new DataSet();
             objDataAdapter.Fill(dstDataSet);
+            objConexion.Close();
             return dstDataSet;
         }
 
