@@ -130,10 +130,10 @@ namespace BRIDEVEL.Clases.Administracion
 
             objOficina_l = objOficina_p;
             objRuta_l = objRuta_p;
-            dblPrcComisionPeso_l = System.Convert.ToInt32(param5.Value);
-            dblPrcComisionDomicilio_l = System.Convert.ToInt32(param6.Value);
-            dblPrcCostoTaquilla_l = System.Convert.ToInt32(param7.Value);
-            dblPrcCostoDomicilio_l = System.Convert.ToInt32(param8.Value);
+            dblPrcComisionPeso_l = System.Convert.ToDouble(param5.Value);
+            dblPrcComisionDomicilio_l = System.Convert.ToDouble(param6.Value);
+            dblPrcCostoTaquilla_l = System.Convert.ToDouble(param7.Value);
+            dblPrcCostoDomicilio_l = System.Convert.ToDouble(param8.Value);
 		}
 
 		public ParametrosOficina(Oficina objOficina_p,Ruta objRuta_p, Producto objProducto_p)
@@ -186,10 +186,10 @@ namespace BRIDEVEL.Clases.Administracion
             objOficina_l = objOficina_p;
             objRuta_l = objRuta_p;
             objProducto_l = objProducto_p;
-            dblPrcComisionPeso_l = System.Convert.ToInt32(param6.Value);
-            dblPrcComisionDomicilio_l = System.Convert.ToInt32(param7.Value);
-            dblPrcCostoTaquilla_l = System.Convert.ToInt32(param8.Value);
-            dblPrcCostoDomicilio_l = System.Convert.ToInt32(param9.Value);
+            dblPrcComisionPeso_l = System.Convert.ToDouble(param6.Value);
+            dblPrcComisionDomicilio_l = System.Convert.ToDouble(param7.Value);
+            dblPrcCostoTaquilla_l = System.Convert.ToDouble(param8.Value);
+            dblPrcCostoDomicilio_l = System.Convert.ToDouble(param9.Value);
 
 		}
 
