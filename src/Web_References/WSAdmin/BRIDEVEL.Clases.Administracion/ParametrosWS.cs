@@ -32,8 +32,14 @@ namespace BRIDEVEL.Clases.Administracion
 
 			SqlDataAdapter objSQLAdapter_l = new SqlDataAdapter(objComm_l);
 			DataSet objDataset_l = new DataSet();
-			objSQLAdapter_l.Fill(objDataset_l, "PARAMETROSWS");
-			objConn_l.Close();
+			try
+			{
+				objSQLAdapter_l.Fill(objDataset_l, "PARAMETROSWS");
+			}
+			finally
+			{
+				objConn_l.Close();
+			}
 
 			if (objDataset_l.Tables["PARAMETROSWS"].Rows.Count == 0)
 				return null;
