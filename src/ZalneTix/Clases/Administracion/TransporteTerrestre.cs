@@ -83,8 +83,14 @@ namespace BraneTro.Clases.Administracion
 
             //Abro conexion y ejecuto
             objConexion.Open();
-            objCommand.ExecuteNonQuery();
-            objConexion.Close();
+            try
+            {
+                objCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                objConexion.Close();
+            }
 
             this.intCodigo_l = intCodigo_p;
             this.strNombre_l = prmNombre.Value.ToString();
@@ -122,8 +128,14 @@ namespace BraneTro.Clases.Administracion
 
             //Abro conexion y ejecuto
             objConexion.Open();
-            objCommand.ExecuteNonQuery();
-            objConexion.Close();
+            try
+            {
+                objCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                objConexion.Close();
+            }
         }
 
         /// <summary>
@@ -153,8 +165,14 @@ namespace BraneTro.Clases.Administracion
 
             //Abro conexion y ejecuto
             objConexion.Open();
-            objCommand.ExecuteNonQuery();
-            objConexion.Close();
+            try
+            {
+                objCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                objConexion.Close();
+            }
 
             this.intCodigo_l = Convert.ToInt32(prmCodigo.Value);
         }
@@ -179,8 +197,14 @@ namespace BraneTro.Clases.Administracion
 
             //Abro conexion y ejecuto
             objConexion.Open();
-            objCommand.ExecuteNonQuery();
-            objConexion.Close();
+            try
+            {
+                objCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                objConexion.Close();
+            }
         }
 
         /// <summary>
@@ -280,8 +304,14 @@ namespace BraneTro.Clases.Administracion
 
             //Abro conexion y ejecuto
             objConexion.Open();
-            objCommand.ExecuteNonQuery();
-            objConexion.Close();
+            try
+            {
+                objCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                objConexion.Close();
+            }
         }
 
         /// <summary>
@@ -313,8 +343,14 @@ namespace BraneTro.Clases.Administracion
 
             //Abro conexion y ejecuto
             objConexion.Open();
-            objCommand.ExecuteNonQuery();
-            objConexion.Close();
+            try
+            {
+                objCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                objConexion.Close();
+            }
         }
 
         #endregion
