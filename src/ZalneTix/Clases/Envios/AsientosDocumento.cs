@@ -151,13 +151,19 @@ namespace BraneTro.Clases.Envios
         {
             while (!Evaluada)
             {
+                bool bolAvance = false;
                 foreach (AsientoContable objAsientoContable in this.dicAsientosDocumento_l.Values)
                 {
                     if (!objAsientoContable.Evaluada)
                     {
                         objAsientoContable.EvaluarAsiento(objParametros_p, objReferencias_p, objTransaccion_p);
+                        bolAvance = bolAvance || objAsientoContable.Evaluada;
                     }
                 }   
+                if (!bolAvance)
+                {
+                    throw new Exception("No fue posible evaluar todos los asientos del documento");
+                }
             }            
         }
         
@@ -474,7 +480,7 @@ namespace BraneTro.Clases.Envios
         {
             SqlCommand objCommand = new SqlCommand(strSQL_p, objTransaccion_p.Connection, objTransaccion_p);
             objCommand.CommandType = CommandType.Text;
-            double dblRespuesta = (double)objCommand.ExecuteScalar();
+            double dblRespuesta = Convert.ToDouble(objCommand.ExecuteScalar());
             return dblRespuesta;
         }
 
@@ -492,7 +498,7 @@ namespace BraneTro.Clases.Envios
             {
                 objCommand.Parameters.Add(prmParametro);
             }
-            double dblRespuesta = (double)objCommand.ExecuteScalar();
+            double dblRespuesta = Convert.ToDouble(objCommand.ExecuteScalar());
             return dblRespuesta;
         }
 
