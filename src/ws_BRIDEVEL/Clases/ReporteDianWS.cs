@@ -22,7 +22,8 @@ namespace BRIDEVEL.Clases
                 ConfiguracionSistema configuracionReporte = new ConfiguracionSistema();
 
                 BDAcceso bda = new BDAcceso();
-                SqlConnection conn = bda.GetConnectionPVentas();
+                using (SqlConnection conn = bda.GetConnectionPVentas())
+                {
                 SqlCommand cmd = new SqlCommand("ENV_GETIMPUESTOSDIANPAISDESTINOws", conn);
                 cmd.CommandType = CommandType.StoredProcedure;
 
@@ -81,6 +82,7 @@ namespace BRIDEVEL.Clases
 
                 conn.Close();
                 return dsReporte;
+                }
             }
             catch (Exception)
             {
