@@ -116,11 +116,11 @@ namespace BraneTro.Clases.CallCenter
         {
             BDAcceso objBaseDatos = new BDAcceso();
             SqlConnection objConexion = objBaseDatos.GetConnectionPVentas();
-            SqlCommand objSqlCommand = new SqlCommand("CCT_INSERTARCATEGORIA", objConexion);
+            SqlCommand objSqlCommand = new SqlCommand("CCT_ACTUALIZARCATEGORIA", objConexion);
             objSqlCommand.CommandType = CommandType.StoredProcedure;
 
             SqlParameter prmcatid = new SqlParameter("@CATID", SqlDbType.SmallInt);
-            prmcatid.Direction = ParameterDirection.Output;
+            prmcatid.Value = shortCodigoCategoria;
 
             objSqlCommand.Parameters.Add(prmcatid);
 
