@@ -519,7 +519,14 @@ namespace BraneTro.Clases.Envios
 
 
                 objtransaction.Commit();
-                EmailEstados.EnviarEmail(objOficina_l.Codigo + strConsecutivo_l, objCliente_l.Codigo, 1, objEstadoGuia_l.Codigo, fecFechaRegistro_l.Date, null);
+                try
+                {
+                    EmailEstados.EnviarEmail(objOficina_l.Codigo + strConsecutivo_l, objCliente_l.Codigo, 1, objEstadoGuia_l.Codigo, fecFechaRegistro_l.Date, null);
+                }
+                catch (Exception)
+                {
+                    // La guia ya quedo registrada; el envio del correo no afecta el resultado.
+                }
                 objconnection.Close();
 
                 return string.Empty;
