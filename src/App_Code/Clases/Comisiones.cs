@@ -99,6 +99,7 @@ namespace BraneTro.Clases
             strPaisDestino_l = strPaisDestino_p;
             strCiudadDestino_l = strCiudadDestino_p;
             dblTarifaPesoComision_l = dblPesoMaximo_p;
+            intCodigoUsuario_l = intCodigoUsuario_p;
 
             BDAcceso objConexion = new BDAcceso();
             SqlConnection sqlCnn = objConexion.GetConnectionPVentas();
