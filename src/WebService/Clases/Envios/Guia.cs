@@ -328,7 +328,8 @@ namespace BRIDEVEL.Clases.Envios
             }
             catch (Exception ex)
             {
-                objTransaccion.Rollback();
+                if (objTransaccion.Connection != null)
+                    objTransaccion.Rollback();
                 objConexion.Close();
                 throw ex;
             }
