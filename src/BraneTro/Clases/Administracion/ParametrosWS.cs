@@ -26,8 +26,14 @@ namespace BraneTro.Clases.Administracion
 
             SqlDataAdapter objAdaptador_l = new SqlDataAdapter(objComando_l);
             DataSet objDatos_l = new DataSet();
-            objAdaptador_l.Fill(objDatos_l, "PARAMETROSWS");
-            objConexion_l.Close();
+            try
+            {
+                objAdaptador_l.Fill(objDatos_l, "PARAMETROSWS");
+            }
+            finally
+            {
+                objConexion_l.Close();
+            }
 
             if (objDatos_l.Tables["PARAMETROSWS"].Rows.Count == 0)
                 return null;
