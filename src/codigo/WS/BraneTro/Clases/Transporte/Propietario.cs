@@ -147,7 +147,7 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception ex)
             {
-                tr.Rollback();
+                if (tr != null) tr.Rollback();
                 cn.Close();
                 if (ex.Message.Contains("UNIQUE KEY"))
                 {
@@ -194,7 +194,7 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception ex)
             {
-                tr.Rollback();
+                if (tr != null) tr.Rollback();
                 cn.Close();
                 if(ex.Message.Contains("UNIQUE KEY"))
                 {
