@@ -277,9 +277,9 @@ namespace BraneTro.Clases
                                                     mstrClienteExterno,
                                                     mdtFechaRegistro.ToShortDateString(), //Fecha       
                                                     mstrDescripcion,            //Descripcion
-                                                    mobjConceptoAdicional.Valor.ToString(),         //Valor a pagar      
+                                                    mobjConceptoAdicional != null ? mobjConceptoAdicional.Valor.ToString() : string.Empty,         //Valor a pagar      
                                                     mstrPeso,                   //Peso
-                                                    mobjConceptoAdicional.Guia,               //Guia
+                                                    mobjConceptoAdicional != null ? mobjConceptoAdicional.Guia : pstrCodigoPrealerta_O_Guia,               //Guia
                                                     row["ASUNTO"].ToString());
                             else if (Convert.ToInt32(row["Plantilla"]) == 3)
                             {
@@ -1163,6 +1163,8 @@ namespace BraneTro.Clases
                     strPlaca = string.Empty;
                     foreach (DataRow row in ds.Tables[0].Rows)
                     {
+                        strEmail = string.Empty;
+                        strPlaca = string.Empty;
                         #region CICLO EMAILS
 
                         //Recorro
