@@ -51,7 +51,7 @@ namespace BRIDEVEL.Clases.Transporte
             {
                 BRIDEVEL.Componentes.BD.BDAcceso objAccessBD = new Componentes.BD.BDAcceso();
                 SqlConnection objConn = objAccessBD.GetConnectionPVentas();
-                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(new SqlCommand("get_TRP_ITINERARIO", objConn) { CommandType = CommandType.StoredProcedure, Parameters = { BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", System.Data.SqlDbType.SmallInt, 0, IdContrato.ToString(), false) } });
+                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(new SqlCommand("get_TRP_ITINERARIO", objConn) { CommandType = CommandType.StoredProcedure, Parameters = { BRIDEVEL.Componentes.BD.BDAcceso.getSqlParameter("ID_CONTRATO", System.Data.SqlDbType.Int, 0, IdContrato.ToString(), false) } });
                 DataSet ds = new DataSet();
                 objSqlDataAdapter.Fill(ds, "get_TRP_ITINERARIO");
                 return ds;
