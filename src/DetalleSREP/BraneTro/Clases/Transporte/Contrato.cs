@@ -366,27 +366,15 @@ namespace BraneTro.Clases.Transporte
                 cmd.Transaction = transaction;
                 cmd.ExecuteNonQuery();
 
-                bool bFirst = true;
-
+                new ConductorContrato().Eliminar(intIdContrato, transaction);
                 foreach (ConductorContrato entConductor in entConductorContrato1)
                 {
-                    if (bFirst)
-                    {
-                        entConductor.Eliminar(intIdContrato, transaction);
-                        bFirst = false;
-                    }
                     entConductor.Adicionar(intIdContrato, transaction);
                 }
 
-                bFirst = true;
-
+                new Itinerario().Eliminar(intIdContrato, transaction);
                 foreach (Itinerario entItinerario in entItinerario1)
                 {
-                    if (bFirst)
-                    {
-                        entItinerario.Eliminar(intIdContrato, transaction);
-                        bFirst = false;
-                    }
                     entItinerario.Adicionar(intIdContrato, transaction);
                 }
 
