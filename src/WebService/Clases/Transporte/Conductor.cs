@@ -105,7 +105,7 @@ namespace BraneTro.Clases.Transporte
             
             catch(Exception e)
             {
-                transaction.Rollback();
+                if (transaction != null) transaction.Rollback();
                 vConexion.Close();
                 
                 if (e.Message.Contains("UNIQUE KEY")) //Verifica si el error es por la restricción de la llave
@@ -167,7 +167,7 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception e)
             {
-                transaction.Rollback();
+                if (transaction != null) transaction.Rollback();
                 vConexion.Close();
 
                 if (e.Message.Contains("UNIQUE KEY")) //Verifica si el error es por la restricción de la llave

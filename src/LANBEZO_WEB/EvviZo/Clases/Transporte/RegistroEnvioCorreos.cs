@@ -117,7 +117,7 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception objExcepcion)
             {
-                objSqlTransaction.Rollback();
+                if (objSqlTransaction != null) objSqlTransaction.Rollback();
                 objSqlConnection.Close();
                 if (objExcepcion.Message.Contains("UNIQUE KEY"))
                 {
@@ -160,7 +160,7 @@ namespace BraneTro.Clases.Transporte
             }
             catch (Exception objExcepcion)
             {
-                objSqlTransaction.Rollback();
+                if (objSqlTransaction != null) objSqlTransaction.Rollback();
                 objSqlConnection.Close();
                 if (objExcepcion.Message.Contains("UNIQUE KEY"))
                 {
