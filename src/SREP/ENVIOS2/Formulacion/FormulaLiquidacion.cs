@@ -207,7 +207,7 @@ namespace BraneTro.Clases.FormulacionEnvio
             try
             {
                 objConexion.Open();
-                return (((double)objComando.ExecuteScalar()));
+                return Convert.ToDouble(objComando.ExecuteScalar());
             }
             finally
             {
