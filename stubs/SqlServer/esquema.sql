@@ -176,7 +176,7 @@ INSERT INTO SEG_GRUPOSUSUARIO VALUES (1, 1);
 
 -- == Comun: guias ==
 -- Estados, guias, historico de estados y observaciones (ENV_GETESTADO, ENV_INSERTARGUIAAAP, ENV_INSERTARESTADOHISTORICO,
--- ENV_INSERTAROBSERVACIONGUIA; J4 los lee y actualiza).
+-- ENV_INSERTAROBSERVACIONGUIA; UpdateEstadoGuia los lee y actualiza).
 CREATE TABLE ENV_ESTADOS (
     CODEST INT PRIMARY KEY,
     NOMEST VARCHAR(100) NOT NULL,
@@ -284,7 +284,7 @@ CREATE TABLE ENV_OBSERVACIONESGUIA (
     CODUSU INT
 );
 
--- == J1 ==
+-- == RegistrarEnvio ==
 -- Registro de envio (RegistrarEnvio.GenerarRegistroEnvio): productos, tipos de envio, rutas y sus parametros,
 -- tarifas por peso, formulas de liquidacion, formas de pago, configuracion, asientos contables, y las tablas que escribe.
 CREATE TABLE SEG_CONFIGURACION (
@@ -607,7 +607,7 @@ CREATE TABLE SEG_LOGAUDITORIA (
     FECHA DATETIME NOT NULL
 );
 
--- Oficina de las pruebas de J1 (RegistrarEnvioTests, consecutivos seguidos sin otras pruebas en medio), con los asientos y parametros de la 1101.
+-- Oficina de las pruebas de RegistrarEnvio (RegistrarEnvioTests, consecutivos seguidos sin otras pruebas en medio), con los asientos y parametros de la 1101.
 INSERT INTO GEN_OFICINAS (CODOFI, CODPAI, CODDEP, CODCIU, CODREG, NOMOFI, CODUSU, OFIPRIREG, VENID)
 VALUES ('1150', 'CO', 11, 'BOG', 'CEN', 'BOGOTA CALLE 80', 1, 0, 'V-1150');
 INSERT INTO GEN_ASIENTOSOFICINADOCUMENTO SELECT CODPAI, '1150', CODDOC, CODCUEN, CUEPUC, DESCUEPUC, NATASICON, TIPDISCON, FORASICON
@@ -615,7 +615,7 @@ FROM GEN_ASIENTOSOFICINADOCUMENTO WHERE CODOFI = '1101';
 INSERT INTO GEN_PARAMETROSOFICINA SELECT '1150', CODPAIORI, CODPAIDES, CODREG, CODPRD, PRCCOMPES, PRCCOMDOM, PRCCOSTAQ, PRCCOSDOM
 FROM GEN_PARAMETROSOFICINA WHERE CODOFI = '1101';
 
--- == J2 ==
+-- == RegistrarEnviocorp ==
 -- Membresia de ASP.NET que usa el SqlMembershipProvider de Mono (proveedor "Seguridad", aplicacion "Seguridad"):
 -- aspnet_CheckSchemaVersion, aspnet_Membership_GetUserByName, aspnet_Membership_GetPasswordWithFormat,
 -- aspnet_Membership_UpdateUserInfo, aspnet_Membership_GetUserByEmail. Las tablas son las de aspnet_regsql, reducidas.
@@ -706,7 +706,7 @@ INSERT INTO CLI_CLIENTES (CODCLI, APECLI, NOMCLI, TELCLI, CODPAI, CODCIU, CODDEP
 VALUES (500, 'ANDINA', 'COMERCIAL', '6015550500', 'CO', 'BOG', 11, 'DC', '110911', 'AVENIDA 68 # 13-50', 'envios@andina.com.co', 1,
     '2024-01-01 00:00:00.000', '2024-01-01 00:00:00.000', 'COMERCIAL ANDINA S.A.S.', '900500500');
 
--- == J3 ==
+-- == RegistrarPedido ==
 -- Destinatarios de los clientes (busqueda en linea de RegistroPedidoWS, CLI_INSERTARDESTINATARIO).
 CREATE TABLE CLI_DESTINATARIO (
     CODDES INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -741,10 +741,10 @@ CREATE TABLE CLI_DESTINATARIO (
     ID_SEDE INT NOT NULL DEFAULT 0
 );
 
--- == J4 ==
+-- == UpdateEstadoGuia ==
 -- Cambio de estado de guias (UpdateEstadoGuia.ActualizarEstadoGuia): estados de reparto, sus codigos de proceso
 -- de TCC/LANTALIA (ENV_GETESTADOTCC), las observaciones de cada estado con su novedad LANTALIA
--- (ENV_GETOBSERVACIONESESTADOSLANTALIA) y dos guias que solo tocan las pruebas de J4.
+-- (ENV_GETOBSERVACIONESESTADOSLANTALIA) y tres guias que solo tocan las pruebas de UpdateEstadoGuia.
 INSERT INTO ENV_ESTADOS VALUES (500, 'EN DISTRIBUCION', 'Guia en reparto en la ciudad destino', 400, 0, 1);
 INSERT INTO ENV_ESTADOS VALUES (600, 'ENTREGADA AL DESTINATARIO', 'Guia entregada al destinatario', 500, 0, 1);
 INSERT INTO ENV_ESTADOS VALUES (700, 'RECHAZADA POR DESTINATARIO', 'El destinatario no recibio la guia', 500, 0, 1);

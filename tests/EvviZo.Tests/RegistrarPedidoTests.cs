@@ -76,21 +76,21 @@ namespace EvviZo.Tests
         [Fact]
         public void GenerarRegistroPedido_GuardaLaGuiaConElPedidoYElDestinatarioNuevo()
         {
-            DataSet ds = Servicio("evvizo2024").GenerarRegistroPedido(Pedido("J3-PED-0001", "J3-71000001"));
+            DataSet ds = Servicio("evvizo2024").GenerarRegistroPedido(Pedido("PRUEBA-PED-0001", "71000101"));
 
-            Assert.Equal("J3-PED-0001", Valor(ds, "PEDIDO1"));
+            Assert.Equal("PRUEBA-PED-0001", Valor(ds, "PEDIDO1"));
             Assert.Equal("1101", Valor(ds, "CODOFI"));
             string strConGui = Valor(ds, "CONGUI");
             Assert.False(string.IsNullOrEmpty(strConGui));
             Assert.NotEqual(DateTime.MinValue.ToString(), Valor(ds, "FECREGGUI"));
 
-            DataTable dtGuia = BaseDatos.Consultar("SELECT CODOFI, CONGUI, CODCIUDES, IDEDES, CODDES FROM ENV_GUIA WHERE PEDIDO1 = @PEDIDO1", "@PEDIDO1", "J3-PED-0001");
+            DataTable dtGuia = BaseDatos.Consultar("SELECT CODOFI, CONGUI, CODCIUDES, IDEDES, CODDES FROM ENV_GUIA WHERE PEDIDO1 = @PEDIDO1", "@PEDIDO1", "PRUEBA-PED-0001");
             Assert.Equal(1, dtGuia.Rows.Count);
             Assert.Equal("1101", dtGuia.Rows[0]["CODOFI"].ToString());
             Assert.Equal(strConGui, dtGuia.Rows[0]["CONGUI"].ToString());
             Assert.Equal("MED", dtGuia.Rows[0]["CODCIUDES"].ToString());
 
-            DataTable dtDestinatario = BaseDatos.Consultar("SELECT CODDES, NOMDES, APEDES, CODCIU FROM CLI_DESTINATARIO WHERE IDEDES = @IDEDES", "@IDEDES", "J3-71000001");
+            DataTable dtDestinatario = BaseDatos.Consultar("SELECT CODDES, NOMDES, APEDES, CODCIU FROM CLI_DESTINATARIO WHERE IDEDES = @IDEDES", "@IDEDES", "71000101");
             Assert.Equal(1, dtDestinatario.Rows.Count);
             Assert.Equal("LUIS", dtDestinatario.Rows[0]["NOMDES"].ToString());
             Assert.Equal("MED", dtDestinatario.Rows[0]["CODCIU"].ToString());
@@ -100,20 +100,20 @@ namespace EvviZo.Tests
         [Fact]
         public void GenerarRegistroPedido_ElMismoPedidoDosVecesSeRechazaSinDuplicarDestinatario()
         {
-            DataSet ds = Servicio("evvizo2024").GenerarRegistroPedido(Pedido("J3-PED-0002", "J3-71000002"));
-            Assert.Equal("J3-PED-0002", Valor(ds, "PEDIDO1"));
+            DataSet ds = Servicio("evvizo2024").GenerarRegistroPedido(Pedido("PRUEBA-PED-0002", "71000102"));
+            Assert.Equal("PRUEBA-PED-0002", Valor(ds, "PEDIDO1"));
 
-            ds = Servicio("evvizo2024").GenerarRegistroPedido(Pedido("J3-PED-0002", "J3-71000002"));
+            ds = Servicio("evvizo2024").GenerarRegistroPedido(Pedido("PRUEBA-PED-0002", "71000102"));
             Assert.Contains("GUIA MANUAL NO DISPONIBLE", Valor(ds, ".0003"));
 
-            Assert.Equal(1, BaseDatos.Consultar("SELECT CONGUI FROM ENV_GUIA WHERE PEDIDO1 = @PEDIDO1", "@PEDIDO1", "J3-PED-0002").Rows.Count);
-            Assert.Equal(1, BaseDatos.Consultar("SELECT CODDES FROM CLI_DESTINATARIO WHERE IDEDES = @IDEDES", "@IDEDES", "J3-71000002").Rows.Count);
+            Assert.Equal(1, BaseDatos.Consultar("SELECT CONGUI FROM ENV_GUIA WHERE PEDIDO1 = @PEDIDO1", "@PEDIDO1", "PRUEBA-PED-0002").Rows.Count);
+            Assert.Equal(1, BaseDatos.Consultar("SELECT CODDES FROM CLI_DESTINATARIO WHERE IDEDES = @IDEDES", "@IDEDES", "71000102").Rows.Count);
         }
 
         [Fact]
         public void GenerarRegistroPedido_ClaveErradaNiegaElAcceso()
         {
-            Exception ex = Assert.Throws<Exception>(() => Servicio("otra").GenerarRegistroPedido(Pedido("J3-PED-0003", "J3-71000003")));
+            Exception ex = Assert.Throws<Exception>(() => Servicio("otra").GenerarRegistroPedido(Pedido("PRUEBA-PED-0003", "71000103")));
             Assert.Equal("Acceso denegado, usuario no valido.", ex.Message);
         }
     }
