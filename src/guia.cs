@@ -247,26 +247,26 @@ namespace BraneTro.Clases.Envios
         }
 
 
-        public void IncliurPago(Pago objPago_p) 
+        public void IncluirPago(Pago objPago_p) 
         {
             arrPagos_l.Add(objPago_p);
         }
 
-        public void IncliurConceptoLiqudacionMostrar(ConceptoLiquidacionGuia objConcepto_p)
+        public void IncluirConceptoLiquidacionMostrar(ConceptoLiquidacionGuia objConcepto_p)
         {
             arrConceptosLiquidacionMostrar_l.Add(objConcepto_p);
         }
-        public void IncliurConceptoLiqudacion(ConceptoLiquidacionGuia objConcepto_p)
+        public void IncluirConceptoLiquidacion(ConceptoLiquidacionGuia objConcepto_p)
         {
             arrConceptosLiquidacion_l.Add(objConcepto_p);
         }
 
-        public void IncliurConceptoValorAdicional(ConceptoValorAdicionalGuia objConceptoAdicional_p)
+        public void IncluirConceptoValorAdicional(ConceptoValorAdicionalGuia objConceptoAdicional_p)
         {
             arrConceptosAdicionales_l.Add(objConceptoAdicional_p);
         }
 
-        public void IncliurEstado(BraneTro.Clases.Envios.Estados.EstadoGuia objEstado_p)
+        public void IncluirEstado(BraneTro.Clases.Envios.Estados.EstadoGuia objEstado_p)
         {
             HistoricoGuia objHistoricoGuia = new HistoricoGuia();
             objHistoricoGuia.Oficina = objOficina_l.Codigo;
@@ -276,7 +276,7 @@ namespace BraneTro.Clases.Envios
             arrHistorico_l.Add(objHistoricoGuia);
         }
 
-        public void IncliurObservacion(Estados.EstadoGuia objEstado_p, String strObservacion_p, int intUsuario_p)
+        public void IncluirObservacion(Estados.EstadoGuia objEstado_p, String strObservacion_p, int intUsuario_p)
         {
             ObservacionGuia objObservacionGuia = new ObservacionGuia();
             objObservacionGuia.Oficina = objOficina_l.Codigo;

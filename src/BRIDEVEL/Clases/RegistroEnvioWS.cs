@@ -231,11 +231,11 @@ namespace BRIDEVEL.Clases
 
                 pago.Facturado = !forma.Credito || !forma.CuentaCorporativa;
 
-                guiaNueva.IncliurPago(pago);
+                guiaNueva.IncluirPago(pago);
 
                 if (guiaNueva.Observaciones != "")
                 {
-                    guiaNueva.IncliurObservacion(guiaNueva.Estado, guiaNueva.Observaciones, DatosEnvio.Usuario);
+                    guiaNueva.IncluirObservacion(guiaNueva.Estado, guiaNueva.Observaciones, DatosEnvio.Usuario);
                 }
                 
                 
@@ -247,7 +247,7 @@ namespace BRIDEVEL.Clases
                     conceptoLiq.Concepto = Convert.ToInt32(fila2["CODVALFOR"]);
                     conceptoLiq.NombreConcepto = Convert.ToString(fila2["NOMVALFOR"]);
                     conceptoLiq.Valor = Convert.ToDouble(fila2["VALOR"]);
-                    guiaNueva.IncliurConceptoLiqudacion(conceptoLiq);
+                    guiaNueva.IncluirConceptoLiquidacion(conceptoLiq);
                 }			   
                 
                 guiaNueva.BonoEncuesta = DatosEnvio.Bono;

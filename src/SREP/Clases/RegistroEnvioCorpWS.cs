@@ -242,12 +242,12 @@ namespace BRIDEVEL.Clases
                     objEnvPago.Facturado = true;
 
                 //Instancia la lista de pagos y añade el pago nuevo
-                objGuia.IncliurPago(objEnvPago);
+                objGuia.IncluirPago(objEnvPago);
 
 
                 if (objGuia.Observaciones != "")
                 {
-                    objGuia.IncliurObservacion(objGuia.Estado, objGuia.Observaciones, DatosEnvio.Usuario);
+                    objGuia.IncluirObservacion(objGuia.Estado, objGuia.Observaciones, DatosEnvio.Usuario);
                 }
 
                 foreach (DataRow dtrLiqFormula in datLiquidacion.Rows)
@@ -259,7 +259,7 @@ namespace BRIDEVEL.Clases
                     objConcGuia.NombreConcepto = Convert.ToString(dtrLiqFormula["NOMVALFOR"]);
                     objConcGuia.Valor = Convert.ToDouble(dtrLiqFormula["VALOR"]);
 
-                    objGuia.IncliurConceptoLiqudacion(objConcGuia);
+                    objGuia.IncluirConceptoLiquidacion(objConcGuia);
                 }
 
 

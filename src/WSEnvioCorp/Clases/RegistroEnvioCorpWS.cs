@@ -237,10 +237,10 @@ namespace BraneTro.Clases
                     Pago.Referencia = "";
                 }
                 Pago.Facturado = (formapago.Credito && formapago.CuentaCorporativa) ? false : true;
-                Guia.IncliurPago(Pago);
+                Guia.IncluirPago(Pago);
 
                 if (Guia.Observaciones != "")
-                    Guia.IncliurObservacion(Guia.Estado, Guia.Observaciones, DatosEnvio.Usuario);
+                    Guia.IncluirObservacion(Guia.Estado, Guia.Observaciones, DatosEnvio.Usuario);
 
                 foreach (DataRow valor in datConceptosLiquidacion_p.Rows)
                 {
@@ -249,7 +249,7 @@ namespace BraneTro.Clases
                     concepto.Concepto = Convert.ToInt32(valor["CODVALFOR"]);
                     concepto.NombreConcepto = Convert.ToString(valor["NOMVALFOR"]);
                     concepto.Valor = Convert.ToDouble(valor["VALOR"]);
-                    Guia.IncliurConceptoLiqudacion(concepto);
+                    Guia.IncluirConceptoLiquidacion(concepto);
                 }
 
                 Guia.BonoEncuesta = DatosEnvio.Bono;

@@ -146,8 +146,8 @@ namespace BRIDEVEL.Clases
                 pag.Referencia = string.Empty;
                 pag.Facturado = !(fap.Credito && fap.CuentaCorporativa);
 
-                gui.IncliurPago(pag);
-                if (gui.Observaciones != "") gui.IncliurObservacion(gui.Estado, gui.Observaciones, DatosPedido.Usuario);
+                gui.IncluirPago(pag);
+                if (gui.Observaciones != "") gui.IncluirObservacion(gui.Estado, gui.Observaciones, DatosPedido.Usuario);
 
                 foreach (DataRow fila in datLiquidacion.Rows)
                 {
@@ -156,7 +156,7 @@ namespace BRIDEVEL.Clases
                     cg.Concepto = Convert.ToInt32(fila["CODVALFOR"]);
                     cg.NombreConcepto = Convert.ToString(fila["NOMVALFOR"]);
                     cg.Valor = Convert.ToDouble(fila["VALOR"]);
-                    gui.IncliurConceptoLiqudacion(cg);
+                    gui.IncluirConceptoLiquidacion(cg);
                 }
                 gui.BonoEncuesta = string.Empty;
 

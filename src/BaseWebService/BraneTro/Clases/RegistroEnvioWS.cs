@@ -263,13 +263,13 @@ namespace BraneTro.Clases
 
                         pagos.Facturado = !pago.Credito || !pago.CuentaCorporativa;
 
-                        guia.IncliurPago(pagos);
+                        guia.IncluirPago(pagos);
 
                         //carga las observaciones al objeto final de la guia 
                         //---------------------------------------------------------------------------------------------------			
 
                         if (guia.Observaciones != "")
-                              guia.IncliurObservacion(guia.Estado, guia.Observaciones, DatosEnvio.Usuario);
+                              guia.IncluirObservacion(guia.Estado, guia.Observaciones, DatosEnvio.Usuario);
 
                         // asigna al objeto de la guia la liquidación desglosada
                         foreach (DataRow myLiquidacion in datLiquidacion.Rows)
@@ -279,7 +279,7 @@ namespace BraneTro.Clases
                               cg.Concepto = System.Convert.ToInt32(myLiquidacion["CODVALFOR"]);
                               cg.NombreConcepto = System.Convert.ToString(myLiquidacion["NOMVALFOR"]);
                               cg.Valor = System.Convert.ToDouble(myLiquidacion["VALOR"]);
-                              guia.IncliurConceptoLiqudacion(cg);
+                              guia.IncluirConceptoLiquidacion(cg);
                         }
 
                         guia.BonoEncuesta = DatosEnvio.Bono;

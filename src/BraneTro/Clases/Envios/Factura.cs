@@ -63,7 +63,7 @@ namespace BraneTro.Clases.Envios
         /// <summary>
         /// Incluye la guia a la factura.
         /// </summary>
-        public void IncliurGuia(Guia objGuia_p)
+        public void IncluirGuia(Guia objGuia_p)
         {
             arrGuiasFactura_l.Add(objGuia_p);
         }

@@ -162,7 +162,7 @@ namespace BRIDEVEL.Clases.Envios
                         objGuia.ValorTotal = Convert.ToDouble(drwDatosGuia["VALOR"]);
 
                         //Agrega la guía al listado de guías a facturar de este pedido de factura.
-                        objFactura.IncliurGuia(objGuia);
+                        objFactura.IncluirGuia(objGuia);
                     }
                     #endregion
 

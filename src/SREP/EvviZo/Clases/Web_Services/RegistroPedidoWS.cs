@@ -209,10 +209,10 @@ namespace BraneTro.Clases
                 datPagos.Valor = datGuia.ValorTotal;
                 datPagos.Referencia = string.Empty;
                 datPagos.Facturado = datFormaPago.Credito == true && datFormaPago.CuentaCorporativa == true ? false : true; ;
-                datGuia.IncliurPago(datPagos);
+                datGuia.IncluirPago(datPagos);
 
                 if (datGuia.Observaciones != "")
-                    datGuia.IncliurObservacion(datGuia.Estado, datGuia.Observaciones, DatosPedido.Usuario);
+                    datGuia.IncluirObservacion(datGuia.Estado, datGuia.Observaciones, DatosPedido.Usuario);
 
                 foreach (DataRow dr in datFormulaEnvio.Rows)
                 {
@@ -221,7 +221,7 @@ namespace BraneTro.Clases
                     detalle.Concepto = Convert.ToInt32(dr["CODVALFOR"]);
                     detalle.NombreConcepto = Convert.ToString(dr["NOMVALFOR"]);
                     detalle.Valor = Convert.ToDouble(dr["VALOR"]);
-                    datGuia.IncliurConceptoLiqudacion(detalle);
+                    datGuia.IncluirConceptoLiquidacion(detalle);
                 }
 
                 datGuia.BonoEncuesta = string.Empty;
