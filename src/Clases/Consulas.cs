@@ -10,7 +10,7 @@ namespace BraneTro.Clases
         public Consultas()
 		{
 		}
-		public static DataSet TraeAnosRegitrados()
+		public static DataSet TraeAnosRegistrados()
 		{
 			BDAcceso objConexion = new BDAcceso();
 			SqlConnection sqlCnn = objConexion.GetConnectionPVentas();

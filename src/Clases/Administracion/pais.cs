@@ -248,7 +248,7 @@ namespace BRIDEVEL.Clases.Administracion
         /// </summary>
         /// <param name="strCodigo_p">Código del pais</param>
         /// <param name="intTipOrigen_p">Tipo de operación</param>
-        public static void QitarPaisTipoOrigen(string strCodigo_p, int intTipOrigen_p)
+        public static void QuitarPaisTipoOrigen(string strCodigo_p, int intTipOrigen_p)
         {
             BDAcceso objAcceso = new BDAcceso();
             SqlConnection objConexion = objAcceso.GetConnectionPVentas();

@@ -222,7 +222,7 @@ namespace BraneTro.Clases.CallCenter
                         {                           
                             //Se actualiza el paso que es el último para todo el proceso y se cierra
                             oPasoCaso.Descripcion = "PASO CERRADO";
-                            oPasoCaso.Estado = EstadoPaso.Cerrrado;
+                            oPasoCaso.Estado = EstadoPaso.Cerrado;
                             oPasoCaso.FechaInicio = DateTime.Now;
                             oPasoCaso.FechaFin = DateTime.Now;
                             oPasoCaso.Respuesta = "";

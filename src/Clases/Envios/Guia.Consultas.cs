@@ -20,7 +20,7 @@ namespace BraneTro.Clases.Envios
                                                                      string strOficinaSeleccionada_p,
                                                                      string strConsecutivo_p,
                                                                      string strPaisDestino_p,
-                                                                     string strCiuadDestino_p,
+                                                                     string strCiudadDestino_p,
                                                                      int intEstado_p,
                                                                      string strFecha_p,
                                                                      string strApellidos_p,
@@ -80,10 +80,10 @@ namespace BraneTro.Clases.Envios
                 objParameter.Value = strPaisOrigen_p;
                 objSqlCommand.Parameters.Add(objParameter);
             }
-            if (strCiuadDestino_p != string.Empty)
+            if (strCiudadDestino_p != string.Empty)
             {
                 objParameter = new SqlParameter("@CODCIUDES", SqlDbType.VarChar, 3);
-                objParameter.Value = strCiuadDestino_p;
+                objParameter.Value = strCiudadDestino_p;
                 objSqlCommand.Parameters.Add(objParameter);
             }
 
@@ -221,7 +221,7 @@ namespace BraneTro.Clases.Envios
                                                                   string strOficinaSeleccionada_p,
                                                                   string strConsecutivo_p,
                                                                   string strPaisDestino_p,
-                                                                  string strCiuadDestino_p,
+                                                                  string strCiudadDestino_p,
                                                                   int intEstado_p,
                                                                   string strFecha_p,
                                                                   string strFechaFinal_p,
@@ -267,10 +267,10 @@ namespace BraneTro.Clases.Envios
                 lstParametros.Add(new SqlParameter("@CODPAI", SqlDbType.VarChar) { Value = strPaisOrigen_p });
             }
 
-            if (strCiuadDestino_p != "")
+            if (strCiudadDestino_p != "")
             {
                 if (strWhere != "") strWhere += " AND CODCIUDES = @CODCIUDES"; else strWhere = "WHERE CODCIUDES = @CODCIUDES";
-                lstParametros.Add(new SqlParameter("@CODCIUDES", SqlDbType.VarChar) { Value = strCiuadDestino_p });
+                lstParametros.Add(new SqlParameter("@CODCIUDES", SqlDbType.VarChar) { Value = strCiudadDestino_p });
             }
 
 

@@ -691,7 +691,7 @@ namespace BraneTro.Clases.Productos
         /// </summary>
         /// <param name="strPaisOrigen_p">Codigo del pais de origen</param>
         /// <param name="strPaisDestino_p">Codigo del pais de destino</param>
-        public static DataSet TraerProductosDiponiblesRuta(string strPaisOrigen_p, string strPaisDestino_p)
+        public static DataSet TraerProductosDisponiblesRuta(string strPaisOrigen_p, string strPaisDestino_p)
         {
             //Crea el objeto de Acceso a BD 
             BDAcceso objAccBD_l = new BDAcceso();

@@ -2467,16 +2467,16 @@ namespace BraneTro.Clases.Seguridad
         /// Metodo para generar un password custom de acuerdo a la longitud y a los caracteres no alfanumericos
         /// </summary>
         /// <param name="pLongitudClave">longitud que debe tener la contraseña a generar</param>
-        /// <param name="pNmeroCaracteresNoNonAlphanumericos">caracteres no alfanumericos</param>
+        /// <param name="pNumeroCaracteresNoAlfanumericos">caracteres no alfanumericos</param>
         /// <returns></returns>
-        public static string GenerarContrasena(int pLongitudClave, int pNmeroCaracteresNoNonAlphanumericos)
+        public static string GenerarContrasena(int pLongitudClave, int pNumeroCaracteresNoAlfanumericos)
         {
             string strPass;
             string strTipoGeneracion = System.Configuration.ConfigurationSettings.AppSettings["GenerarContraseñaMembership"];
             if (strTipoGeneracion.ToUpper() == "TRUE")
             {
                 //Se realiza el cambio del generador de pass de Membership
-                strPass = System.Web.Security.Membership.GeneratePassword(pLongitudClave, pNmeroCaracteresNoNonAlphanumericos);
+                strPass = System.Web.Security.Membership.GeneratePassword(pLongitudClave, pNumeroCaracteresNoAlfanumericos);
                 return strPass;
             }
             else

@@ -25,7 +25,7 @@ namespace BRIDEVEL.Clases
 		public Consultas()
 		{
 		}
-        public static DataSet TraeAnosRegitrados()
+        public static DataSet TraeAnosRegistrados()
         {
             BDAcceso oBD = new BDAcceso();
             SqlConnection SPV = oBD.GetConnectionPVentas();

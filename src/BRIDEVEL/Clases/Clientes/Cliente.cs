@@ -2734,7 +2734,7 @@ namespace BRIDEVEL.Clases.Clientes
         /// </summary>
         /// <param name="strDirectorio_p">Directorio donde se generará el archivo</param>
         /// <param name="intUsuario_p">Usuario que lo genera</param>
-        public static void GenerarArchvioFAA(string strDirectorio_p, int intUsuario_p)
+        public static void GenerarArchivoFAA(string strDirectorio_p, int intUsuario_p)
         {
             Seguridad.ConfiguracionSistema Cnsis = new Seguridad.ConfiguracionSistema();
             Seguridad.Usuario Usuario = new Seguridad.Usuario(intUsuario_p);
@@ -3133,9 +3133,9 @@ namespace BRIDEVEL.Clases.Clientes
         /// Devuele un datatable con la lista de clientes por nombre y ciudad a la tabla CLI_CLIENTES
         /// </summary>
         /// <param name="strNomCli">Nombre del cliente para la busqueda en la consulta</param>
-        /// <param name="strCodicud">codigo de ciudad para la consulta</param>
+        /// <param name="strCodCiudad">codigo de ciudad para la consulta</param>
         /// <returns>retorna la DataTable con la lista de clientes</returns>
-        public static DataSet ListaClientesBusqueda(string strNomCli, string strCodicud)
+        public static DataSet ListaClientesBusqueda(string strNomCli, string strCodCiudad)
         {
             try
             {
@@ -3150,7 +3150,7 @@ namespace BRIDEVEL.Clases.Clientes
                 objComando.Parameters.Add(parNOMCOMPANI);
 
                 SqlParameter parCODCIU = new SqlParameter("@CODCIU", SqlDbType.VarChar, 10);
-                parCODCIU.Value = strCodicud;
+                parCODCIU.Value = strCodCiudad;
                 objComando.Parameters.Add(parCODCIU);
 
                 SqlDataAdapter objAdaptador = new SqlDataAdapter(objComando);

@@ -16,7 +16,7 @@ namespace BRIDEVEL.Clases.Envios
         /// <summary>
         /// Devuelve las guias de acuerdo con a los datos suministrados
         /// </summary>
-        public static DataSet TraerGuiasBusquedaSinGuion(string strRegional_p, string strOficinaSeleccionada_p, string strConsecutivo_p, string strPaisDestino_p, string strCiuadDestino_p, int intEstado_p, string strFecha_p, string strApellidos_p, string strNombre_p, string strTelefonoCliente_p, string strPaisOrigen_p, string strCollect, string strNombreDestinatario_p, string strApellidoDestinatario_p, string strDireccionDestinatario_p, int intCodigoCliente_p, string strIdentificacionDestinatario_p, string strPedido_p, int intProducto_p, int intTipoEnvio_p, int intTipoEmbolsado_p, int intSuite_p)
+        public static DataSet TraerGuiasBusquedaSinGuion(string strRegional_p, string strOficinaSeleccionada_p, string strConsecutivo_p, string strPaisDestino_p, string strCiudadDestino_p, int intEstado_p, string strFecha_p, string strApellidos_p, string strNombre_p, string strTelefonoCliente_p, string strPaisOrigen_p, string strCollect, string strNombreDestinatario_p, string strApellidoDestinatario_p, string strDireccionDestinatario_p, int intCodigoCliente_p, string strIdentificacionDestinatario_p, string strPedido_p, int intProducto_p, int intTipoEnvio_p, int intTipoEmbolsado_p, int intSuite_p)
         {
             BDAcceso objBDAcceso = new BDAcceso();
             SqlConnection objConnection = objBDAcceso.GetConnectionPVentas();
@@ -53,10 +53,10 @@ namespace BRIDEVEL.Clases.Envios
                 objParameterCodPaiDes.Value = strPaisOrigen_p;
                 objCommand.Parameters.Add(objParameterCodPaiDes);
             }
-            if (strCiuadDestino_p != String.Empty)
+            if (strCiudadDestino_p != String.Empty)
             {
                 SqlParameter objParameterCodCiuDes = new SqlParameter("@CODCIUDES", SqlDbType.VarChar, 3);
-                objParameterCodCiuDes.Value = strCiuadDestino_p;
+                objParameterCodCiuDes.Value = strCiudadDestino_p;
                 objCommand.Parameters.Add(objParameterCodCiuDes);
             }
             if (intEstado_p != -1)
@@ -174,7 +174,7 @@ namespace BRIDEVEL.Clases.Envios
         /// <summary>
         /// Devuelve las guias de acuerdo con los datos suministrados
         /// </summary>
-        public static DataSet TraerGuiasBusquedaRango(string strRegional_p, string strOficinaSeleccionada_p, string strConsecutivo_p, string strPaisDestino_p, string strCiuadDestino_p, int intEstado_p, string strFecha_p, string strFechaFinal_p, string strApellidos_p, string strNombre_p, string strTelefonoCliente_p, string strPaisOrigen_p, string strCollect)
+        public static DataSet TraerGuiasBusquedaRango(string strRegional_p, string strOficinaSeleccionada_p, string strConsecutivo_p, string strPaisDestino_p, string strCiudadDestino_p, int intEstado_p, string strFecha_p, string strFechaFinal_p, string strApellidos_p, string strNombre_p, string strTelefonoCliente_p, string strPaisOrigen_p, string strCollect)
         {
             string strSQLBase = "";
             string strSQLAdicionales = "";
@@ -236,7 +236,7 @@ namespace BRIDEVEL.Clases.Envios
                 }
             }
 
-            if (strCiuadDestino_p != "")
+            if (strCiudadDestino_p != "")
             {
                 if (strSQLAdicionales != "")
                 {
@@ -352,7 +352,7 @@ namespace BRIDEVEL.Clases.Envios
             objCommand.Parameters.AddWithValue("@CODOFI", strOficinaSeleccionada_p ?? String.Empty);
             objCommand.Parameters.AddWithValue("@CODPAIDES", strPaisDestino_p ?? String.Empty);
             objCommand.Parameters.AddWithValue("@CODPAI", strPaisOrigen_p ?? String.Empty);
-            objCommand.Parameters.AddWithValue("@CODCIUDES", strCiuadDestino_p ?? String.Empty);
+            objCommand.Parameters.AddWithValue("@CODCIUDES", strCiudadDestino_p ?? String.Empty);
             objCommand.Parameters.AddWithValue("@APECLI", strApellidos_p ?? String.Empty);
             objCommand.Parameters.AddWithValue("@NOMCLI", strNombre_p ?? String.Empty);
             objCommand.Parameters.AddWithValue("@TELCLI", strTelefonoCliente_p ?? String.Empty);

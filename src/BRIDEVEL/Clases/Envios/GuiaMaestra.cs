@@ -1625,7 +1625,7 @@ namespace BRIDEVEL.Clases.Envios
 		/// <param name="strCodReg"></param>
 		/// <param name="strCondesReg"></param>
 		/// <returns></returns>
-		public static DataTable RecuperarManifiestodistribudior(string strCodReg, string strCondesReg)
+		public static DataTable RecuperarManifiestoDistribuidor(string strCodReg, string strCondesReg)
 		{
 			SqlConnection objConexion		= new BDAcceso().GetConnectionPVentas();
 			StringBuilder objCadSql			= new StringBuilder();

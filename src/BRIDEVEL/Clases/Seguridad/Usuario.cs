@@ -2310,7 +2310,7 @@ namespace BRIDEVEL.Clases.Seguridad
             return Convert.ToBase64String(algorithm);
         }
 
-        public static string GenerarContrasena(int pLongitudClave, int pNmeroCaracteresNoNonAlphanumericos)
+        public static string GenerarContrasena(int pLongitudClave, int pNumeroCaracteresNoAlfanumericos)
         {
             //Utilizar Password Generator Por defecto de Membership
 
@@ -2318,7 +2318,7 @@ namespace BRIDEVEL.Clases.Seguridad
 
             if (ConfigurationManager.AppSettings["GenerarContraseñaMembership"].ToUpper() == "TRUE")
             {
-                strContraseña = System.Web.Security.Membership.GeneratePassword(pLongitudClave, pNmeroCaracteresNoNonAlphanumericos);
+                strContraseña = System.Web.Security.Membership.GeneratePassword(pLongitudClave, pNumeroCaracteresNoAlfanumericos);
             }else
             {
                 string strMinimo = "1";

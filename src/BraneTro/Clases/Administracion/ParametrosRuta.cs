@@ -29,7 +29,7 @@ namespace BraneTro.Clases.Administracion
         /// <summary>
         /// Porcentaje de Flete
         /// </summary>
-        private double dblProcentajeFlete_l = 0;
+        private double dblPorcentajeFlete_l = 0;
 
         /// <summary>
         /// Porcentaje de comision por peso
@@ -57,8 +57,8 @@ namespace BraneTro.Clases.Administracion
         /// </summary>
         public double PorcentajeFlete
         {
-            get { return dblProcentajeFlete_l; }
-            set { dblProcentajeFlete_l = value; }
+            get { return dblPorcentajeFlete_l; }
+            set { dblPorcentajeFlete_l = value; }
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace BraneTro.Clases.Administracion
         {
             objRuta_l = new Ruta();
             objRegional_l = new Regional();
-            dblProcentajeFlete_l = 0;
+            dblPorcentajeFlete_l = 0;
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace BraneTro.Clases.Administracion
 
             this.objRuta_l = objRuta_p;
             this.objRegional_l = objRegional_p;
-            this.dblProcentajeFlete_l = Convert.ToDouble(objPrmPrcFlt.Value.ToString());
+            this.dblPorcentajeFlete_l = Convert.ToDouble(objPrmPrcFlt.Value.ToString());
             this.dblPrcComisionPeso_l = Convert.ToDouble(objPrmPrcComisionPeso.Value.ToString());
             this.dblPrcComisionDomicilio_l = Convert.ToDouble(objPrmPrcComisionDomicilio.Value.ToString());
             this.dblPrcCostoTaquilla_l = Convert.ToDouble(objPrmPrcCostoTaquilla.Value.ToString());
@@ -224,7 +224,7 @@ namespace BraneTro.Clases.Administracion
             objComando_l.Parameters.Add(objPrmReg_l);
 
             SqlParameter objPrmPrcFlt = new SqlParameter("@PRCFLT", SqlDbType.Float);
-            objPrmPrcFlt.Value = dblProcentajeFlete_l;
+            objPrmPrcFlt.Value = dblPorcentajeFlete_l;
             objComando_l.Parameters.Add(objPrmPrcFlt);
 
             SqlParameter objPrmPrcComisionPeso = new SqlParameter("@PRCCOMPES", SqlDbType.Float);

@@ -11,7 +11,7 @@ namespace BraneTro.Clases.CallCenter
     {
         Abierto = 1,
         AbiertoVencido = 2,
-        Cerrrado = 3
+        Cerrado = 3
     }
 
     /// <summary>

@@ -2487,7 +2487,7 @@ namespace BraneTro.Clases.Clientes
 		/// </summary>
 		/// <param name="strDirectorio_p">Directorio en donde se generará el archivo</param>
 		/// <param name="intUsuario_p">Usuario que está generando el archivo</param>
-		public static void GenerarArchvioFAA(string strDirectorio_p, int intUsuario_p)
+		public static void GenerarArchivoFAA(string strDirectorio_p, int intUsuario_p)
 		{
 			#region Creación de objetos necesarios
 			BraneTro.Clases.Seguridad.ConfiguracionSistema _configSIS = new BraneTro.Clases.Seguridad.ConfiguracionSistema();
@@ -2903,7 +2903,7 @@ namespace BraneTro.Clases.Clientes
 		/// <summary>
 		/// Trae todas los clientes CORPORATIVOS
 		/// </summary>
-		public static DataSet ListaClientesBusqueda(string strNomCli, string strCodicud)
+		public static DataSet ListaClientesBusqueda(string strNomCli, string strCodCiudad)
 		{
 			try
 			{
@@ -2917,7 +2917,7 @@ namespace BraneTro.Clases.Clientes
 				parametro1.Value = strNomCli;
 				comando.Parameters.Add(parametro1);
 				SqlParameter parametro2 = new SqlParameter("@CODCIU", SqlDbType.VarChar, 10);
-				parametro2.Value = strCodicud;
+				parametro2.Value = strCodCiudad;
 				comando.Parameters.Add(parametro2);
 				#endregion
 

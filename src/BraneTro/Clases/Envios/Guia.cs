@@ -349,7 +349,7 @@ namespace BraneTro.Clases.Envios
             return objDataSet;
         }
 
-        public static DataSet TraerGuiasBusqueda(String strRegional_p, String strOficinaSeleccionada_p, string strOficina_p, String strConsecutivo_p, String strPaisDestino_p, String strCiuadDestino_p, int intEstado_p, String strFecha_p, String strApellidos_p, String strNombre_p, string strTelefonoCliente_p, string strPaisOrigen_p, string strCollect)
+        public static DataSet TraerGuiasBusqueda(String strRegional_p, String strOficinaSeleccionada_p, string strOficina_p, String strConsecutivo_p, String strPaisDestino_p, String strCiudadDestino_p, int intEstado_p, String strFecha_p, String strApellidos_p, String strNombre_p, string strTelefonoCliente_p, string strPaisOrigen_p, string strCollect)
         {
             String cadena = "";
             String strCampos = "";
@@ -395,13 +395,13 @@ namespace BraneTro.Clases.Envios
                     cadena = "WHERE CODPAI = @CODPAI";
                 lstParametros.Add(new SqlParameter("@CODPAI", strPaisOrigen_p ?? ""));
             }
-            if (strCiuadDestino_p != "")
+            if (strCiudadDestino_p != "")
             {
                 if (cadena != "")
                     cadena += " AND CODCIUDES = @CODCIUDES";
                 else
                     cadena = "WHERE CODCIUDES = @CODCIUDES";
-                lstParametros.Add(new SqlParameter("@CODCIUDES", strCiuadDestino_p ?? ""));
+                lstParametros.Add(new SqlParameter("@CODCIUDES", strCiudadDestino_p ?? ""));
             }
             if (intEstado_p != -1)
             {
@@ -470,7 +470,7 @@ namespace BraneTro.Clases.Envios
             return objDataSet;
         }
 
-        public static DataSet TraerGuiasBusquedaSinGuion(String strRegional_p, String strOficinaSeleccionada_p, String strConsecutivo_p, String strPaisDestino_p, String strCiuadDestino_p, int intEstado_p, String strFecha_p, String strApellidos_p, String strNombre_p, string strTelefonoCliente_p, string strPaisOrigen_p, string strCollect, String strNombreDestinatario_p,
+        public static DataSet TraerGuiasBusquedaSinGuion(String strRegional_p, String strOficinaSeleccionada_p, String strConsecutivo_p, String strPaisDestino_p, String strCiudadDestino_p, int intEstado_p, String strFecha_p, String strApellidos_p, String strNombre_p, string strTelefonoCliente_p, string strPaisOrigen_p, string strCollect, String strNombreDestinatario_p,
            String strApellidoDestinatario_p, String strDireccionDestinatario_p, int intCodigoCliente_p)
         {
 
@@ -505,10 +505,10 @@ namespace BraneTro.Clases.Envios
                 cadena.Append(" AND CODPAI = @CODPAI");
                 lstParametros.Add(new SqlParameter("@CODPAI", strPaisOrigen_p ?? ""));
             }
-            if (strCiuadDestino_p != string.Empty)
+            if (strCiudadDestino_p != string.Empty)
             {
                 cadena.Append(" AND CODCIUDES = @CODCIUDES");
-                lstParametros.Add(new SqlParameter("@CODCIUDES", strCiuadDestino_p ?? ""));
+                lstParametros.Add(new SqlParameter("@CODCIUDES", strCiudadDestino_p ?? ""));
             }
             if (intEstado_p != -1)
             {

@@ -49,7 +49,7 @@ namespace BRIDEVEL.Clases.Administracion
         /// <summary>
         /// Atributo que almacena el horario de atención al público
         /// </summary>
-        private string strHoratioAtencion_l;
+        private string strHorarioAtencion_l;
 
         /// <summary>
         /// Atributo que almacena el consecutivo que maneja la oficina
@@ -279,8 +279,8 @@ namespace BRIDEVEL.Clases.Administracion
         /// </summary>
         public string HorarioAtencion
         {
-            get { return strHoratioAtencion_l; }
-            set { strHoratioAtencion_l = value; }
+            get { return strHorarioAtencion_l; }
+            set { strHorarioAtencion_l = value; }
         }
 
         /// <summary>
@@ -729,7 +729,7 @@ namespace BRIDEVEL.Clases.Administracion
             objCiudad_l = new Ciudad(objPais_l.Codigo, objParametroCodigoCiudad.Value.ToString());
             objRegional_l = new Regional(objPais_l.Codigo, objParametroCodigoRegional.Value.ToString());
             strNombre_l = objParametroNombre.Value.ToString();
-            strHoratioAtencion_l = objParametroHorarioAtencion.Value.ToString();
+            strHorarioAtencion_l = objParametroHorarioAtencion.Value.ToString();
             strConsecutivoGuia_l = objParametroConsecutivoGuias.Value.ToString();
             strConsecutivoDespacho_l = objParametroConsecutivoDespachos.Value.ToString();
             strConsecutivoTransferencia_l = objParametroConsecutivoTransferencia.Value.ToString();
@@ -946,7 +946,7 @@ namespace BRIDEVEL.Clases.Administracion
             objCiudad_l = new Ciudad(objPais_l.Codigo, objParametroCodigoCiudad.Value.ToString());
             objRegional_l = new Regional(objPais_l.Codigo, objParametroCodigoRegional.Value.ToString());
             strNombre_l = objParametroNombre.Value.ToString();
-            strHoratioAtencion_l = objParametroHorarioAtencion.Value.ToString();
+            strHorarioAtencion_l = objParametroHorarioAtencion.Value.ToString();
             strConsecutivoGuia_l = objParametroConsecutivoGuias.Value.ToString();
             strConsecutivoDespacho_l = objParametroConsecutivoDespachos.Value.ToString();
             strConsecutivoTransferencia_l = objParametroConsecutivoTransferencia.Value.ToString();
@@ -1065,7 +1065,7 @@ namespace BRIDEVEL.Clases.Administracion
             objCommand.Parameters.Add(objParametroNombre);
 
             SqlParameter objParametroHorarioAtencion = new SqlParameter("@HORATNPUB", SqlDbType.VarChar, 100);
-            objParametroHorarioAtencion.Value = strHoratioAtencion_l;
+            objParametroHorarioAtencion.Value = strHorarioAtencion_l;
             objCommand.Parameters.Add(objParametroHorarioAtencion);
 
             SqlParameter objParametroConsecutivoGuias = new SqlParameter("@CONGIA", SqlDbType.VarChar, 10);
@@ -1245,7 +1245,7 @@ namespace BRIDEVEL.Clases.Administracion
             objCommand.Parameters.Add(objParametroNombre);
 
             SqlParameter objParametroHorarioAtencion  = new SqlParameter("@HORATNPUB", SqlDbType.VarChar, 100);
-            objParametroHorarioAtencion.Value  = strHoratioAtencion_l;
+            objParametroHorarioAtencion.Value  = strHorarioAtencion_l;
             objCommand.Parameters.Add(objParametroHorarioAtencion);
 
             SqlParameter objParametroConsecutivoGuias  = new SqlParameter("@CONGIA", SqlDbType.VarChar, 10);

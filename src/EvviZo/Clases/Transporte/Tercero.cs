@@ -589,13 +589,13 @@ namespace BraneTro.Clases.Transporte
             return Convert.ToBase64String(bRet);
         }
 
-        public static string GenerarContrasena(int pLongitudClave, int pNmeroCaracteresNoNonAlphanumericos)
+        public static string GenerarContrasena(int pLongitudClave, int pNumeroCaracteresNoAlfanumericos)
         {
             string Clave;
             string Modo = System.Configuration.ConfigurationSettings.AppSettings["GenerarContraseñaMembership"];
             if (Modo.ToUpper() == "TRUE")
             {
-                Clave = Membership.GeneratePassword(pLongitudClave, pNmeroCaracteresNoNonAlphanumericos);
+                Clave = Membership.GeneratePassword(pLongitudClave, pNumeroCaracteresNoAlfanumericos);
                 return Clave;
             }
             else

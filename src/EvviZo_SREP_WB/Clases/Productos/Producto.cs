@@ -745,7 +745,7 @@ namespace BRIDEVEL.Clases.Productos
         /// <param name="strPaisDestino_p">País destino</param>
         /// <returns>Dataset. En Nombre contiene CUANDO NO SE APLICA, EL MOTIVO POR LA
         /// CUAL NO SE PERMITE EL ENVIO. EN ESE CASO, EL PRODUCTO DISPONIBLE DEVUELVE 0</returns>
-        public static DataSet TraerProductosDiponiblesRuta(string strPaisOrigen_p, string strPaisDestino_p)
+        public static DataSet TraerProductosDisponiblesRuta(string strPaisOrigen_p, string strPaisDestino_p)
         {
             BDAcceso objDb_l = new BDAcceso();
             SqlConnection objCon_l = objDb_l.GetConnectionPVentas();

@@ -14,7 +14,7 @@ namespace BraneTro.Clases.Administracion
         private Regional objRegional_l=null;
         private Departamento objEstado_l=null;
         private Ciudad objCiudad_l;
-        private string strHoratioAtencion_l="";
+        private string strHorarioAtencion_l="";
         private string strConsecutivoGuia_l="";
         private string strConsecutivoDespacho_l="";
         private Usuario objUsuario_l = null;
@@ -102,11 +102,11 @@ namespace BraneTro.Clases.Administracion
         {
             get
             {
-                return strHoratioAtencion_l;
+                return strHorarioAtencion_l;
             }
             set
             {
-                strHoratioAtencion_l = value;
+                strHorarioAtencion_l = value;
             }
         }
         public string ConsecutivoGuia
@@ -525,7 +525,7 @@ namespace BraneTro.Clases.Administracion
             objCiudad_l = new Ciudad(objPais_l.Codigo, objCommand.Parameters["@CODCIU"].Value.ToString());
             objRegional_l = new Regional(objPais_l.Codigo, objCommand.Parameters["@CODREG"].Value.ToString());
             strNombre_l = objCommand.Parameters["@NOMOFI"].Value.ToString();
-            strHoratioAtencion_l = objCommand.Parameters["@HORATNPUB"].Value.ToString();
+            strHorarioAtencion_l = objCommand.Parameters["@HORATNPUB"].Value.ToString();
             strConsecutivoGuia_l = objCommand.Parameters["@CONGIA"].Value.ToString();
             strConsecutivoDespacho_l = objCommand.Parameters["@CONDES"].Value.ToString();
             strConsecutivoTransferencia_l = objCommand.Parameters["@CONTRA"].Value.ToString();
@@ -687,7 +687,7 @@ namespace BraneTro.Clases.Administracion
             objCiudad_l = new Ciudad(objPais_l.Codigo, objCommand.Parameters["@CODCIU"].Value.ToString());
             objRegional_l = new Regional(objPais_l.Codigo, objCommand.Parameters["@CODREG"].Value.ToString());
             strNombre_l = objCommand.Parameters["@NOMOFI"].Value.ToString();
-            strHoratioAtencion_l = objCommand.Parameters["@HORATNPUB"].Value.ToString();
+            strHorarioAtencion_l = objCommand.Parameters["@HORATNPUB"].Value.ToString();
             strConsecutivoGuia_l = objCommand.Parameters["@CONGIA"].Value.ToString();
             strConsecutivoDespacho_l = objCommand.Parameters["@CONDES"].Value.ToString();
             strConsecutivoTransferencia_l = objCommand.Parameters["@CONTRA"].Value.ToString();
@@ -761,7 +761,7 @@ namespace BraneTro.Clases.Administracion
             prmParametro.Value = strNombre_l;
             objCommand.Parameters.Add(prmParametro);
             prmParametro = new SqlParameter("@HORATNPUB", SqlDbType.VarChar, 100);
-            prmParametro.Value = strHoratioAtencion_l;
+            prmParametro.Value = strHorarioAtencion_l;
             objCommand.Parameters.Add(prmParametro);
             prmParametro = new SqlParameter("@CONGIA", SqlDbType.VarChar, 10);
             prmParametro.Value = strConsecutivoGuia_l;
@@ -907,7 +907,7 @@ namespace BraneTro.Clases.Administracion
             prmParametro.Value = strNombre_l;
             objCommand.Parameters.Add(prmParametro);
             prmParametro = new SqlParameter("@HORATNPUB", SqlDbType.VarChar, 100);
-            prmParametro.Value = strHoratioAtencion_l;
+            prmParametro.Value = strHorarioAtencion_l;
             objCommand.Parameters.Add(prmParametro);
             prmParametro = new SqlParameter("@CONGIA", SqlDbType.VarChar, 10);
             prmParametro.Value = strConsecutivoGuia_l;

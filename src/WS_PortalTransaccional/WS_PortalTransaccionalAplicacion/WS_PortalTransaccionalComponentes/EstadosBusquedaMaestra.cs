@@ -55,7 +55,7 @@ namespace BraneTro.Clases
         /// <summary>
         /// Método que devuelve un DataSet con la información de los estados de la busqueda maestra 
         /// </summary>
-        public static DataSet TraerEstadosGuiaMestra()
+        public static DataSet TraerEstadosGuiaMaestra()
         {
 
             BDAcceso objBD = new BDAcceso();

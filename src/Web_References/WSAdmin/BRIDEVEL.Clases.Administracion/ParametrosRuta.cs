@@ -12,7 +12,7 @@ namespace BRIDEVEL.Clases.Administracion
 		//Atributos
 		private Ruta objRuta_l;
 		private Regional objRegional_l;
-		private double dblProcentajeFlete_l;
+		private double dblPorcentajeFlete_l;
 		private double dblPrcComisionPeso_l;
 		private double dblPrcComisionDomicilio_l;
 		private double dblPrcCostoTaquilla_l;
@@ -33,8 +33,8 @@ namespace BRIDEVEL.Clases.Administracion
 
 		public double PorcentajeFlete
 		{
-			set {this.dblProcentajeFlete_l = value;}
-			get {return this.dblProcentajeFlete_l;}
+			set {this.dblPorcentajeFlete_l = value;}
+			get {return this.dblPorcentajeFlete_l;}
 		}
 
 		public double PrcComisionPeso
@@ -64,7 +64,7 @@ namespace BRIDEVEL.Clases.Administracion
 		{
 			objRuta_l  = new Ruta();
 			objRegional_l = new Regional();
-			dblProcentajeFlete_l = 0;
+			dblPorcentajeFlete_l = 0;
 		}
 
 		public ParametrosRuta(Ruta objRuta_p,Regional objRegional_p)
@@ -112,7 +112,7 @@ namespace BRIDEVEL.Clases.Administracion
 
             objRuta_l = objRuta_p;
             objRegional_l = objRegional_p;
-            dblProcentajeFlete_l = System.Convert.ToDouble(param4.Value.ToString());
+            dblPorcentajeFlete_l = System.Convert.ToDouble(param4.Value.ToString());
             dblPrcComisionPeso_l = System.Convert.ToDouble(param5.Value.ToString());
             dblPrcComisionDomicilio_l = System.Convert.ToDouble(param6.Value.ToString());
             dblPrcCostoTaquilla_l = System.Convert.ToDouble(param7.Value.ToString());
@@ -172,7 +172,7 @@ namespace BRIDEVEL.Clases.Administracion
 			objComm_l.Parameters.Add(param3);
 
 			SqlParameter param4 = new SqlParameter("@PRCFLT",SqlDbType.Float);
-			param4.Value = dblProcentajeFlete_l;
+			param4.Value = dblPorcentajeFlete_l;
 			objComm_l.Parameters.Add(param4);
 
 			SqlParameter param5 = new SqlParameter("@PRCCOMPES",SqlDbType.Float);

@@ -282,7 +282,7 @@ namespace BraneTro.Clases.Administracion
         //Descripcion: Método que quita el pais del tipo de origen
         //Creación: 2008/08/19
         //*************************************************
-        public static void QitarPaisTipoOrigen(string strCodigo_p, int intTipOrigen_p)
+        public static void QuitarPaisTipoOrigen(string strCodigo_p, int intTipOrigen_p)
         {
             //Objeto de acceso a datos
             BDAcceso objBD = new BDAcceso();
@@ -297,7 +297,7 @@ namespace BraneTro.Clases.Administracion
             objConexion.Open();
             objSql.ExecuteNonQuery();
             objConexion.Close();
-        }//Fin del método QitarPaisTipoOrigen
+        }//Fin del método QuitarPaisTipoOrigen
 
         //*************************************************
         //Metodo: Adicionar Pais Tipo Origen

@@ -1251,7 +1251,7 @@ namespace BraneTro.Clases.Envios
 
         }
 
-        public static DataTable RecuperarManifiestodistribudior(string strCodReg, string strCondesReg)
+        public static DataTable RecuperarManifiestoDistribuidor(string strCodReg, string strCondesReg)
         {
             BD.BDAcceso objBD = new BD.BDAcceso();
             SqlConnection objConexion = objBD.GetConnectionPVentas();

@@ -390,12 +390,12 @@ namespace BraneTro.Clases.Envios
             parConsecutivo_l.Value = strConsecutivo_p;
             sqlComando_l.Parameters.Add(parConsecutivo_l);
 
-            SqlDataAdapter sqlAdpatador_l = new SqlDataAdapter(sqlComando_l);
+            SqlDataAdapter sqlAdaptador_l = new SqlDataAdapter(sqlComando_l);
             DataSet dsResp_l = new DataSet();
-            sqlAdpatador_l.Fill(dsResp_l, "ENV_TRANSFERENCIA");
+            sqlAdaptador_l.Fill(dsResp_l, "ENV_TRANSFERENCIA");
 
             sqlComando_l.CommandText = "ENV_GETGUIASTRANSFERENCIA";
-            sqlAdpatador_l.Fill(dsResp_l, "ENV_TRANSFERENCIADET");
+            sqlAdaptador_l.Fill(dsResp_l, "ENV_TRANSFERENCIADET");
 
             return dsResp_l;
 

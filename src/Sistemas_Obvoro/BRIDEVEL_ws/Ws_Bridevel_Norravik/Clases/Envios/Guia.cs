@@ -547,7 +547,7 @@ namespace BRIDEVEL.Clases.Envios
             return prmTexto;
         }
 
-        public static DataSet TraerGuiasBusqueda(string strRegional_p, string strOficinaSeleccionada_p, string strOficina_p, string strConsecutivo_p, string strPaisDestino_p, string strCiuadDestino_p, int intEstado_p, string strFecha_p, string strApellidos_p, string strNombre_p, string strTelefonoCliente_p, string strPaisOrigen_p, string strCollect)
+        public static DataSet TraerGuiasBusqueda(string strRegional_p, string strOficinaSeleccionada_p, string strOficina_p, string strConsecutivo_p, string strPaisDestino_p, string strCiudadDestino_p, int intEstado_p, string strFecha_p, string strApellidos_p, string strNombre_p, string strTelefonoCliente_p, string strPaisOrigen_p, string strCollect)
         {
             String strCondicion = "";
             String strAux = "";
@@ -615,7 +615,7 @@ namespace BRIDEVEL.Clases.Envios
                 lstParametros.Add(ParametroTexto("@CODPAI", strPaisOrigen_p));
             }
 
-            if (strCiuadDestino_p != "")
+            if (strCiudadDestino_p != "")
             {
                 if (strCondicion != "")
                 {
@@ -625,7 +625,7 @@ namespace BRIDEVEL.Clases.Envios
                 {
                     strCondicion = "WHERE CODCIUDES = @CODCIUDES";
                 }
-                lstParametros.Add(ParametroTexto("@CODCIUDES", strCiuadDestino_p));
+                lstParametros.Add(ParametroTexto("@CODCIUDES", strCiudadDestino_p));
             }
 
             if (intEstado_p != -1)
@@ -743,7 +743,7 @@ namespace BRIDEVEL.Clases.Envios
         }
 
         public static DataSet TraerGuiasBusquedaSinGuion(string strRegional_p, string strOficinaSeleccionada_p, string strConsecutivo_p, string strPaisDestino_p,
-            string strCiuadDestino_p, int intEstado_p, string strFecha_p, string strApellidos_p, string strNombre_p, string strTelefonoCliente_p,
+            string strCiudadDestino_p, int intEstado_p, string strFecha_p, string strApellidos_p, string strNombre_p, string strTelefonoCliente_p,
             string strPaisOrigen_p, string strCollect, string strNombreDestinatario_p, string strApellidoDestinatario_p,
             string strDireccionDestinatario_p, int intCodigoCliente_p)
         {
@@ -787,10 +787,10 @@ namespace BRIDEVEL.Clases.Envios
                 lstParametros.Add(ParametroTexto("@CODPAI", strPaisOrigen_p));
             }
 
-            if (strCiuadDestino_p != string.Empty)
+            if (strCiudadDestino_p != string.Empty)
             {
                 strSbCondicion.Append(" AND CODCIUDES = @CODCIUDES");
-                lstParametros.Add(ParametroTexto("@CODCIUDES", strCiuadDestino_p));
+                lstParametros.Add(ParametroTexto("@CODCIUDES", strCiudadDestino_p));
             }
 
 
