@@ -1305,8 +1305,8 @@ namespace BraneTro.Clases
                                         "width='75%'>" +
                                         "<tbody>";
 
-            double intTotal = Convert.ToDouble(dtsPagos.Tables[0].Compute("SUM(VALOR)", ""));
-            strBodyTemplate += "<tr><td colspan='2'><strong>TOTAL RECAUDO: </strong></td><td>" + intTotal.ToString("C") + "</td></tr>";
+            double dblTotal = Convert.ToDouble(dtsPagos.Tables[0].Compute("SUM(VALOR)", ""));
+            strBodyTemplate += "<tr><td colspan='2'><strong>TOTAL RECAUDO: </strong></td><td>" + dblTotal.ToString("C") + "</td></tr>";
 
             strBodyTemplate += "<tr><td><strong>USUARIO</strong></td><td></td><td><strong>MOVIL</strong></td><td></td><td><strong>PLACA</strong></td><td></td><td><strong>CONCEPTO</strong></td><td></td><td></td><td><strong>AÑO</strong></td><td></td><td></td><td><strong>MES</strong></td><td></td><td></td><td><strong>VALOR</strong></td></tr>";
             foreach (DataRow row in dtsPagos.Tables[0].Rows)
@@ -1319,7 +1319,7 @@ namespace BraneTro.Clases
                     "</td><td></td><td></td><td>" + HttpUtility.HtmlEncode(row["MES"].ToString().Substring(4, 2)) + "</td><td></td><td></td><td style='text-align:right'>" + HttpUtility.HtmlEncode(Convert.ToDouble(row["VALOR"]).ToString("C")) + "</td></tr>";
 
             }
-            strBodyTemplate += "<tr><td colspan='2'><strong>TOTAL RECAUDO: </strong></td><td>" + intTotal.ToString("C") + "</td></tr>";
+            strBodyTemplate += "<tr><td colspan='2'><strong>TOTAL RECAUDO: </strong></td><td>" + dblTotal.ToString("C") + "</td></tr>";
 
             strBodyTemplate += "</tbody>" +
                                                     "</table>" +

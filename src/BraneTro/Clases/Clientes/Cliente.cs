@@ -2837,7 +2837,7 @@ namespace BraneTro.Clases.Clientes
 		/// <summary>
 		/// Trae el codigo del Cliente
 		/// </summary>
-		public static DataSet ClienteCodigo(int strCodCli)
+		public static DataSet ClienteCodigo(int intCodCli)
 		{
 			try
 			{
@@ -2847,7 +2847,7 @@ namespace BraneTro.Clases.Clientes
 				comando.CommandType = CommandType.StoredProcedure;
 				#region Parámetros
 				SqlParameter parametro1 = new SqlParameter("@CODCLI", SqlDbType.Int);
-				parametro1.Value = strCodCli;
+				parametro1.Value = intCodCli;
 				comando.Parameters.Add(parametro1);
 				#endregion
 

@@ -194,7 +194,7 @@ namespace BraneTro.Clases.Envios
 
         public static String TraerPosicionArancelariaGuia(String strOficina_p, String strConsecutivo_p)
         {
-            String dblRetorno = "0";
+            String strRetorno = "0";
             BDAcceso objBDAcceso = new BDAcceso();
             SqlConnection objConexion = objBDAcceso.GetConnectionPVentas();
             SqlCommand objComando = new SqlCommand("ENV_GETPOSICIONARANCELARIAGUIA", objConexion);
@@ -215,9 +215,9 @@ namespace BraneTro.Clases.Envios
             objConexion.Close();
 
             if (objOUT.Value.ToString() != "")
-                dblRetorno = objOUT.Value.ToString();
+                strRetorno = objOUT.Value.ToString();
 
-            return dblRetorno;
+            return strRetorno;
         }
 
         public static double TraerTotalConceptosAdicionales(String strOficina_p, String strConsecutivo_p)

@@ -12,13 +12,13 @@ namespace BraneTro.Clases.Transporte
         #region Variables
 
         int intId;
-        string dblCodigo;
+        string strCodigo;
         string strPlaca;
         int intModelo;
         int intModeloRepotenciado;
         string strSerie;
         int intPeso;
-        string intRegistro;
+        string strRegistro;
         string strSoat;
         DateTime dtFechaVencimientoSoat;
         string strCapacidad;
@@ -77,8 +77,8 @@ namespace BraneTro.Clases.Transporte
 
         public string Codigo
         {
-            get { return dblCodigo; }
-            set { dblCodigo = value; }
+            get { return strCodigo; }
+            set { strCodigo = value; }
         }
 
         public string Placa
@@ -131,8 +131,8 @@ namespace BraneTro.Clases.Transporte
 
         public string Registro
         {
-            get { return intRegistro; }
-            set { intRegistro = value; }
+            get { return strRegistro; }
+            set { strRegistro = value; }
         }
 
         public string Soat
@@ -416,12 +416,12 @@ namespace BraneTro.Clases.Transporte
                         if (ds.Tables[0].Rows.Count == 1)
                         {
                             intId = Convert.ToInt32(ds.Tables[0].Rows[0]["ID"].ToString());
-                            dblCodigo = ds.Tables[0].Rows[0]["CODIGO"].ToString();
+                            strCodigo = ds.Tables[0].Rows[0]["CODIGO"].ToString();
                             intModelo = Convert.ToInt32(ds.Tables[0].Rows[0]["MODELO"].ToString());
                             if (ds.Tables[0].Rows[0]["MODELOREPOTENCIADO"] != null && ds.Tables[0].Rows[0]["MODELOREPOTENCIADO"].ToString() != string.Empty) intModeloRepotenciado = Convert.ToInt32(ds.Tables[0].Rows[0]["MODELOREPOTENCIADO"].ToString());
                             if (ds.Tables[0].Rows[0]["SERIE"] != null && ds.Tables[0].Rows[0]["SERIE"].ToString() != string.Empty) strSerie = ds.Tables[0].Rows[0]["SERIE"].ToString();
                             if (ds.Tables[0].Rows[0]["PESO"] != null && ds.Tables[0].Rows[0]["PESO"].ToString() != string.Empty) intPeso = Convert.ToInt32(ds.Tables[0].Rows[0]["PESO"].ToString());
-                            if (ds.Tables[0].Rows[0]["REGISTRO"] != null && ds.Tables[0].Rows[0]["REGISTRO"].ToString() != string.Empty) intRegistro = ds.Tables[0].Rows[0]["REGISTRO"].ToString();
+                            if (ds.Tables[0].Rows[0]["REGISTRO"] != null && ds.Tables[0].Rows[0]["REGISTRO"].ToString() != string.Empty) strRegistro = ds.Tables[0].Rows[0]["REGISTRO"].ToString();
                             strSoat = ds.Tables[0].Rows[0]["ASEGURADORA"].ToString();
                             intAseguradora1 = Convert.ToInt32(ds.Tables[0].Rows[0]["ID_ASEGURADORA"].ToString());
                             dtFechaVencimientoSoat = Convert.ToDateTime(ds.Tables[0].Rows[0]["FECHAVENCIMIENTOSOAT"].ToString());
@@ -483,13 +483,13 @@ namespace BraneTro.Clases.Transporte
                     if (ds.Tables[0].Rows.Count == 1)
                     {
                         intId = Convert.ToInt32(ds.Tables[0].Rows[0]["ID"].ToString());
-                        dblCodigo = ds.Tables[0].Rows[0]["CODIGO"].ToString();
+                        strCodigo = ds.Tables[0].Rows[0]["CODIGO"].ToString();
                         intModelo = Convert.ToInt32(ds.Tables[0].Rows[0]["MODELO"].ToString());
                         intTipoServicioVehiculo1 = Convert.ToInt32(ds.Tables[0].Rows[0]["IDTIPOSERVICIOVEHICULO"].ToString());
                         if (ds.Tables[0].Rows[0]["MODELOREPOTENCIADO"] != null && ds.Tables[0].Rows[0]["MODELOREPOTENCIADO"].ToString() != string.Empty) intModeloRepotenciado = Convert.ToInt32(ds.Tables[0].Rows[0]["MODELOREPOTENCIADO"].ToString());
                         if (ds.Tables[0].Rows[0]["SERIE"] != null && ds.Tables[0].Rows[0]["SERIE"].ToString() != string.Empty) strSerie = ds.Tables[0].Rows[0]["SERIE"].ToString();
                         if (ds.Tables[0].Rows[0]["PESO"] != null && ds.Tables[0].Rows[0]["PESO"].ToString() != string.Empty) intPeso = Convert.ToInt32(ds.Tables[0].Rows[0]["PESO"].ToString());
-                        if (ds.Tables[0].Rows[0]["REGISTRO"] != null && ds.Tables[0].Rows[0]["REGISTRO"].ToString() == string.Empty) intRegistro = ds.Tables[0].Rows[0]["REGISTRO"].ToString();
+                        if (ds.Tables[0].Rows[0]["REGISTRO"] != null && ds.Tables[0].Rows[0]["REGISTRO"].ToString() == string.Empty) strRegistro = ds.Tables[0].Rows[0]["REGISTRO"].ToString();
                         strSoat = ds.Tables[0].Rows[0]["ASEGURADORA"].ToString();
                         intAseguradora1 = Convert.ToInt32(ds.Tables[0].Rows[0]["ID_ASEGURADORA"].ToString());
                         dtFechaVencimientoSoat = Convert.ToDateTime(ds.Tables[0].Rows[0]["FECHAVENCIMIENTOSOAT"].ToString());
@@ -497,7 +497,7 @@ namespace BraneTro.Clases.Transporte
                         dblTarjetaOperacion = Convert.ToDecimal(ds.Tables[0].Rows[0]["TARJETAOPERACION"].ToString());
                         strClase = ds.Tables[0].Rows[0]["TIPOCLASEVEHICULO"].ToString();
                         intClase = Convert.ToInt32(ds.Tables[0].Rows[0]["ID_TIPOCLASEVEHICULO"].ToString());
-                        intRegistro = ds.Tables[0].Rows[0]["REGISTRO"].ToString();
+                        strRegistro = ds.Tables[0].Rows[0]["REGISTRO"].ToString();
                         intTipoCarroceria1 = Convert.ToInt32(ds.Tables[0].Rows[0]["ID_TIPOCARROCERIA"].ToString());
                         intTipoColor1 = Convert.ToInt32(ds.Tables[0].Rows[0]["ID_TIPOCOLOR"].ToString());
                         intTipoMarcaVehiculo = Convert.ToInt32(ds.Tables[0].Rows[0]["ID_TIPOMARCAVEHICULO"].ToString());
@@ -585,7 +585,7 @@ namespace BraneTro.Clases.Transporte
                 cmd.Parameters.Add(spIDVEHICULO);
 
                 SqlParameter spCODIGOVEHICULO = new SqlParameter("@CODIGOVEHICULO", SqlDbType.VarChar, 18);
-                spCODIGOVEHICULO.Value = dblCodigo;
+                spCODIGOVEHICULO.Value = strCodigo;
                 cmd.Parameters.Add(spCODIGOVEHICULO);
 
                 SqlParameter spPLACA = new SqlParameter("@PLACA", SqlDbType.VarChar, 8);
@@ -757,7 +757,7 @@ namespace BraneTro.Clases.Transporte
                 cmd.Parameters.Add(spIDVEHICULO);
 
                 SqlParameter spCODIGOVEHICULO = new SqlParameter("@CODIGOVEHICULO", SqlDbType.VarChar, 18);
-                spCODIGOVEHICULO.Value = dblCodigo;
+                spCODIGOVEHICULO.Value = strCodigo;
                 cmd.Parameters.Add(spCODIGOVEHICULO);
 
                 SqlParameter spPLACA = new SqlParameter("@PLACA", SqlDbType.VarChar, 8);

@@ -551,7 +551,7 @@ namespace BraneTro.Clases.Administracion
             return objDataSet;
         }
 
-        public static DataSet TraerListadoCargues(string strCodigoDist, string strCodRegional, string intCodEstDist, string Origen = null,string Destino = null,string Ruta = null, string fechaini = null, string fechafin = null)
+        public static DataSet TraerListadoCargues(string strCodigoDist, string strCodRegional, string strCodEstDist, string Origen = null,string Destino = null,string Ruta = null, string fechaini = null, string fechafin = null)
         {
             BDAcceso objBd = new BDAcceso();
             SqlConnection objConexion = objBd.GetConnectionPVentas();
@@ -574,10 +574,10 @@ namespace BraneTro.Clases.Administracion
                 objSqlCommand.Parameters.Add(param);
             }
 
-            if (intCodEstDist != "0" && intCodEstDist != string.Empty)
+            if (strCodEstDist != "0" && strCodEstDist != string.Empty)
             {
                 SqlParameter param = new SqlParameter("@CODEST", System.Data.SqlDbType.Int);
-                param.Value = Convert.ToInt32(intCodEstDist);
+                param.Value = Convert.ToInt32(strCodEstDist);
                 objSqlCommand.Parameters.Add(param);
             }
 

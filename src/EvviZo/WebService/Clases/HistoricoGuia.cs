@@ -15,7 +15,7 @@ namespace BraneTro.Clases
     private int intCodigoEstado_l;
     private DateTime fecFechaEstado_l;
     private string strNombreEstado_l;
-    private int strUsuarioAsignado_l;
+    private int intUsuarioAsignado_l;
     #endregion
     #region [Propiedades]
     public string Oficina { get { return strCodigoOficina_l; } set { strCodigoOficina_l = value; } }
@@ -23,7 +23,7 @@ namespace BraneTro.Clases
     public int Estado { get { return intCodigoEstado_l; } set { intCodigoEstado_l = value; } }
     public DateTime FechaRegistro { get { return fecFechaEstado_l; } }
     public string NombreEstado { get { return strNombreEstado_l; } set { strNombreEstado_l = value; } }
-    public int UsuarioAsignado { get { return strUsuarioAsignado_l; } set { strUsuarioAsignado_l = value; } }
+    public int UsuarioAsignado { get { return intUsuarioAsignado_l; } set { intUsuarioAsignado_l = value; } }
     #endregion
     #region Constructores
     public HistoricoGuia()

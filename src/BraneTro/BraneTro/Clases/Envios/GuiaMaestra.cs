@@ -515,14 +515,14 @@ namespace BraneTro.Clases.Envios
             objadaptador.Fill(objConjuntoDatos,"ENV_GETBOLSASDESPACHOLOCAL");
             return objConjuntoDatos;
         }
-        public static void AnularBolsasDespachoCiudad(decimal intIdBolsa)
+        public static void AnularBolsasDespachoCiudad(decimal decIdBolsa)
         {
             BD.BDAcceso objBD = new BD.BDAcceso();
             SqlConnection objConexion = objBD.GetConnectionPVentas();
             SqlCommand objComando = new SqlCommand("ENV_ANULARBOLSASDESPACHOLOCAL",objConexion );
             objComando.CommandType = CommandType.StoredProcedure;
             SqlParameter prmCODBOLCIU = new SqlParameter("@CODBOLCIU",SqlDbType.Decimal);
-            prmCODBOLCIU.Value = intIdBolsa;
+            prmCODBOLCIU.Value = decIdBolsa;
             objComando.Parameters.Add(prmCODBOLCIU);
             objConexion.Open();
             SqlTransaction objTransaccion = objConexion.BeginTransaction();
