@@ -41,10 +41,10 @@ namespace BraneTro.Clases
             tablaResultado.Columns.Add("VALORRESULTADO", typeof(String));
             DataRow filaGenerica;
 
-            DataTable datFormulas_p, datConceptosLiquidacion_p;
+            DataTable datLiquidacionMostrar, datLiquidacion;
 
-            datFormulas_p = new DataTable("LiquidacionMostrar");
-            datConceptosLiquidacion_p = new DataTable("Liquidacion");
+            datLiquidacionMostrar = new DataTable("LiquidacionMostrar");
+            datLiquidacion = new DataTable("Liquidacion");
 
             try
             {
@@ -139,11 +139,11 @@ namespace BraneTro.Clases
 
                 );
 
-                datConceptosLiquidacion_p = dsLiquidacion.Tables[1];
-                datFormulas_p = dsLiquidacion.Tables[0];
+                datLiquidacion = dsLiquidacion.Tables[1];
+                datLiquidacionMostrar = dsLiquidacion.Tables[0];
 
 
-                foreach (DataRow filCalculos_l in datFormulas_p.Rows)
+                foreach (DataRow filCalculos_l in datLiquidacionMostrar.Rows)
                 {
                     filaGenerica = tablaResultado.NewRow();
                     filaGenerica["TIPORESULTADO"] = "Datos liquidación";
@@ -222,10 +222,10 @@ namespace BraneTro.Clases
 
                 if (Convert.ToBoolean(DatosEnvio.TaxesOrigen))
                     //Se adiciona esta línea en caso que el pago de los impuestos lo asuma el remitente
-                    Guia.ValorTotal = TraeValor(FormulasRuta.FormulaConImpuestos(DatosEnvio.Origen.Pais, DatosEnvio.PaisDestino), datConceptosLiquidacion_p);
+                    Guia.ValorTotal = TraeValor(FormulasRuta.FormulaConImpuestos(DatosEnvio.Origen.Pais, DatosEnvio.PaisDestino), datLiquidacion);
                 else
                     //Se adiciona esta línea en caso que el pago de los impuestos lo asume el destinatario
-                    Guia.ValorTotal = TraeValor(FormulasRuta.FormulaSinImpuestos(DatosEnvio.Origen.Pais, DatosEnvio.PaisDestino), datConceptosLiquidacion_p);
+                    Guia.ValorTotal = TraeValor(FormulasRuta.FormulaSinImpuestos(DatosEnvio.Origen.Pais, DatosEnvio.PaisDestino), datLiquidacion);
                 Pago.Valor = Guia.ValorTotal;
 
                 if (formapago.RequiereReferencia)
@@ -242,7 +242,7 @@ namespace BraneTro.Clases
                 if (Guia.Observaciones != "")
                     Guia.IncluirObservacion(Guia.Estado, Guia.Observaciones, DatosEnvio.Usuario);
 
-                foreach (DataRow valor in datConceptosLiquidacion_p.Rows)
+                foreach (DataRow valor in datLiquidacion.Rows)
                 {
                     BraneTro.Clases.Envios.ConceptoLiquidacionGuia concepto = new BraneTro.Clases.Envios.ConceptoLiquidacionGuia();
                     concepto.Oficina = Guia.Oficina.Codigo;

@@ -225,15 +225,15 @@ namespace BraneTro.Clases
 
                         //Carga en el objeto del pago, los datos de la forma de pago
 
-                        Pago pagos = new Pago();
+                        Pago objPago = new Pago();
 
                         //NOTA: TODAVIA NO SE ENCUENTRA ESTANDARIZADA LA OFICINA QUE UTILIZA LA MENSAJERIA
                         //      POR ESA RAZON SE TOMA LA OFICINA DESDE EL OBJETO DE LA GUIA
 
-                        pagos.Oficina = guia.Oficina.Codigo;
-                        pagos.FormaPago = DatosEnvio.FormaPago;
-                        Pagos.FormaPago pago = new FormaPago(DatosEnvio.FormaPago);
-                        pagos.NombreFormaPago = pago.Nombre;
+                        objPago.Oficina = guia.Oficina.Codigo;
+                        objPago.FormaPago = DatosEnvio.FormaPago;
+                        Pagos.FormaPago objFormaPago = new FormaPago(DatosEnvio.FormaPago);
+                        objPago.NombreFormaPago = objFormaPago.Nombre;
 
                         //El valor de la guia depende de dos formulaciones diferentes : si se aceptan impuestos en origen « 
                         //la formula si impuestos » o se dejan los impuestos a cargo del destinatario « la formula no impuestos»
@@ -250,20 +250,20 @@ namespace BraneTro.Clases
 
                         //-------------------------------------------------------------------------------------------
 
-                        pagos.Valor = guia.ValorTotal;
+                        objPago.Valor = guia.ValorTotal;
                         
-                        if (pago.RequiereReferencia)
+                        if (objFormaPago.RequiereReferencia)
                         {
-                              pagos.Referencia = DatosEnvio.Referencia;
+                              objPago.Referencia = DatosEnvio.Referencia;
                         }        
                         else
                         {
-                              pagos.Referencia = "";
+                              objPago.Referencia = "";
                         }
 
-                        pagos.Facturado = !pago.Credito || !pago.CuentaCorporativa;
+                        objPago.Facturado = !objFormaPago.Credito || !objFormaPago.CuentaCorporativa;
 
-                        guia.IncluirPago(pagos);
+                        guia.IncluirPago(objPago);
 
                         //carga las observaciones al objeto final de la guia 
                         //---------------------------------------------------------------------------------------------------			
@@ -486,7 +486,7 @@ namespace BraneTro.Clases
                         myRow["TIPORESULTADO"] = "Datos envío";
                         myRow["CODIGORESULTADO"] = "CODFORPAG";
                         myRow["DESCRIPTIVORESULTADO"] = "Forma de pago";
-                        myRow["VALORRESULTADO"] = pago.Codigo.ToString();
+                        myRow["VALORRESULTADO"] = objFormaPago.Codigo.ToString();
                         datResultado.Rows.Add(myRow);
 
                         myRow = datResultado.NewRow();

@@ -62,9 +62,9 @@ namespace BraneTro.Clases
 
                 if (ciudad.Rows.Count > 0)
                 {
-                    foreach (DataRow dtrDestinatario in ciudad.Rows)
+                    foreach (DataRow dtrCiudad in ciudad.Rows)
                     {
-                        destinatario.Ciudad = new Ciudad(dtrDestinatario["CODCIU"].ToString());    
+                        destinatario.Ciudad = new Ciudad(dtrCiudad["CODCIU"].ToString());    
                     }
                 }
                 else
