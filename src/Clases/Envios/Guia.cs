@@ -35,7 +35,7 @@ namespace BraneTro.Clases.Envios
             {
                 throw new Exception( " GUIA MANUAL NO DISPONIBLE");
             }
-            double mvCO32 = 0;
+            double dblValorPuntos_l = 0;
             SqlConnection cnOffLine = null;
             SqlCommand scCOffLine;
 
@@ -475,7 +475,7 @@ namespace BraneTro.Clases.Envios
                     objConceptoLiquidacion_ll.ConsecutivoGuia = strConsecutivo_l;
                     objConceptoLiquidacion_ll.AdicionarConcepto(sqlTransaction);
                     if (objConceptoLiquidacion_ll.Concepto == 750)
-                        mvCO32 = objConceptoLiquidacion_ll.Valor;
+                        dblValorPuntos_l = objConceptoLiquidacion_ll.Valor;
                 }
 
                 //se insertan los conceptos a mostrar en la liquidación de la guia.
@@ -488,7 +488,7 @@ namespace BraneTro.Clases.Envios
                     objConceptoLiquidacionMostrar_l.ValorAsegurado = dblValorAsegurado_l;
                     objConceptoLiquidacionMostrar_l.AdicionarConceptoMostrar(sqlTransaction);
                     if (objConceptoLiquidacionMostrar_l.Concepto == 750)
-                        mvCO32 = objConceptoLiquidacionMostrar_l.Valor;
+                        dblValorPuntos_l = objConceptoLiquidacionMostrar_l.Valor;
                 }
 
                 //Guardar Petalizados
@@ -542,9 +542,9 @@ namespace BraneTro.Clases.Envios
 
                     double dblPuntosPorUnidMoneda_l = Convert.ToDouble(System.Configuration.ConfigurationSettings.AppSettings["PuntosPorUnidMoneda"]);
                     bool bolAcumulaPuntos_l = new ParametrosProducto(objOficina_l.Pais.Codigo, objDestinatario_l.Ciudad.Pais, objProducto_l.Codigo, objTipoEnvio_l.Codigo).AcumulaPuntos;
-                    mvCO32 = mvCO32 * dblPuntosPorUnidMoneda_l;
+                    dblValorPuntos_l = dblValorPuntos_l * dblPuntosPorUnidMoneda_l;
                     if (objCliente_l.FechaCumpleanos != DateTime.MinValue && !objCliente_l.Corporativo && bolAcumulaPuntos_l)
-                        MovimientoPuntos.InsertarMovimientoPuntos(sqlTransaction, objCliente_l.Codigo, fecFechaRegistro_l.Date, "G", "Envio guía Número : " + objOficina_l.Codigo + "-" + strConsecutivo_l, Convert.ToInt32(mvCO32), objOficina_l.Codigo, strConsecutivo_l);
+                        MovimientoPuntos.InsertarMovimientoPuntos(sqlTransaction, objCliente_l.Codigo, fecFechaRegistro_l.Date, "G", "Envio guía Número : " + objOficina_l.Codigo + "-" + strConsecutivo_l, Convert.ToInt32(dblValorPuntos_l), objOficina_l.Codigo, strConsecutivo_l);
                 }
 
                 if (objCliente_l.CodigoReferido > 0)
