@@ -50,13 +50,13 @@ namespace BRIDEVEL.Clases
                                                 string strCodPaiOri_p, string strCodPaiDes_p, int intCodTipProd_p, int intCodTipEnv_p,
                                                 double fltPeso_p, double fltValorDeclarado_p, double fltValorAsegurado_p,
                                                  sbyte sbEsDomicilio_p, string strBono_p, sbyte sbEsCollect_p,
-                                                double fltTotalAdicionales_p, decimal intPorcentual = 0m)
+                                                double fltTotalAdicionales_p, decimal decPorcentual = 0m)
         {
             return CalcularLiquidacion(strOficina_p, strCodCiuOri_p,
                                                  strCodPaiOri_p, strCodPaiDes_p, intCodTipProd_p, intCodTipEnv_p,
                                                  fltPeso_p, fltValorDeclarado_p, fltValorAsegurado_p,
                                                   sbEsDomicilio_p, strBono_p, sbEsCollect_p,
-                                                 fltTotalAdicionales_p, 0, string.Empty, 1, 0,0,1, intPorcentual);
+                                                 fltTotalAdicionales_p, 0, string.Empty, 1, 0,0,1, decPorcentual);
         }
         
       

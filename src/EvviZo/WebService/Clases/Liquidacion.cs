@@ -25,11 +25,11 @@ namespace BraneTro.Clases
     #region Metodos
     public static DataSet CalcularLiquidacion(string strOficina_p, string strCodCiuOri_p, string strCodPaiOri_p, string strCodPaiDes_p,
            int intCodTipProd_p, int intCodTipEnv_p, double fltPeso_p, double fltValorDeclarado_p, double fltValorAsegurado_p,
-           sbyte sbEsDomicilio_p, string strBono_p, sbyte sbEsCollect_p, double fltTotalAdicionales_p, decimal intPorcentual = 0, int _intodcli = 0, string _strCodCiudes = "")
+           sbyte sbEsDomicilio_p, string strBono_p, sbyte sbEsCollect_p, double fltTotalAdicionales_p, decimal decPorcentual = 0, int intCliente_p = 0, string strCiudadDestino_p = "")
     {
       return CalcularLiquidacion( strOficina_p, strCodCiuOri_p, strCodPaiOri_p, strCodPaiDes_p,
        intCodTipProd_p, intCodTipEnv_p, fltPeso_p, fltValorDeclarado_p, fltValorAsegurado_p,
-       sbEsDomicilio_p, strBono_p, sbEsCollect_p, fltTotalAdicionales_p, _intodcli, _strCodCiudes,1,0,0, 1, intPorcentual);
+       sbEsDomicilio_p, strBono_p, sbEsCollect_p, fltTotalAdicionales_p, intCliente_p, strCiudadDestino_p,1,0,0, 1, decPorcentual);
     }
 
       public static DataSet CalcularLiquidacion(string strOficina_p, string strCodCiuOri_p, string strCodPaiOri_p, string strCodPaiDes_p, 
