@@ -182,13 +182,13 @@ namespace BraneTro.Clases.Administracion
             SqlCommand cmmQuery = new SqlCommand("GEN_GETCIUDAD", cnnBD);
             cmmQuery.CommandType = CommandType.StoredProcedure;
 
-            SqlParameter pmrCOD = new SqlParameter("@CODPAI", SqlDbType.VarChar, 5);
-            pmrCOD.Value = strPais_p;
-            cmmQuery.Parameters.Add(pmrCOD);
+            SqlParameter pmrCODPAI = new SqlParameter("@CODPAI", SqlDbType.VarChar, 5);
+            pmrCODPAI.Value = strPais_p;
+            cmmQuery.Parameters.Add(pmrCODPAI);
 
-            SqlParameter pmrCODTIC = new SqlParameter("@CODCIU", SqlDbType.VarChar, 5);
-            pmrCODTIC.Value = strCodigo_p;
-            cmmQuery.Parameters.Add(pmrCODTIC);
+            SqlParameter pmrCODCIU = new SqlParameter("@CODCIU", SqlDbType.VarChar, 5);
+            pmrCODCIU.Value = strCodigo_p;
+            cmmQuery.Parameters.Add(pmrCODCIU);
 
             cnnBD.Open();
             SqlDataReader drdInfo = cmmQuery.ExecuteReader();
@@ -240,9 +240,9 @@ namespace BraneTro.Clases.Administracion
             cmmQuery.CommandType = CommandType.StoredProcedure;
             cmmQuery.CommandTimeout = 120;
 
-            SqlParameter pmrCOD = new SqlParameter("@NOMCIU", SqlDbType.VarChar, 70);
-            pmrCOD.Value = strNAME_p;
-            cmmQuery.Parameters.Add(pmrCOD);
+            SqlParameter pmrNOMCIU = new SqlParameter("@NOMCIU", SqlDbType.VarChar, 70);
+            pmrNOMCIU.Value = strNAME_p;
+            cmmQuery.Parameters.Add(pmrNOMCIU);
 
             SqlDataAdapter da = new SqlDataAdapter(cmmQuery);
             da.SelectCommand.CommandTimeout = 120;
