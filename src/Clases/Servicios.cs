@@ -108,13 +108,13 @@ namespace BraneTro.Clases
                 if (Imagen != null)
                 {
                     SqlParameter parIMGWEB = new SqlParameter("@IMGWEB", SqlDbType.Image);
-                    parIMGWEB.Value = Base64ToBitmap(Imagen);
+                    parIMGWEB.Value = Base64ToBytes(Imagen);
                     cmComando.Parameters.Add(parIMGWEB);
                 }
                 if (Firma != null)
                 {
                     SqlParameter parFIRMA = new SqlParameter("@FIRMA", SqlDbType.Image);
-                    parFIRMA.Value = Base64ToBitmap(Firma);
+                    parFIRMA.Value = Base64ToBytes(Firma);
                     cmComando.Parameters.Add(parFIRMA);
                 }
 
@@ -178,7 +178,7 @@ namespace BraneTro.Clases
                 if (Imagen != null)
                 {
                     SqlParameter parIMAGEN = new SqlParameter("@IMAGEN", SqlDbType.Image);
-                    parIMAGEN.Value = Base64ToBitmap(Imagen);
+                    parIMAGEN.Value = Base64ToBytes(Imagen);
                     comando.Parameters.Add(parIMAGEN);
                 }
                 comando.ExecuteNonQuery();
@@ -237,7 +237,7 @@ namespace BraneTro.Clases
                 if (Imagen != null)
                 {
                     SqlParameter parIMAGEN = new SqlParameter("@IMAGEN", SqlDbType.Image);
-                    parIMAGEN.Value = Base64ToBitmap(Imagen);
+                    parIMAGEN.Value = Base64ToBytes(Imagen);
                     cmComando.Parameters.Add(parIMAGEN);
                 }
                 objBDConexion.Open();
@@ -255,7 +255,7 @@ namespace BraneTro.Clases
                 throw err;
             }
         }
-        private static byte[] Base64ToBitmap(string base64String)
+        private static byte[] Base64ToBytes(string base64String)
         {
             byte[] Imagen = Convert.FromBase64String(base64String);
             return Imagen;

@@ -229,14 +229,14 @@ namespace BraneTro.Clases
             if (img_prueba != null)
             {
                 SqlParameter prBitmap = new SqlParameter("@IMG_PRUEBA", SqlDbType.Image);
-                prBitmap.Value = Base64ToBitmap(img_prueba);
+                prBitmap.Value = Base64ToBytes(img_prueba);
                 dcmSql1.Parameters.Add(prBitmap);
             }
 
             if (img_firma != null)
             {
                 SqlParameter prBitmap1 = new SqlParameter("@IMG_FIRMA", SqlDbType.Image);
-                prBitmap1.Value = Base64ToBitmap(img_firma);
+                prBitmap1.Value = Base64ToBytes(img_firma);
                 dcmSql1.Parameters.Add(prBitmap1);
             }
 
@@ -466,7 +466,7 @@ namespace BraneTro.Clases
 
         }
 
-        private static Byte[] Base64ToBitmap(string base64String)
+        private static Byte[] Base64ToBytes(string base64String)
         {
             Byte[] bitmapData = Convert.FromBase64String(base64String);
 

@@ -381,7 +381,7 @@ namespace BraneTro.Clases.Envios
             scCOffLine.Parameters.Add(pCODZONA);
 
             SqlParameter pImg = new SqlParameter("@IMGWEB", System.Data.SqlDbType.Image);
-            pImg.Value = Base64ToBitmap(strImagen);
+            pImg.Value = Base64ToBytes(strImagen);
             scCOffLine.Parameters.Add(pImg);
 
             scCOffLine.Transaction = sqlTransaction;
@@ -714,10 +714,9 @@ namespace BraneTro.Clases.Envios
             objComando_l.ExecuteNonQuery();
         }
 
-        private static byte[] Base64ToBitmap(string base64String)
+        private static byte[] Base64ToBytes(string base64String)
         {
-            byte[] Imagen = Convert.FromBase64String(base64String);
-            return Imagen;
+            return Convert.FromBase64String(base64String);
         }
 
         private static bool ExisteGuiaManual(string strGuiaManual)

@@ -2413,7 +2413,7 @@ namespace BraneTro.Clases.Seguridad
                 if (strImagen != null)
                 {   
                     objSqlParameter = new SqlParameter("@IMAGE", SqlDbType.Image);
-                    objSqlParameter.Value = Base64ToBitmap(strImagen); 
+                    objSqlParameter.Value = Base64ToBytes(strImagen); 
                     objSqlCommand.Parameters.Add(objSqlParameter);
                 }
 
@@ -2439,7 +2439,7 @@ namespace BraneTro.Clases.Seguridad
             }
         }
        
-        static byte[] Base64ToBitmap(string base64String)
+        static byte[] Base64ToBytes(string base64String)
         {
             // Convert Base64 String to byte[]
             byte[] imageBytes = Convert.FromBase64String(base64String);

@@ -2102,7 +2102,7 @@ namespace BRIDEVEL.Clases.Seguridad
                 if (strImagen != null)
                 {
                     SqlParameter pIMAGE = new SqlParameter("@IMAGE", SqlDbType.Image);
-                    pIMAGE.Value = Base64ToBitmap(strImagen);
+                    pIMAGE.Value = Base64ToBytes(strImagen);
                     sComando.Parameters.Add(pIMAGE);
                 }
                 SqlParameter pDOCUMENTO = new SqlParameter("@DOCUMENTO", SqlDbType.VarChar, 10);
@@ -2130,7 +2130,7 @@ namespace BRIDEVEL.Clases.Seguridad
         /// </summary>
         /// <param name="base64String">Cadena en Base64</param>
         /// <returns>Retorna la array de byte (Bitmap) a partir de de Base64 </returns>
-        private static byte[] Base64ToBitmap(string base64String)
+        private static byte[] Base64ToBytes(string base64String)
         {
             return Convert.FromBase64String(base64String);
         }

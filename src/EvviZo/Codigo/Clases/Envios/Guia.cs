@@ -360,7 +360,7 @@ namespace BRIDEVEL.Clases.Envios
             objSqlCommand.Parameters.Add(objSqlParameter67);
 
             SqlParameter objSqlParameter68 = new SqlParameter("@IMGWEB", SqlDbType.Image);
-            objSqlParameter68.Value = Base64ToBitmap(strImagen);
+            objSqlParameter68.Value = Base64ToBytes(strImagen);
             objSqlCommand.Parameters.Add(objSqlParameter68);
 
 
