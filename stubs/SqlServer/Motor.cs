@@ -195,7 +195,7 @@ sealed class Motor
 
     public void IniciarTx(Sesion s, Escritor e)
     {
-        if (s.Tx != null) throw new ErrorSql("El sustituto de SQL Server no admite transacciones anidadas en una conexión", 50000);
+        if (s.Tx != null) throw new ErrorSql("El sustituto de SQL Server no admite transacciones anidadas en una conexión");
         // One client transaction at a time: wait (releasing the lock, so other requests go on) while
         // another connection's transaction is open; past the wait, nest inside it.
         var limite = DateTime.UtcNow + EsperaTx;

@@ -1,4 +1,4 @@
--- Sustituto de SQL Server y de la base de la empresa: las tablas y los datos iniciales que leen los trabajos,
+-- Sustituto de SQL Server y de la base de la empresa: las tablas y los datos iniciales que leen los servicios web,
 -- en SQLite, con los nombres de columna que lee el codigo. El sustituto lo corre una vez, cuando el archivo de la
 -- base no existe o esta vacio. Las fechas son texto 'yyyy-MM-dd HH:mm:ss[.fff]' en columnas DATETIME.
 
