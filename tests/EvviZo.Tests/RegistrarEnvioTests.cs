@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Data;
+using BraneTro.Clases.FormulacionEnvio;
 using BraneTro.Clases.WS;
 using EvviZo.Servicios.Envios;
 using Xunit;
@@ -96,6 +98,23 @@ namespace EvviZo.Tests
             DataSet dsRuta = Servicio("evvizo2024").GenerarRegistroEnvio(Envio("EC", 50000));
             Assert.StartsWith("Los datos suministrados para Cotizar son inconsistentes", MensajeError(dsRuta));
             Assert.Null(Valor(dsRuta, "CONGUI"));
+        }
+
+        // Las formulas de liquidacion operan de izquierda a derecha y multiplican y dividen antes de sumar y restar.
+        [Fact]
+        public void FormulaLiquidacion_RestaDivisionYPrecedencia()
+        {
+            Assert.Equal(5.0, Evaluar("[A]-[B]-[C]"));
+            Assert.Equal(2.5, Evaluar("[A]/[C]/[C]"));
+            Assert.Equal(32.0, Evaluar("[A]*[B]+[C]"));
+        }
+
+        private static double Evaluar(string strDefinicion_p)
+        {
+            FormulaLiquidacion objFormula = new FormulaLiquidacion(new Hashtable()) { Definicion = strDefinicion_p };
+            objFormula.EvaluarFormula("CO", "CO", "BOG", 1, 1, new Hashtable { { "A", 10 }, { "B", 3 }, { "C", 2 } }, 0, "1101", "MED", 1);
+            Assert.True(objFormula.Evaluada);
+            return objFormula.Valor;
         }
     }
 }

@@ -114,10 +114,14 @@ namespace BraneTro.Clases.FormulacionEnvio
                 return dblValor;
 
             //Evalua primero las formulas más externas reduciendolas hasta que se evalua solo una constante
+            //Parte en el último + o -, o si no hay, en el último * o /: así se opera de izquierda a derecha y se multiplica y divide antes de sumar y restar
+            int intOperador = strFormula_p.LastIndexOfAny(new char[] { '+', '-' });
+            if (intOperador < 0)
+                intOperador = strFormula_p.LastIndexOfAny(new char[] { '*', '/' });
             for (int i = 0; i <= strFormula_p.Length - 1; i++)
             {
                 String strCaracter = strFormula_p.Substring(i, 1);
-                switch (strCaracter.Trim())
+                switch (i == intOperador ? strCaracter.Trim() : "")
                 {
                     case "+":
                         dblValor = Evaluar(strTemp, strPaisOrigen_p, strPaisDestino_p, strCiudadOrigen_p, intProducto_p, intTipoEnvio_p, objParametros_p, intCliente_p, strOficinaOrigen_p, strCiudadDestino_p, intSessionCliente, cantidadGuias) + Evaluar(strFormula_p.Substring(i + 1), strPaisOrigen_p, strPaisDestino_p, strCiudadOrigen_p, intProducto_p, intTipoEnvio_p, objParametros_p, intCliente_p, strOficinaOrigen_p, strCiudadDestino_p, intSessionCliente, cantidadGuias);
