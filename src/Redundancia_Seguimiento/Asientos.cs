@@ -288,11 +288,15 @@ namespace BRIDEVEL.Clases.Envios
 			if(strFormula_p == "" || strFormula_p == null)
 				return dblResultado_l;
 
+			//Parte en el último + o -, o si no hay, en el último * o /: así se opera de izquierda a derecha y se multiplica y divide antes de sumar y restar
+			int intOperador_l = strFormula_p.LastIndexOfAny(new char[] { '+', '-' });
+			if (intOperador_l < 0)
+				intOperador_l = strFormula_p.LastIndexOfAny(new char[] { '*', '/' });
 			for(int i =0;i <= (strFormula_p.Length -1);i++)
 			{
 				string strCaracter_l = strFormula_p.Substring(i,1);
 
-				switch(strCaracter_l)
+				switch(i == intOperador_l ? strCaracter_l : "")
 				{
 					case "+":
                         dblResultado_l = (Evaluar(strElementoFormula_l, objParametros_p, objReferencias_p,objTransaccion_p) + Evaluar(strFormula_p.Substring(i + 1), objParametros_p, objReferencias_p, objTransaccion_p));

@@ -407,11 +407,15 @@ namespace BraneTro.Clases.Envios
 
             //Recorro toda la cadena repectiva a la formula de evaluación 
             //para tomar cada una de las acciones correspondientes
+            //Parte en el último + o -, o si no hay, en el último * o /: así se opera de izquierda a derecha y se multiplica y divide antes de sumar y restar
+            int intOperador = strFormula_p.LastIndexOfAny(new char[] { '+', '-' });
+            if (intOperador < 0)
+                intOperador = strFormula_p.LastIndexOfAny(new char[] { '*', '/' });
             for (int intPosicion = 0; intPosicion <= strFormula_p.Length - 1; intPosicion++)
             {
                 string strCaracter = strFormula_p.Substring(intPosicion, 1);
 
-                switch (strCaracter)
+                switch (intPosicion == intOperador ? strCaracter : "")
                 {
                     case "+":
                         dblResultado = Evaluar(strTemporal, objParametros_p, objReferencias_p, objTransaccion_p) + Evaluar(strFormula_p.Substring(intPosicion + 1),objParametros_p, objReferencias_p, objTransaccion_p);
