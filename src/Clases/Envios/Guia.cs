@@ -309,85 +309,85 @@ namespace BraneTro.Clases.Envios
                 sqlTransaction = cnOffLine.BeginTransaction();
             }
 
-            bool bolManejaConsecutivoPedido = Convert.ToBoolean(ConfigurationManager.AppSettings["ManejaConsecutivoPedido"].ToString());
-
-            //actualizar consecutivo de la guía
-            string[] arrConseGuia = objOficina_l.GenerarConsecutivoGuia(sqlTransaction, bolManejaConsecutivoPedido);
-
-            string strConsecutivoGuia;
-
-            string strConserPedido1;
-            if (strPedido1_l != string.Empty)
-            {
-                strConserPedido1 = strPedido1_l;
-            }
-            else
-            {
-                if (arrConseGuia[1] != string.Empty)
-                {
-                    strConserPedido1 = arrConseGuia[1];
-                }
-                else
-                    strConserPedido1 = Oficina.Codigo + arrConseGuia[0];
-            }
-            //Validacion para ELTEVIK
-            if (!String.IsNullOrWhiteSpace(pedido1ELTEVIK))
-            {
-                SqlParameter pPEDIDO_1 = new System.Data.SqlClient.SqlParameter("@PEDIDO1", System.Data.SqlDbType.VarChar, 20);
-                pPEDIDO_1.Value = pedido1ELTEVIK;
-                scCOffLine.Parameters.Add(pPEDIDO_1);
-                strConsecutivoGuia = arrConseGuia[1];
-            }
-            else if (bolManejaConsecutivoPedido)
-            {
-                SqlParameter pPEDIDO_1 = new System.Data.SqlClient.SqlParameter("@PEDIDO1", System.Data.SqlDbType.VarChar, 20);
-                pPEDIDO_1.Value = strConserPedido1;
-                scCOffLine.Parameters.Add(pPEDIDO_1);
-                strConsecutivoGuia = arrConseGuia[1];
-            }
-            else
-            {
-                SqlParameter pPEDIDO_1 = new System.Data.SqlClient.SqlParameter("@PEDIDO1", System.Data.SqlDbType.VarChar, 20);
-                pPEDIDO_1.Value = strConserPedido1;
-                scCOffLine.Parameters.Add(pPEDIDO_1);
-                strConsecutivoGuia = strPedido1_l;
-            }
-
-            SqlParameter pPEDIDO_2 = new System.Data.SqlClient.SqlParameter("@PEDIDO2", System.Data.SqlDbType.VarChar, 20);
-            pPEDIDO_2.Value = strPedido2_l;
-            scCOffLine.Parameters.Add(pPEDIDO_2);
-
-            if (intPlanilla_l > 0)
-            {
-                SqlParameter pPlanilla = new SqlParameter("@ID_MPLANILLA", System.Data.SqlDbType.Int);
-                pPlanilla.Value = intPlanilla_l;
-                scCOffLine.Parameters.Add(pPlanilla);
-            }
-
-            SqlParameter pCartaPorteQuaneno = new SqlParameter("@CartaPorte", System.Data.SqlDbType.VarChar,20);
-            pCartaPorteQuaneno.Value = strCartaPorte;
-            scCOffLine.Parameters.Add(pCartaPorteQuaneno);
-
-            SqlParameter pTipoCartaPorteQuaneno = new SqlParameter("@TipoCartaPorte", System.Data.SqlDbType.VarChar, 20);
-            pTipoCartaPorteQuaneno.Value = strTipoCartaPorte;
-            scCOffLine.Parameters.Add(pTipoCartaPorteQuaneno);
-
-            SqlParameter pZIPCOD = new SqlParameter("@ZIPCOD", System.Data.SqlDbType.VarChar, 50);
-            pZIPCOD.Value = objDestinatario_l.StrCodigoPostal;
-            scCOffLine.Parameters.Add(pZIPCOD);
-
-            SqlParameter pCODZONA = new SqlParameter("@CODZONA", System.Data.SqlDbType.VarChar, 50);
-            pCODZONA.Value = objDestinatario_l.CodZona;
-            scCOffLine.Parameters.Add(pCODZONA);
-
-            SqlParameter pImg = new SqlParameter("@IMGWEB", System.Data.SqlDbType.Image);
-            pImg.Value = Base64ToBytes(strImagen);
-            scCOffLine.Parameters.Add(pImg);
-
-            scCOffLine.Transaction = sqlTransaction;
-
             try
             {
+                bool bolManejaConsecutivoPedido = Convert.ToBoolean(ConfigurationManager.AppSettings["ManejaConsecutivoPedido"].ToString());
+
+                //actualizar consecutivo de la guía
+                string[] arrConseGuia = objOficina_l.GenerarConsecutivoGuia(sqlTransaction, bolManejaConsecutivoPedido);
+
+                string strConsecutivoGuia;
+
+                string strConserPedido1;
+                if (strPedido1_l != string.Empty)
+                {
+                    strConserPedido1 = strPedido1_l;
+                }
+                else
+                {
+                    if (arrConseGuia[1] != string.Empty)
+                    {
+                        strConserPedido1 = arrConseGuia[1];
+                    }
+                    else
+                        strConserPedido1 = Oficina.Codigo + arrConseGuia[0];
+                }
+                //Validacion para ELTEVIK
+                if (!String.IsNullOrWhiteSpace(pedido1ELTEVIK))
+                {
+                    SqlParameter pPEDIDO_1 = new System.Data.SqlClient.SqlParameter("@PEDIDO1", System.Data.SqlDbType.VarChar, 20);
+                    pPEDIDO_1.Value = pedido1ELTEVIK;
+                    scCOffLine.Parameters.Add(pPEDIDO_1);
+                    strConsecutivoGuia = arrConseGuia[1];
+                }
+                else if (bolManejaConsecutivoPedido)
+                {
+                    SqlParameter pPEDIDO_1 = new System.Data.SqlClient.SqlParameter("@PEDIDO1", System.Data.SqlDbType.VarChar, 20);
+                    pPEDIDO_1.Value = strConserPedido1;
+                    scCOffLine.Parameters.Add(pPEDIDO_1);
+                    strConsecutivoGuia = arrConseGuia[1];
+                }
+                else
+                {
+                    SqlParameter pPEDIDO_1 = new System.Data.SqlClient.SqlParameter("@PEDIDO1", System.Data.SqlDbType.VarChar, 20);
+                    pPEDIDO_1.Value = strConserPedido1;
+                    scCOffLine.Parameters.Add(pPEDIDO_1);
+                    strConsecutivoGuia = strPedido1_l;
+                }
+
+                SqlParameter pPEDIDO_2 = new System.Data.SqlClient.SqlParameter("@PEDIDO2", System.Data.SqlDbType.VarChar, 20);
+                pPEDIDO_2.Value = strPedido2_l;
+                scCOffLine.Parameters.Add(pPEDIDO_2);
+
+                if (intPlanilla_l > 0)
+                {
+                    SqlParameter pPlanilla = new SqlParameter("@ID_MPLANILLA", System.Data.SqlDbType.Int);
+                    pPlanilla.Value = intPlanilla_l;
+                    scCOffLine.Parameters.Add(pPlanilla);
+                }
+
+                SqlParameter pCartaPorteQuaneno = new SqlParameter("@CartaPorte", System.Data.SqlDbType.VarChar,20);
+                pCartaPorteQuaneno.Value = strCartaPorte;
+                scCOffLine.Parameters.Add(pCartaPorteQuaneno);
+
+                SqlParameter pTipoCartaPorteQuaneno = new SqlParameter("@TipoCartaPorte", System.Data.SqlDbType.VarChar, 20);
+                pTipoCartaPorteQuaneno.Value = strTipoCartaPorte;
+                scCOffLine.Parameters.Add(pTipoCartaPorteQuaneno);
+
+                SqlParameter pZIPCOD = new SqlParameter("@ZIPCOD", System.Data.SqlDbType.VarChar, 50);
+                pZIPCOD.Value = objDestinatario_l.StrCodigoPostal;
+                scCOffLine.Parameters.Add(pZIPCOD);
+
+                SqlParameter pCODZONA = new SqlParameter("@CODZONA", System.Data.SqlDbType.VarChar, 50);
+                pCODZONA.Value = objDestinatario_l.CodZona;
+                scCOffLine.Parameters.Add(pCODZONA);
+
+                SqlParameter pImg = new SqlParameter("@IMGWEB", System.Data.SqlDbType.Image);
+                pImg.Value = Base64ToBytes(strImagen);
+                scCOffLine.Parameters.Add(pImg);
+
+                scCOffLine.Transaction = sqlTransaction;
+
                 objDestinatario_l.CodigoCliente = objCliente_l.Codigo;
 
                 SqlParameter pCODDES = new System.Data.SqlClient.SqlParameter("@CODDES", System.Data.SqlDbType.VarChar, 50);

@@ -288,8 +288,8 @@ namespace BRIDEVEL.Clases.Envios
                 objSqlTransaction = Connjohn.BeginTransaction();
             }
 
-
-          
+            try
+            {
                 bool consecutivo;
                 consecutivo = System.Convert.ToBoolean(System.Configuration.ConfigurationManager.AppSettings["ManejaConsecutivoPedido"].ToString());
 
@@ -333,40 +333,39 @@ namespace BRIDEVEL.Clases.Envios
                     }
                 }
 
-            SqlParameter objSqlParameter62 = new SqlParameter("@PEDIDO2", SqlDbType.VarChar, 20);
-            objSqlParameter62.Value = strPedido2_l;
-            objSqlCommand.Parameters.Add(objSqlParameter62);
+                SqlParameter objSqlParameter62 = new SqlParameter("@PEDIDO2", SqlDbType.VarChar, 20);
+                objSqlParameter62.Value = strPedido2_l;
+                objSqlCommand.Parameters.Add(objSqlParameter62);
 
-            if (intPlanilla_l > 0)
-            {
+                if (intPlanilla_l > 0)
+                {
                 SqlParameter objSqlParameter63 = new SqlParameter("@ID_MPLANILLA", SqlDbType.Int);
                 objSqlParameter63.Value = intPlanilla_l;
                 objSqlCommand.Parameters.Add(objSqlParameter63);
-            }
+                }
 
-            SqlParameter objSqlParameter64 = new SqlParameter("@CartaPorte", SqlDbType.VarChar, 20);
-            objSqlParameter64.Value = strCartaPorte;
-            objSqlCommand.Parameters.Add(objSqlParameter64);
+                SqlParameter objSqlParameter64 = new SqlParameter("@CartaPorte", SqlDbType.VarChar, 20);
+                objSqlParameter64.Value = strCartaPorte;
+                objSqlCommand.Parameters.Add(objSqlParameter64);
 
-            SqlParameter objSqlParameter65 = new SqlParameter("@TipoCartaPorte", SqlDbType.VarChar, 20);
-            objSqlParameter65.Value = strTipoCartaPorte;
-            objSqlCommand.Parameters.Add(objSqlParameter65);
+                SqlParameter objSqlParameter65 = new SqlParameter("@TipoCartaPorte", SqlDbType.VarChar, 20);
+                objSqlParameter65.Value = strTipoCartaPorte;
+                objSqlCommand.Parameters.Add(objSqlParameter65);
 
-            SqlParameter objSqlParameter66 = new SqlParameter("@ZIPCOD", SqlDbType.VarChar, 50);
-            objSqlParameter66.Value = objDestinatario_l.StrCodigoPostal;
-            objSqlCommand.Parameters.Add(objSqlParameter66);
-            SqlParameter objSqlParameter67 = new SqlParameter("@CODZONA", SqlDbType.VarChar, 50);
-            objSqlParameter67.Value = objDestinatario_l.CodZona;
-            objSqlCommand.Parameters.Add(objSqlParameter67);
+                SqlParameter objSqlParameter66 = new SqlParameter("@ZIPCOD", SqlDbType.VarChar, 50);
+                objSqlParameter66.Value = objDestinatario_l.StrCodigoPostal;
+                objSqlCommand.Parameters.Add(objSqlParameter66);
+                SqlParameter objSqlParameter67 = new SqlParameter("@CODZONA", SqlDbType.VarChar, 50);
+                objSqlParameter67.Value = objDestinatario_l.CodZona;
+                objSqlCommand.Parameters.Add(objSqlParameter67);
 
-            SqlParameter objSqlParameter68 = new SqlParameter("@IMGWEB", SqlDbType.Image);
-            objSqlParameter68.Value = Base64ToBytes(strImagen);
-            objSqlCommand.Parameters.Add(objSqlParameter68);
+                SqlParameter objSqlParameter68 = new SqlParameter("@IMGWEB", SqlDbType.Image);
+                objSqlParameter68.Value = Base64ToBytes(strImagen);
+                objSqlCommand.Parameters.Add(objSqlParameter68);
 
 
-            objSqlCommand.Transaction = objSqlTransaction;
-            try
-            {
+                objSqlCommand.Transaction = objSqlTransaction;
+
                 objDestinatario_l.CodigoCliente = objCliente_l.Codigo;
                 SqlParameter objSqlParameter18a = new SqlParameter("@CODDES", SqlDbType.VarChar,50);
                 objSqlParameter18a.Value = objDestinatario_l.CodigoDestinatario;
