@@ -429,11 +429,11 @@ namespace BraneTro.Clases.Envios
 				objSqlParameter.Value = strOficina;
 				objSqlCommand.Parameters.Add(objSqlParameter);
 
-				objSqlParameter = new SqlParameter("@PESO", SqlDbType.VarChar, 6);
+				objSqlParameter = new SqlParameter("@PESO", SqlDbType.Float);
 				objSqlParameter.Value = dblPeso;
 				objSqlCommand.Parameters.Add(objSqlParameter);
 
-				objSqlParameter = new SqlParameter("@VALOR", SqlDbType.VarChar, 6);
+				objSqlParameter = new SqlParameter("@VALOR", SqlDbType.Float);
 				objSqlParameter.Value = dblValor;
 				objSqlCommand.Parameters.Add(objSqlParameter);
 
