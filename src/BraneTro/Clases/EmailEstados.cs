@@ -1031,7 +1031,7 @@ namespace BraneTro.Clases
             // SMTP Server Name
             string strMailServer = System.Configuration.ConfigurationManager.AppSettings["Emailserver"];
             smtp.Host = ConfigurationSettings.AppSettings["mailServer"];
-            smtp.EnableSsl = false;
+            smtp.EnableSsl = true;
             #endregion
 
             try
@@ -1077,7 +1077,7 @@ namespace BraneTro.Clases
             // SMTP Server Name
             string strMailServer = System.Configuration.ConfigurationManager.AppSettings["Emailserver"];
             smtp.Host = ConfigurationSettings.AppSettings["mailServer"];
-            smtp.EnableSsl = false;
+            smtp.EnableSsl = true;
             #endregion
 
             try

@@ -1012,7 +1012,7 @@ namespace BRIDEVEL.Clases
             ConfigurationSettings.AppSettings["EmailPassWord"]);
             smtp.Credentials = NetworkCred;
             smtp.Host = ConfigurationSettings.AppSettings["mailServer"];
-            smtp.EnableSsl = false;
+            smtp.EnableSsl = true;
 
             try
             {
@@ -1054,7 +1054,7 @@ namespace BRIDEVEL.Clases
             ConfigurationSettings.AppSettings["EmailPassWord"]);
             smtp.Credentials = NetworkCred;
             smtp.Host = ConfigurationSettings.AppSettings["mailServer"];
-            smtp.EnableSsl = false;
+            smtp.EnableSsl = true;
 
             try
             {
