@@ -228,6 +228,9 @@ namespace BraneTro.Clases.Envios
             if (bolRetorno && intTipoCliente_p != -1)
                 bolRetorno = bolRetorno && (Convert.ToInt32(ds.Tables[0].Rows[0].ItemArray[ds.Tables[0].Columns.IndexOf("INDCLICON")]) == intTipoCliente_p);
 
+            if (bolRetorno && intTipoEnvio_p != -1)
+                bolRetorno = bolRetorno && (Convert.ToInt32(ds.Tables[0].Rows[0].ItemArray[ds.Tables[0].Columns.IndexOf("CODTIPENV")]) == intTipoEnvio_p);
+
             return bolRetorno;
         }
 

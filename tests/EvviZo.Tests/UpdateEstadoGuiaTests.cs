@@ -55,5 +55,13 @@ namespace EvviZo.Tests
             Assert.Equal("Acceso denegado, usuario no valido.",
                 Servicio("otra").ActualizarEstadoGuia("1101900001", DateTime.Now, 6, 0, "", "11001"));
         }
+
+        [Fact]
+        public void Guia_HabilitadaEmbolsarCriterioComparaElTipoDeEnvio()
+        {
+            // 1101-900003 es de tipo de envio 1 con destino CO.
+            Assert.True(BraneTro.Clases.Envios.Guia.HabilitadaEmbolsarCriterio("1101", "900003", "CO", -1, -1, 1));
+            Assert.False(BraneTro.Clases.Envios.Guia.HabilitadaEmbolsarCriterio("1101", "900003", "CO", -1, -1, 2));
+        }
     }
 }
