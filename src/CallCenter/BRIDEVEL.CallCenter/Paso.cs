@@ -279,7 +279,7 @@ namespace BRIDEVEL.Clases.CallCenter
         public DataTable ListarUsuariosEscalonamientoPaso() {
             BDAcceso objConn = new BDAcceso();
             SqlConnection sqlCon = objConn.GetConnectionPVentas();
-            SqlCommand sqlCom = new SqlCommand("CCT_GETPASO", sqlCon);
+            SqlCommand sqlCom = new SqlCommand("CCT_GETLISTAUSUARIOSESCALONAMIENTOPASO", sqlCon);
             sqlCom.CommandType = CommandType.StoredProcedure;
             //Parámetros
             SqlParameter prmIDPASO = new SqlParameter("@PASID", SqlDbType.Int);

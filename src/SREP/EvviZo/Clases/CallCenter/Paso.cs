@@ -462,7 +462,7 @@ namespace BraneTro.Clases.CallCenter
             SqlConnection cnnBD = bdBD.GetConnectionPVentas();
 
             //Instancia objeto comando
-            SqlCommand cmBD = new SqlCommand("CCT_GETPASO", cnnBD);
+            SqlCommand cmBD = new SqlCommand("CCT_GETLISTAUSUARIOSESCALONAMIENTOPASO", cnnBD);
 
             //Permite indicarle al objeto el comando que va a realizar
             cmBD.CommandType = CommandType.StoredProcedure;
