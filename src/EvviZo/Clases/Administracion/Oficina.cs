@@ -1052,7 +1052,7 @@ namespace BRIDEVEL.Clases.Administracion
             objParametroDepartamento.Value = objEstado_l.Codigo;
             objCommand.Parameters.Add(objParametroDepartamento);
 
-            SqlParameter objParametroCodigoCiudad = new SqlParameter("@CODCIU", SqlDbType.VarChar, 3);
+            SqlParameter objParametroCodigoCiudad = new SqlParameter("@CODCIU", SqlDbType.VarChar, 5);
             objParametroCodigoCiudad.Value = objCiudad_l.Codigo;
             objCommand.Parameters.Add(objParametroCodigoCiudad);
 
@@ -1232,7 +1232,7 @@ namespace BRIDEVEL.Clases.Administracion
             objParametroDepartamento.Value  = objEstado_l.Codigo;
             objCommand.Parameters.Add(objParametroDepartamento);
 
-            SqlParameter objParametroCodigoCiudad  = new SqlParameter("@CODCIU", SqlDbType.VarChar, 3);
+            SqlParameter objParametroCodigoCiudad  = new SqlParameter("@CODCIU", SqlDbType.VarChar, 5);
             objParametroCodigoCiudad.Value  = objCiudad_l.Codigo;
             objCommand.Parameters.Add(objParametroCodigoCiudad);
 

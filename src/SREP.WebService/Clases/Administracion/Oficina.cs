@@ -751,7 +751,7 @@ namespace BraneTro.Clases.Administracion
             prmParametro = new SqlParameter("@CODDEP", SqlDbType.Int);
             prmParametro.Value = objEstado_l.Codigo;
             objCommand.Parameters.Add(prmParametro);
-            prmParametro = new SqlParameter("@CODCIU", SqlDbType.VarChar, 3);
+            prmParametro = new SqlParameter("@CODCIU", SqlDbType.VarChar, 5);
             prmParametro.Value = objCiudad_l.Codigo;
             objCommand.Parameters.Add(prmParametro);
             prmParametro = new SqlParameter("@CODREG", SqlDbType.VarChar, 5);
@@ -897,7 +897,7 @@ namespace BraneTro.Clases.Administracion
             prmParametro = new SqlParameter("@CODDEP", SqlDbType.Int);
             prmParametro.Value = objEstado_l.Codigo;
             objCommand.Parameters.Add(prmParametro);
-            prmParametro = new SqlParameter("@CODCIU", SqlDbType.VarChar, 3);
+            prmParametro = new SqlParameter("@CODCIU", SqlDbType.VarChar, 5);
             prmParametro.Value = objCiudad_l.Codigo;
             objCommand.Parameters.Add(prmParametro);
             prmParametro = new SqlParameter("@CODREG", SqlDbType.VarChar, 5);
