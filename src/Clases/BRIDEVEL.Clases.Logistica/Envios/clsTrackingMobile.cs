@@ -12,7 +12,14 @@ namespace BraneTro.Clases.Envios
             BDAcceso objBD = new BDAcceso();
             SqlConnection conEnvios = objBD.GetConnectionPVentas();
 
-            SqlDataAdapter daEnvios = new SqlDataAdapter("SELECT CODEST, NOMEST FROM ENV_ESTADOS WHERE INDVISCLIWEB = 1 ORDER BY CODEST", conEnvios);
+            SqlCommand cmdEnvios = new SqlCommand("ENV_GETSERVICIOSMOBILE", conEnvios);
+            cmdEnvios.CommandType = CommandType.StoredProcedure;
+
+            SqlParameter prmCODUSU = new SqlParameter("@CODUSU", SqlDbType.Int);
+            prmCODUSU.Value = intUsuario;
+            cmdEnvios.Parameters.Add(prmCODUSU);
+
+            SqlDataAdapter daEnvios = new SqlDataAdapter(cmdEnvios);
             DataSet dsEnvios = new DataSet();
             daEnvios.Fill(dsEnvios, "ENV_ESTADO");
             return dsEnvios;
