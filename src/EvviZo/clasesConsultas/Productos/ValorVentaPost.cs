@@ -434,6 +434,7 @@ namespace BRIDEVEL.Clases.Productos
             this.IndActivo = Convert.ToBoolean(objsqlParametroIndActivo.Value);
             strPaisOrigen_l = Convert.ToString(objsqlParametroCodigoOrigen.Value);
             strPaisDestino_l = Convert.ToString(objsqlParametroPaisDestino.Value);
+            strCiudadOrigen_l = Convert.ToString(objsqlParametroCodigoCiu.Value);
             intProducto_l = Convert.ToInt32(objsqlParametroProducto.Value);
             intTipoEnvio_l = Convert.ToInt32(objsqlParametroCodigoTipEnvio.Value);
         }
