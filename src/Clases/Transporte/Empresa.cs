@@ -160,9 +160,9 @@ namespace BRIDEVEL.Clases.Transporte
                 }
 
             }
-            catch (Exception objException)
+            catch (Exception)
             {
-                return objException.Message;
+                throw;
             }
         }
 

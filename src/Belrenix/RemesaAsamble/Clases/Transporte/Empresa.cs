@@ -191,9 +191,9 @@ namespace BraneTro.Clases.Transporte
 
                 return "";
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return ex.Message;
+                throw;
             }
         }
 
